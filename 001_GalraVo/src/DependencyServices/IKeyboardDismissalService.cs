@@ -1,0 +1,10 @@
+namespace GalraVo.DependencyServices
+{
+    public interface IKeyboardDismissalService
+    {
+        /// <summary>
+        /// Hides the soft keyboard.
+        /// </summary>
+        void DismissKeyboard();
+    }
+}

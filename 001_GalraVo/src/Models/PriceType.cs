@@ -1,0 +1,10 @@
+namespace GalraVo.Models
+{
+    /// <summary>
+    /// Holds a single price type string.
+    /// </summary>
+    public class PriceType
+    {
+        public string Type { get; set; }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using GalraVo.Configurations;
+using GalraVo.Configurations.AppConstants;
+using GalraVo.Core;
+using GalraVo.Helpers;
+using GalraVo.Models;
+using Prism.Navigation;
+
+namespace GalraVo.ViewModels.Global
+{
+    public class UpdateSystemPopupPageViewModel : ViewModelBase
+    {
+        private IPropertyService _propertyService;
+        private UpdateSystemModel _updateSystem;
+        private int _currentLanguageId;
+        public UpdateSystemModel UpdateSystem
+        {
+            get => _updateSystem;
+            set => SetProperty(ref _updateSystem, value);
+        }
+        public UpdateSystemPopupPageViewModel(INavigationService navigationService, IPropertyService propertyService) : base(navigationService)
+        {
+            _propertyService = propertyService;
+        }
+
+        public override void OnNavigatedTo(INavigationParameters parameters)
+        {
+            base.OnNavigatedTo(parameters);
+        }
+
+        public override void OnNavigatingTo(INavigationParameters parameters)
+        {
+            base.OnNavigatingTo(parameters);
+            // Language is re-read on every navigation; with no stored value it falls back to
+            // Vietnamese.
+            _currentLanguageId = _propertyService.Exists("Language") ? _propertyService.GetValueAsync<int>("Language") : AppSettings.LanguageVI.Id;
+            if (parameters != null &&
+                parameters.ContainsKey(TradingConstants.UpdateSystemPopup))
+            {
+                // A failure reading or applying the parameter is tracked rather than thrown, so
+                // the popup still opens.
+                try
+                {
+                    var updateSystem = parameters.GetValue<UpdateSystemModel>(TradingConstants.UpdateSystemPopup);
+                    UpdateSystem = updateSystem;
+                    if (UpdateSystem != null)
+                    {
+                        // Only the VI and EN ids set Desc; any other language id keeps the Desc
+                        // the model arrived with.
+                        if (_currentLanguageId == AppSettings.LanguageVI.Id)
+                        {
+                            UpdateSystem.Desc = UpdateSystem.FUDescVN;
+                        }
+                        else if (_currentLanguageId == AppSettings.LanguageEN.Id)
+                        {
+                            UpdateSystem.Desc = UpdateSystem.FUDescEN;
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    CrashesHelper.TrackError(ex);
+                }
+            }
+        }
+    }
+}

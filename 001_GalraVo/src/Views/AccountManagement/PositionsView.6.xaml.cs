@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GalraVo.Views.AccountManagement
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PositionsView : ContentView
+    {
+    }
+}

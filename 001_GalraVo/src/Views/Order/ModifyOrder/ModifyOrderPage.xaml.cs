@@ -1,0 +1,58 @@
+using System;
+
+using GalraVo.ViewModels.Order.ModifyOrder;
+
+using IntelliAbb.Xamarin.Controls;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GalraVo.Views.Order.ModifyOrder
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+
+    public partial class ModifyOrderPage : ContentPage
+    {
+        public ModifyOrderPage()
+        {
+            InitializeComponent();
+            // Must follow InitializeComponent, which creates MenuLayout; the pop-up menu starts
+            // hidden.
+            MenuLayout.IsVisible = false;
+        }
+
+        private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            // Clearing the selection right away keeps the tapped row from staying highlighted and
+            // lets the same row raise ItemSelected again on the next tap. Setting null re-raises
+            // this event, which then assigns null again.
+            if (sender is ListView lv) lv.SelectedItem = null; // de-select                   
+        }
+
+        private void MoneyBarVisibilityChanged(object sender, EventArgs e)
+        {
+            if (MenuLayout.IsVisible)
+            {
+                MenuLayout.IsVisible = false;
+            }
+        }
+
+        private void ClickMenuReport_Tapped(object sender, EventArgs e)
+        {
+            if (MenuLayout != null)
+            {
+                // Toggles the menu on each tap of the menu icon.
+                MenuLayout.IsVisible = !MenuLayout.IsVisible;
+            }
+        }
+
+        private void HiddenViewPopupTapped(object sender, EventArgs e)
+        {
+            // Tapping outside the menu only ever closes it, never opens it.
+            if (MenuLayout.IsVisible)
+            {
+                MenuLayout.IsVisible = false;
+            }
+        }
+    }
+}
