@@ -12,14 +12,9 @@ using GalraVo.Droid.DependencyServices.Credentials;
 using GalraVo.Droid.DependencyServices.DeviceInfos;
 using GalraVo.Droid.DependencyServices.Misc;
 using GalraVo.DependencyServices;
-using Plugin.CurrentActivity;
 using Rg.Plugins.Popup.Services;
 using GalraVo.Droid.DependencyServices.OSApp;
-using GalraVo.Themes;
-using GalraVo.Models.Themes;
 using Xamarin.Forms;
-using GalraVo.Forms.Controls;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 
 using GalraVo.Droid.Providers.Databases;
 

@@ -1,0 +1,396 @@
+// The stand-in phone: starts the app as Android does and lets a user (or a test) read the screen, type and tap.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Platform = Xamarin.Forms.Platform.Android.Platform;
+
+namespace PhoneStub
+{
+    public sealed class Phone
+    {
+        private static readonly string[] AppAssemblies = { "GalraVo", "GalraVo.Android" };
+        private Looper _looper;
+
+        /// <summary>Starts the app: its content providers, then its main activity, as Android does.</summary>
+        public static Phone Start()
+        {
+            var phone = new Phone();
+            Network.Route();
+            phone._looper = Looper.PrepareMainLooper();
+            Platform.Overlays = () => PopupNavigation.Instance.PopupStack;
+            var types = AppAssemblies.Select(Assembly.Load).SelectMany(a => a.GetTypes()).ToList();
+            phone.Run(() =>
+            {
+                foreach (var type in types)
+                {
+                    var provider = type.GetCustomAttribute<ContentProviderAttribute>();
+                    if (provider != null)
+                        ((ContentProvider)Activator.CreateInstance(type)).AttachInfo(
+                            Android.App.Application.Context, new ProviderInfo { Authority = string.Join(";", provider.Authorities) });
+                }
+                var main = types.First(t => t.GetCustomAttribute<Android.App.ActivityAttribute>()?.MainLauncher == true);
+                ((Android.App.Activity)Activator.CreateInstance(main)).PerformCreate(null);
+            });
+            return phone;
+        }
+
+        /// <summary>The page in front, under any open alert.</summary>
+        public Page TopPage => Call(() => Platform.TopPage);
+
+        /// <summary>Runs an action on the main thread, then waits until the app has settled.</summary>
+        public void Run(Action action)
+        {
+            _looper.InvokeAsync(() => { action(); return 0; }).GetAwaiter().GetResult();
+            Settle();
+        }
+
+        public T Call<T>(Func<T> func) => _looper.InvokeAsync(func).GetAwaiter().GetResult();
+
+        /// <summary>Waits until the main thread is idle and no request is in flight, for a short while running.</summary>
+        public void Settle(int maxMilliseconds = 15000)
+        {
+            var quiet = 0;
+            for (var waited = 0; quiet < 150 && waited < maxMilliseconds; waited += 10)
+            {
+                Thread.Sleep(10);
+                quiet = _looper.IsBusy || Network.InFlight > 0 ? 0 : quiet + 10;
+            }
+        }
+
+        public void Wait(double seconds)
+        {
+            Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            Settle();
+        }
+
+        /// <summary>Puts text into the entry, editor or picker with that name, as a user typing into it.</summary>
+        public void Type(string name, string text) => Run(() =>
+        {
+            var target = Find(name, byText: false) as VisualElement ?? throw new ArgumentException("no field " + name);
+            SetFocused(target, true);
+            switch (target)
+            {
+                case Picker picker:
+                    picker.SelectedIndex = Enumerable.Range(0, picker.Items.Count).First(i => picker.Items[i] == text);
+                    break;
+                case InputView input:
+                    input.SetValue(InputView.TextProperty, text);
+                    break;
+                default:
+                    target.GetType().GetProperty("Text").SetValue(target, text);
+                    break;
+            }
+            SetFocused(target, false);
+        });
+
+        /// <summary>Taps what has that name, or else what shows that text; on an open alert, its button.</summary>
+        public void Tap(string nameOrText) => Run(() =>
+        {
+            var alert = Platform.Alerts.LastOrDefault();
+            if (alert != null)
+            {
+                if (nameOrText != alert.Accept && nameOrText != alert.Cancel)
+                    throw new ArgumentException("the alert has no button " + nameOrText);
+                Platform.Answer(alert, nameOrText == alert.Accept && alert.Accept != null);
+                return;
+            }
+            var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing to tap: " + nameOrText);
+            Activate(target);
+        });
+
+        /// <summary>The hardware back button.</summary>
+        public void Back() => Run(() =>
+        {
+            var alert = Platform.Alerts.LastOrDefault();
+            if (alert != null)
+            {
+                Platform.Answer(alert, false);
+                return;
+            }
+            var app = Platform.Application;
+            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+            if (popup != null)
+            {
+                if (!popup.SendBackButtonPressed())
+                    PopupNavigation.Instance.PopAsync();
+            }
+            else if (app.MainPage.Navigation.ModalStack.LastOrDefault() is Page modal)
+            {
+                if (!modal.SendBackButtonPressed())
+                    app.MainPage.Navigation.PopModalAsync();
+            }
+            else if (!app.MainPage.SendBackButtonPressed())
+                Console.WriteLine("[phone] the app goes to the background");
+        });
+
+        /// <summary>The screen as text: the page in front with its visible controls, any popup, any alert.</summary>
+        public string Screen() => Call(() =>
+        {
+            var text = new StringBuilder();
+            var app = Platform.Application;
+            if (app?.MainPage == null)
+                return "(no page)\n";
+            var layers = new[] { app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage }
+                .Concat(PopupNavigation.Instance.PopupStack);
+            foreach (var layer in layers)
+                Write(text, layer, 0, layer);
+            foreach (var alert in Platform.Alerts)
+                text.AppendLine($"!! alert \"{alert.Title}\": {alert.Message} [{alert.Accept}] [{alert.Cancel}]".Replace(" []", ""));
+            return text.ToString();
+        });
+
+        // --- screen ---
+
+        private static void Write(StringBuilder text, Element element, int depth, Page page)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+                return;
+            var indent = new string(' ', depth * 2);
+            switch (element)
+            {
+                case FlyoutPage flyout:
+                    text.AppendLine($"{indent}[menu] {(flyout.IsPresented ? "open" : "closed")}");
+                    if (flyout.IsPresented)
+                        Write(text, flyout.Flyout, depth + 1, flyout.Flyout);
+                    Write(text, flyout.Detail, depth, flyout.Detail);
+                    return;
+                case NavigationPage navigation:
+                    Write(text, navigation.CurrentPage, depth, navigation.CurrentPage);
+                    return;
+                case TabbedPage tabs:
+                    text.AppendLine(indent + "tabs: " + string.Join(" | ", tabs.Children.Select(c => c == tabs.CurrentPage ? $"<{c.Title}>" : c.Title)));
+                    Write(text, tabs.CurrentPage, depth, tabs.CurrentPage);
+                    return;
+                case Page p:
+                    text.AppendLine($"{indent}== {(string.IsNullOrEmpty(p.Title) ? "" : p.Title + " ")}({p.GetType().Name}) ==");
+                    foreach (var item in p.ToolbarItems)
+                        text.AppendLine($"{indent}  [ToolbarItem] \"{item.Text}\"");
+                    break;
+            }
+            var line = Describe(element, page);
+            if (line != null)
+                text.AppendLine(indent + line);
+            var childDepth = line == null ? depth : depth + 1;
+            if (element is ListView list)
+            {
+                var row = 0;
+                foreach (Cell cell in (IEnumerable)((ITemplatedItemsView<Cell>)list).TemplatedItems)
+                {
+                    text.AppendLine($"{indent}  row {row++}:");
+                    Write(text, cell is ViewCell viewCell ? viewCell.View : (Element)cell, childDepth + 1, page);
+                }
+                return;
+            }
+            foreach (var child in Children(element))
+                Write(text, child, childDepth, page);
+        }
+
+        private static IEnumerable<Element> Children(Element element) =>
+            element is Page && !(element is ContentPage) ? Enumerable.Empty<Element>() : ((IElementController)element).LogicalChildren;
+
+        private static string Describe(Element element, Page page)
+        {
+            var name = NameOf(element, page);
+            var value = ValueOf(element);
+            var kind = element.GetType().Name;
+            if (element is Layout || element is ContentView && !(element is TemplatedView t && t.GetType().Namespace != "Xamarin.Forms") || element is Page)
+            {
+                if (name == null || element is Page)
+                    return null;
+            }
+            if (element is Cell && name == null && value == null)
+                return null;
+            return $"[{kind}{(name == null ? "" : " " + name)}]{(value == null ? "" : " " + value)}";
+        }
+
+        private static string ValueOf(Element element)
+        {
+            switch (element)
+            {
+                case Label label:
+                    return Quote(label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text);
+                case Button button:
+                    return Quote(button.Text);
+                case Entry entry:
+                    return Quote(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? new string('•', entry.Text.Length) : entry.Text)
+                        + (string.IsNullOrEmpty(entry.Placeholder) ? "" : $" placeholder \"{entry.Placeholder}\"");
+                case Editor editor:
+                    return Quote(editor.Text);
+                case Picker picker:
+                    return Quote(picker.SelectedItem?.ToString() ?? (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")) + $" of {picker.Items.Count}";
+                case Switch toggle:
+                    return toggle.IsToggled ? "on" : "off";
+                case CheckBox check:
+                    return check.IsChecked ? "checked" : "unchecked";
+                case ActivityIndicator activity:
+                    return activity.IsRunning ? "running" : null;
+                case TextCell cell:
+                    return Quote(cell.Text) + (string.IsNullOrEmpty(cell.Detail) ? "" : " " + Quote(cell.Detail));
+            }
+            var type = element.GetType();
+            foreach (var property in new[] { "Text", "IsChecked", "IsToggled", "Value", "SelectedItem" })
+            {
+                var info = type.GetProperty(property);
+                if (info != null && info.GetIndexParameters().Length == 0)
+                {
+                    var value = info.GetValue(element);
+                    return value is bool b ? (b ? property.Substring(2).ToLower() : "not " + property.Substring(2).ToLower()) : Quote(value?.ToString());
+                }
+            }
+            if (type.GetProperty("Source")?.GetValue(element) is ImageSource source)
+                return SourceName(source);
+            return null;
+        }
+
+        private static string SourceName(ImageSource source)
+        {
+            var text = source is FileImageSource file ? file.File : source is UriImageSource uri ? uri.Uri?.ToString() : source.ToString();
+            return text == null || text == source.GetType().ToString() ? null : "image " + text.Split('/').Last().Replace("GalraVo.Resources.Svg.", "");
+        }
+
+        private static string Quote(string text) => "\"" + (text ?? "") + "\"";
+
+        private static string NameOf(Element element, Page page)
+        {
+            if (!string.IsNullOrEmpty(element.StyleId) && element.StyleId != element.GetType().FullName)
+                return element.StyleId;
+            if (element is VisualElement v && !string.IsNullOrEmpty(v.AutomationId))
+                return v.AutomationId;
+            for (Element owner = element.Parent; owner != null; owner = owner.Parent)
+            {
+                var field = owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(f => typeof(Element).IsAssignableFrom(f.FieldType) && ReferenceEquals(f.GetValue(owner), element));
+                if (field != null)
+                    return field.Name;
+                if (owner == page)
+                    break;
+            }
+            return null;
+        }
+
+        // --- finding and acting ---
+
+        private Element Find(string key, bool byText)
+        {
+            var layers = new List<Page>();
+            var app = Platform.Application;
+            layers.Add(app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage);
+            layers.AddRange(PopupNavigation.Instance.PopupStack);
+            for (var i = layers.Count - 1; i >= 0; i--)
+            {
+                var found = Visible(layers[i], layers[i]).FirstOrDefault(e => byText ? Shows(e.element, key) : NameOf(e.element, e.page) == key);
+                if (found.element != null)
+                    return found.element;
+            }
+            return null;
+        }
+
+        private static bool Shows(Element element, string text) =>
+            element is Span span ? span.Text == text
+            : element is Page page ? page.Title == text
+            : element is MenuItem item ? item.Text == text
+            : ValueOf(element) == Quote(text);
+
+        // Every element in view, with the page it sits on: tabs, toolbar items and spans included.
+        private static IEnumerable<(Element element, Page page)> Visible(Element element, Page page)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+                yield break;
+            yield return (element, page);
+            IEnumerable<Element> children;
+            switch (element)
+            {
+                case FlyoutPage flyout:
+                    children = flyout.IsPresented ? new Element[] { flyout.Flyout, flyout.Detail } : new Element[] { flyout.Detail };
+                    break;
+                case NavigationPage navigation:
+                    children = new Element[] { navigation.CurrentPage };
+                    break;
+                case TabbedPage tabs:
+                    children = tabs.Children.Cast<Element>().Where(c => c != tabs.CurrentPage).Concat(new[] { tabs.CurrentPage });
+                    break;
+                case ListView list:
+                    children = ((IEnumerable)((ITemplatedItemsView<Cell>)list).TemplatedItems).Cast<Element>();
+                    break;
+                case ViewCell cell:
+                    children = new Element[] { cell.View };
+                    break;
+                case Label label when label.FormattedText != null:
+                    children = label.FormattedText.Spans;
+                    break;
+                default:
+                    children = Children(element);
+                    break;
+            }
+            if (element is Page p)
+                children = children.Concat(p.ToolbarItems);
+            foreach (var child in children.Where(c => c != null))
+            {
+                var childPage = child is Page cp && !(element is TabbedPage) ? cp : page;
+                if (element is TabbedPage)
+                    yield return (child, page);
+                else
+                    foreach (var e in Visible(child, childPage))
+                        yield return e;
+            }
+        }
+
+        private static void Activate(Element target)
+        {
+            switch (target)
+            {
+                case Button button:
+                    button.SendClicked();
+                    return;
+                case Page tab when tab.Parent is TabbedPage tabs:
+                    tabs.CurrentPage = tab;
+                    return;
+                case MenuItem item:
+                    ((IMenuItemController)item).Activate();
+                    return;
+                case Cell cell when cell.Parent is ListView list:
+                    var index = ((IEnumerable)((ITemplatedItemsView<Cell>)list).TemplatedItems).Cast<Cell>().ToList().IndexOf(cell);
+                    list.NotifyRowTapped(index, cell);
+                    return;
+                case Switch toggle:
+                    toggle.IsToggled = !toggle.IsToggled;
+                    return;
+                case CheckBox check:
+                    check.IsChecked = !check.IsChecked;
+                    return;
+            }
+            for (var element = target; element != null; element = element.Parent)
+            {
+                var recognizers = element is Span span ? span.GestureRecognizers : (element as View)?.GestureRecognizers;
+                var tap = recognizers?.OfType<TapGestureRecognizer>().FirstOrDefault();
+                if (tap != null)
+                {
+                    tap.SendTapped(element as View ?? (View)element.Parent);
+                    return;
+                }
+                if (element is ViewCell cell && cell.Parent is ListView)
+                {
+                    Activate(cell);
+                    return;
+                }
+            }
+            throw new ArgumentException("nothing happens on tapping " + target.GetType().Name);
+        }
+
+        private static void SetFocused(VisualElement element, bool focused)
+        {
+            var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+            element.SetValueFromRenderer(key, focused);
+        }
+    }
+}

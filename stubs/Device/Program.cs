@@ -1,0 +1,53 @@
+// The stand-in phone's console: starts the app and reads one command a line (show, type, tap, back, wait, quit).
+using System;
+using System.Globalization;
+
+namespace PhoneStub
+{
+    public static class Program
+    {
+        public static int Main()
+        {
+            var phone = Phone.Start();
+            Console.Write(phone.Screen());
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
+                try
+                {
+                    switch (words[0])
+                    {
+                        case "quit":
+                            return 0;
+                        case "show":
+                            break;
+                        case "type" when words.Length == 3:
+                            phone.Type(words[1], words[2]);
+                            break;
+                        case "tap" when words.Length > 1:
+                            phone.Tap(line.Trim().Substring(4).Trim());
+                            break;
+                        case "back":
+                            phone.Back();
+                            break;
+                        case "wait" when words.Length > 1:
+                            phone.Wait(double.Parse(words[1], CultureInfo.InvariantCulture));
+                            break;
+                        default:
+                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | back | wait SECONDS | quit");
+                            continue;
+                    }
+                    Console.Write(phone.Screen());
+                }
+                catch (Exception ex) when (ex is ArgumentException || ex is InvalidOperationException || ex is FormatException)
+                {
+                    Console.WriteLine("?? " + ex.Message);
+                }
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Xunit;
+
+namespace GalraVo.Tests
+{
+    [Collection("phone")]
+    public class StartTests
+    {
+        [Fact]
+        public void App_starts_on_the_login_page_with_its_fields()
+        {
+            var phone = TestPhone.Start();
+
+            var screen = phone.Screen();
+
+            Assert.Contains("(LoginPage)", screen);
+            Assert.Contains("[CustomEntry UserEntry]", screen);
+            Assert.Contains("[CustomEntry PasswordEntry]", screen);
+            phone.Type("UserEntry", "C000123");
+            Assert.Contains("[CustomEntry UserEntry] \"C000123\"", phone.Screen());
+        }
+    }
+}
