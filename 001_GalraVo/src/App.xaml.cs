@@ -1,11 +1,32 @@
 using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using GalraVo.Configurations;
 using GalraVo.Core;
 using GalraVo.Helpers;
 using GalraVo.Infrastructure;
+using GalraVo.Models;
 using GalraVo.Models.Enums;
+using GalraVo.Services.Account;
+using GalraVo.Services.Cache;
+using GalraVo.Services.CacheFG;
+using GalraVo.Services.Chart;
+using GalraVo.Services.Database;
+using GalraVo.Services.DateTimes;
+using GalraVo.Services.Index;
+using GalraVo.Services.MarketStatus;
+using GalraVo.Services.Notification;
+using GalraVo.Services.Order;
+using GalraVo.Services.Price;
+using GalraVo.Services.PushQuoteService;
+using GalraVo.Services.Report;
+using GalraVo.Services.RequestProvider;
+using GalraVo.Services.RestApiService;
+using GalraVo.Services.Transfer;
+using GalraVo.Services.UpdateSystem;
+using GalraVo.Services.Version;
+using GalraVo.ViewModels.Login;
 using GalraVo.Views;
 using Prism;
 using Prism.DryIoc;
@@ -45,6 +66,15 @@ namespace GalraVo
         /// <summary>The view model of the page in front.</summary>
         public object Vm { get; set; }
 
+        /// <summary>The session is lost: the alert, then the login page.</summary>
+        public Task NavigationLogin() => ErrorCodeHelper.ExecuteErrorLoseSession(NavigationService);
+
+        /// <summary>The gateway asks for the first-login password change.</summary>
+        public Task NavigationChangePwPage() => ErrorCodeHelper.ExecuteChangePassWordFirst(NavigationService);
+
+        /// <summary>The gateway announces maintenance: its notice shows over the app.</summary>
+        public Task DisplayPopupShovel(UpdateSystemModel updateSystem) => ShovelHelper.DisplayPopupShovel(NavigationService, updateSystem);
+
         protected override async void OnInitialized()
         {
             InitializeComponent();
@@ -61,9 +91,35 @@ namespace GalraVo
         {
             containerRegistry.RegisterSingleton<IPropertyService, PropertyService>();
             containerRegistry.RegisterSingleton<ITranslateService, TranslateService>();
+            containerRegistry.RegisterSingleton<IRequestProvider, RequestProvider>();
+            containerRegistry.RegisterSingleton<IRequestProviderFG, RequestProviderFG>();
+            containerRegistry.RegisterSingleton<IRestSharpProvider, RestSharpProvider>();
+            containerRegistry.RegisterSingleton<IAccountService, AccountService>();
+            containerRegistry.RegisterSingleton<INotificationService, NotificationService>();
+            containerRegistry.RegisterSingleton<IVersionService, VersionService>();
+            containerRegistry.RegisterSingleton<ICacheService, CacheService>();
+            containerRegistry.RegisterSingleton<ICacheFGService, CacheFGService>();
+            containerRegistry.RegisterSingleton<ICacheUpdateSystemService, CacheUpdateSystemService>();
+            containerRegistry.RegisterSingleton<IDatabaseService, RealmDatabaseService>();
+            containerRegistry.RegisterSingleton<IDateTimeService, DateTimeService>();
+            containerRegistry.RegisterSingleton<IOrderService, OrderService>();
+            containerRegistry.RegisterSingleton<IOrderTemplateService, OrderTemplateService>();
+            containerRegistry.RegisterSingleton<IReportService, ReportService>();
+            containerRegistry.RegisterSingleton<ITransferService, TransferService>();
+            containerRegistry.RegisterSingleton<IChartService, ChartService>();
+            containerRegistry.RegisterSingleton<IIndexService, IndexService>();
+            containerRegistry.RegisterSingleton<IMarketStatusService, MarketStatusService>();
+            containerRegistry.RegisterSingleton<IInfoService, InfoService>();
+            containerRegistry.RegisterSingleton<IInfoServiceHO, InfoServiceHO>();
+            containerRegistry.RegisterSingleton<IPriceService, PriceServices>();
+            containerRegistry.RegisterSingleton<IQuoteService, QuoteService>();
+            containerRegistry.RegisterSingleton<IStockDataService, StockDataService>();
+            containerRegistry.RegisterSingleton<IHaQuoteIndexService, HaQuoteIndexService>();
+            containerRegistry.RegisterSingleton<IHoQuoteIndexService, HoQuoteIndexService>();
+            containerRegistry.RegisterSingleton<IPushService, PushService>();
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
-            containerRegistry.RegisterForNavigation<LoginPage>();
+            containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
         }
     }
 }

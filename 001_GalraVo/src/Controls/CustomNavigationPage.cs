@@ -1,6 +1,5 @@
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using Xamarin.Forms;
-using static GalraVo.Configurations.AppConstants.UIConstants;
 
 namespace GalraVo.Controls
 {

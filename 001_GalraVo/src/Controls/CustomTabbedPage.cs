@@ -1,8 +1,6 @@
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Controls;
-using GalraVo.Helpers.ColorsUtil;
 using GalraVo.Views;
-using GalraVo.Views.Common;
 using Prism.Navigation;
 using Xamarin.Forms;
 

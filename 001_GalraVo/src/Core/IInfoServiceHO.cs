@@ -1,4 +1,3 @@
-using GalraVo.Core.REST.HO.Common;
 using System.Net.Http;
 using System.Threading.Tasks;
 

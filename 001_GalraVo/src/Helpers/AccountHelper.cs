@@ -1,9 +1,6 @@
-using GalraVo.Models.AccountModel;
 using GalraVo.Models.Dto;
-using GalraVo.Models.DynamicLinks;
-using GalraVo.Models.Notifications;
+using GalraVo.Models.Notification;
 using GalraVo.Models.StockGatewayModel;
-using GalraVo.Models.StockModels;
 using GalraVo.Services.Account;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using GalraVo.Resources;
 using System;
 using Xamarin.Forms;
 using System.ComponentModel;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using FFImageLoading.Svg.Forms;
 
 namespace GalraVo.Helpers

@@ -7,12 +7,12 @@ using Xamarin.Forms;
 
 namespace GalraVo.Helpers
 {
-    public class CrashesHelper
+    public static class CrashesHelper
     {
         /// <summary>
         /// Attaches the stored client code and name to every report. A null exception is ignored.
         /// </summary>
-        public static void TrackError(Exception e)
+        public static void TrackError(this Exception e)
         {
             if (e != null)
             {

@@ -5,7 +5,7 @@ using GalraVo.Core;
 
 namespace GalraVo.Helpers
 {
-    public class NumberHelpers
+    public static class NumberHelpers
     {
         /// <summary>
         /// Vietnamese word for a single digit; 0 or any value above 9 gives an empty string.
@@ -449,7 +449,7 @@ namespace GalraVo.Helpers
         /// Parses with the app's English culture, so "," is the thousands separator; null, blank or
         /// unparsable input gives 0.
         /// </summary>
-        public static double ConvertToDouble(string numberString)
+        public static double ConvertToDouble(this string numberString)
         {
             if (numberString == null || String.IsNullOrWhiteSpace(numberString)) return 0;
             var styles = NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent |
@@ -479,7 +479,7 @@ namespace GalraVo.Helpers
                 int countOfConvert = (convertDou.ToString() ?? "").Length;
                 if (countOfConvert < 10) return number;
 
-                var langConvert = propertyService.Exists("Language") ? propertyService.GetValueAsync<int>("Language") : AppSettings.LanguageEn.Id;
+                var langConvert = propertyService.Exists("Language") ? propertyService.GetValueAsync<int>("Language") : AppSettings.LanguageEN.Id;
                 string langToString = langConvert == AppSettings.LanguageVI.Id ? " tỷ" : " bil";
                 // Drops the last nine characters by Replace, e.g. 12345678901 leaves 12 and gives
                 // "12 bil". Replace removes every matching occurrence, not only the tail.

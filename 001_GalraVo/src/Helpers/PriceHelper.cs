@@ -1,4 +1,4 @@
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 
 namespace GalraVo.Helpers
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Models;
 using Prism.Navigation;
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 using System;
 using GalraVo.DependencyServices;
 using GalraVo.Infrastructure;
-using GalraVo.Screens.ViewModels.OrderEntryViewModels;
 using Xamarin.Forms;
 
 namespace GalraVo.Helpers

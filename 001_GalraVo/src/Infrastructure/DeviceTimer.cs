@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using GalraVo.Core;
+using ITimer = GalraVo.Core.ITimer;
 using Xamarin.Forms;
 
 namespace GalraVo.Infrastructure

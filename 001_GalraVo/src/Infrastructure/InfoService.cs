@@ -14,21 +14,6 @@ using System.Linq;
 namespace GalraVo.Infrastructure
 {
     /// <summary>
-    /// Name/value pair added to the request as a query parameter.
-    /// </summary>
-    public class RequestParameter 
-    {
-        public string Name { get; set; }
-
-        public string Value { get; set; }
-
-        public RequestParameter(string name, string value)
-        {
-            Name = name;
-            Value = value;
-        }
-    }
-    /// <summary>
     /// HTTP client for index and top-mover data. A single request and its parameter list are
     /// shared, so concurrent calls overwrite each other's parameters.
     /// </summary>
@@ -151,7 +136,7 @@ namespace GalraVo.Infrastructure
             {
                 foreach (var parameter in parameters)
                 {
-                    _request.AddQueryParameter(parameter.Name, parameter.Value);
+                    _request.AddQueryParameter(parameter.Name, parameter.Value.ToString());
                 }
             }
 
@@ -186,7 +171,7 @@ namespace GalraVo.Infrastructure
             {
                 foreach (var parameter in parameters)
                 {
-                    _request.AddQueryParameter(parameter.Name, parameter.Value);
+                    _request.AddQueryParameter(parameter.Name, parameter.Value.ToString());
                 }
             }
 

@@ -46,7 +46,7 @@ namespace GalraVo.Infrastructure
                 {
                     foreach (var parameter in parameters)
                     {
-                        _request.AddQueryParameter(parameter.Name, parameter.Value);
+                        _request.AddQueryParameter(parameter.Name, parameter.Value.ToString());
                     }
                 }
                 IRestResponse response = await _client.ExecuteGetTaskAsync(_request);

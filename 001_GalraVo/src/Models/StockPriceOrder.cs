@@ -1,6 +1,6 @@
 using Prism.Mvvm;
 using Xamarin.Forms;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
 using GalraVo.Configurations;
 

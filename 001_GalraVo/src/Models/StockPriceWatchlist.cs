@@ -1554,6 +1554,7 @@ namespace GalraVo.Models
         /// <summary>
         /// Bound colour for the StockIcon arrow. It is written only by the StockIcon getter.
         /// </summary>
+        private Color _colorItem;
         public Color ColorIcon
         {
             get => _colorItem;

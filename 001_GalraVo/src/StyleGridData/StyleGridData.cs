@@ -1,4 +1,4 @@
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 

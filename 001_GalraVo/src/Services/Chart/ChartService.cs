@@ -13,18 +13,6 @@ using Newtonsoft.Json;
 
 namespace GalraVo.Services.Chart
 {
-    public class RequestParameter
-    {
-        public string Name { get; set; }
-
-        public string Value { get; set; }
-
-        public RequestParameter(string name, string value)
-        {
-            Name = name;
-            Value = value;
-        }
-    }
     /// <summary>
     /// The request provider is accepted but not used. Requests go straight to a fixed chart
     /// endpoint.
@@ -75,7 +63,7 @@ namespace GalraVo.Services.Chart
                 {
                     foreach (var item in parameters)
                     {
-                        request.AddQueryParameter(item.Name, item.Value);
+                        request.AddQueryParameter(item.Name, item.Value.ToString());
                     }
                 }
                 var response = await client.ExecuteGetTaskAsync(request);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GalraVo.Infrastructure;
+using GalraVo.Models;
 using GalraVo.Models.Dto;
 using Newtonsoft.Json;
 using RestSharp;
@@ -36,7 +37,7 @@ namespace GalraVo.Services.MarketStatus
                 _request.Parameters.Clear();
                 if (parameters != null && parameters.Any())
                     foreach (var parameter in parameters)
-                        _request.AddQueryParameter(parameter.Name, parameter.Value);
+                        _request.AddQueryParameter(parameter.Name, parameter.Value.ToString());
                 var responseApi = await _client.ExecuteGetTaskAsync(_request);
                 // Any non-success status becomes null rather than an exception; a malformed body
                 // still throws from deserialization.

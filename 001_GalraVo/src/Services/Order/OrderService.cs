@@ -5,9 +5,8 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using GalraVo.Models;
-using GalraVo.Models.Fgw;
 using GalraVo.Helpers;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Configurations;
 
 namespace GalraVo.Services.Order

@@ -49,7 +49,7 @@ namespace GalraVo.Services.Price
                 {
                     foreach (var item in parameters)
                     {
-                        _request.AddQueryParameter(item.Name, item.Value);
+                        _request.AddQueryParameter(item.Name, item.Value.ToString());
                     }
                 }
 
@@ -81,7 +81,7 @@ namespace GalraVo.Services.Price
                 {
                     foreach (var item in parameters)
                     {
-                        _request.AddQueryParameter(item.Name, item.Value);
+                        _request.AddQueryParameter(item.Name, item.Value.ToString());
                     }
                 }
                 _response = await _client.ExecuteGetTaskAsync(_request);
@@ -111,7 +111,7 @@ namespace GalraVo.Services.Price
                 {
                     foreach (var item in parameters)
                     {
-                        _request.AddQueryParameter(item.Name, item.Value);
+                        _request.AddQueryParameter(item.Name, item.Value.ToString());
                     }
                 }
 

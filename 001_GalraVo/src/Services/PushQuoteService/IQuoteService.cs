@@ -1,5 +1,4 @@
 using GalraVo.Models;
-using GalraVo.Models.Dto.CompanyModel;
 using Microsoft.AspNet.SignalR.Client;
 using System;
 using System.Threading.Tasks;

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using GalraVo.Configurations.AppConstants;
+using GalraVo.Configurations;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
 using GalraVo.Services.Index;
 using Microsoft.AspNet.SignalR.Client;

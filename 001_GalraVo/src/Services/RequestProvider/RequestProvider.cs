@@ -1,5 +1,5 @@
 using GalraVo.Configurations;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
 using GalraVo.Helpers.AppHelpers;
 using GalraVo.Models;

@@ -1,6 +1,7 @@
 using GalraVo.Configurations;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
+using GalraVo.Helpers.AppHelpers;
 using GalraVo.Models;
 using Newtonsoft.Json;
 using Prism.Ioc;

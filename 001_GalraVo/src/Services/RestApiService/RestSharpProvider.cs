@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
 using GalraVo.Models;
-using GalraVo.Services.HttpsClientService;
 using System;
 using GalraVo.Helpers;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GalraVo.Configurations;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
 using GalraVo.Models;
 using GalraVo.Services.RequestProvider;

@@ -1,6 +1,6 @@
 using System;
 using GalraVo.Configurations;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Core;
 using GalraVo.Helpers;
 using GalraVo.Models;

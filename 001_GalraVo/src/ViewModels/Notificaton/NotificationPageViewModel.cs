@@ -1,6 +1,6 @@
 using GalraVo.Assets.CustomViews.NotificationView;
 using GalraVo.Configurations;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Converters;
 using GalraVo.DependencyServices;
 using GalraVo.Helpers;

@@ -1,7 +1,6 @@
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Infrastructure;
 using GalraVo.Models.Dto.Sliders;
-using GalraVo.Models.Dto.Sliders.ClosePosition;
 using GalraVo.Models.Dto.Sliders.Pending;
 using GalraVo.Models.Request.Sliders;
 using GalraVo.Resources;

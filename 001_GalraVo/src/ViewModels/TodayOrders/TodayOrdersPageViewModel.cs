@@ -1,5 +1,5 @@
 using GalraVo.Configurations;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Core;
 using GalraVo.Resources;
 using GalraVo.Services.Report;

@@ -1,5 +1,5 @@
 using System;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
 using GalraVo.ViewModels.Condition;
 using GalraVo.ViewModels.Order;

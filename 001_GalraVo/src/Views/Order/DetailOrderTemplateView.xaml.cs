@@ -2,7 +2,7 @@ using GalraVo.ViewModels.Order;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
 
 namespace GalraVo.Views.Order

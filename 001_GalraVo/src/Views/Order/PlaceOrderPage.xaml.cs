@@ -1,5 +1,5 @@
 using System;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

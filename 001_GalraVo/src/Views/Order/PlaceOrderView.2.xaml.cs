@@ -9,7 +9,7 @@ using GalraVo.Views.Base;
 using GalraVo.Views.Template;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static GalraVo.Helpers.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using static System.Math;
 using System;
 using System.Reactive.Disposables;

@@ -2,7 +2,7 @@ using System;
 using GalraVo.ViewModels.Order;
 using System.Reactive.Linq;
 using GalraVo.ViewModels.Sliders.ModifyOrder;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Views.BottomBar;
 using GalraVo.ViewModels.BottomBar;
 using GalraVo.ViewModels.Sliders.ConditionOrder;

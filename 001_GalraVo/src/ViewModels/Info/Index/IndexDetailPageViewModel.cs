@@ -12,7 +12,7 @@ using Prism.Navigation;
 using Color = System.Drawing.Color;
 using AppConstants = GalraVo.Configurations.AppConstants;
 using GalraVo.Configurations;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Core;
 using GalraVo.Helpers;
 using GalraVo.Infrastructure;

@@ -1,4 +1,4 @@
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Core;
 using GalraVo.Helpers;
 using GalraVo.Models.Dto.Sliders.Pending;

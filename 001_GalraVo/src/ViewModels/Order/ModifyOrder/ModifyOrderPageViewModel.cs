@@ -1,5 +1,5 @@
 using GalraVo.Helpers;
-using GalraVo.Configurations.AppConstants;
+using static GalraVo.Configurations.AppConstants;
 using GalraVo.Services.Report;
 using Prism.Navigation;
 using Prism.Services;

@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+using RestSharp;
+using RestSharp.Serialization;
+
+namespace GalraVo.Helpers.AppHelpers
+{
+    /// <summary>
+    /// RestSharp serializer that reads and writes JSON with Json.NET.
+    /// </summary>
+    public class JsonNetSerializer : IRestSerializer
+    {
+        public string[] SupportedContentTypes { get; } = { "application/json", "text/json", "text/x-json", "text/javascript", "*+json" };
+
+        public DataFormat DataFormat { get; } = DataFormat.Json;
+
+        public string ContentType { get; set; } = "application/json";
+
+        public string Serialize(object obj) => JsonConvert.SerializeObject(obj);
+
+        public string Serialize(Parameter parameter) => JsonConvert.SerializeObject(parameter.Value);
+
+        public T Deserialize<T>(IRestResponse response) => JsonConvert.DeserializeObject<T>(response.Content);
+    }
+}

@@ -1,0 +1,21 @@
+namespace GalraVo.Models.Dto
+{
+    /// <summary>
+    /// Open and pending quantities of one contract; a net position has one open side at zero.
+    /// </summary>
+    public class PositionsDto
+    {
+        public string StockCode { get; set; }
+        public long OpenBuy { get; set; }
+        public long OpenSell { get; set; }
+        public long PendingBuy { get; set; }
+        public long PendingSell { get; set; }
+        public double PriorClosePrice { get; set; }
+        public double VMLoss { get; set; }
+
+        /// <summary>
+        /// Computed, not sent: only a row with an open quantity can be closed.
+        /// </summary>
+        public bool IsShowClosePosition => OpenBuy != 0 || OpenSell != 0;
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalraVo.Services.PushQuoteService
+{
+    /// <summary>
+    /// The HNX index hub.
+    /// </summary>
+    public interface IHaQuoteIndexService : IQuoteIndexService
+    {
+    }
+}

@@ -1,0 +1,107 @@
+// Stands in for Syncfusion.XForms.PopupLayout.PopupView: the popup of an SfPopupLayout, its header and content made from templates; nothing is drawn.
+using System.Collections.Generic;
+using Xamarin.Forms;
+
+namespace Syncfusion.XForms.PopupLayout
+{
+    public enum AutoSizeMode
+    {
+        None,
+        Height
+    }
+
+    public enum AnimationMode
+    {
+        None
+    }
+
+    public class PopupView : TemplatedView
+    {
+        public static readonly BindableProperty HeaderTemplateProperty = BindableProperty.Create(
+            nameof(HeaderTemplate), typeof(DataTemplate), typeof(PopupView), null, propertyChanged: (b, o, n) => ((PopupView)b).Rebuild());
+
+        public static readonly BindableProperty ContentTemplateProperty = BindableProperty.Create(
+            nameof(ContentTemplate), typeof(DataTemplate), typeof(PopupView), null, propertyChanged: (b, o, n) => ((PopupView)b).Rebuild());
+
+        public static readonly BindableProperty ShowHeaderProperty = BindableProperty.Create(
+            nameof(ShowHeader), typeof(bool), typeof(PopupView), true, propertyChanged: (b, o, n) => ((PopupView)b).Rebuild());
+
+        // The shown parts, the header (while ShowHeader) and then the content: the children of the one layout the template makes.
+        // (Kept as a list, not as the layout itself, so the phone does not name the layout after this field.)
+        readonly IList<View> _parts;
+
+        public PopupView()
+        {
+            var layout = new StackLayout { Spacing = 0 };
+            _parts = layout.Children;
+            ControlTemplate = new ControlTemplate(() => layout);
+        }
+
+        public DataTemplate HeaderTemplate
+        {
+            get => (DataTemplate)GetValue(HeaderTemplateProperty);
+            set => SetValue(HeaderTemplateProperty, value);
+        }
+
+        // The content's BindingContext is the popup layout's.
+        public DataTemplate ContentTemplate
+        {
+            get => (DataTemplate)GetValue(ContentTemplateProperty);
+            set => SetValue(ContentTemplateProperty, value);
+        }
+
+        public bool ShowHeader
+        {
+            get => (bool)GetValue(ShowHeaderProperty);
+            set => SetValue(ShowHeaderProperty, value);
+        }
+
+        // The footer's accept and decline buttons, and the header's close button, are not made here.
+        public bool ShowFooter { get; set; } = true;
+        public bool ShowCloseButton { get; set; } = true;
+
+        // How the popup would be drawn; nothing is.
+        public AutoSizeMode AutoSizeMode { get; set; }
+        public AnimationMode AnimationMode { get; set; }
+        public PopupStyle PopupStyle { get; set; } = new PopupStyle();
+
+        // A template's root does not inherit the BindingContext by itself; the shown parts should.
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            foreach (var child in ((IElementController)this).LogicalChildren)
+                SetInheritedBindingContext(child, BindingContext);
+        }
+
+        void Rebuild()
+        {
+            _parts.Clear();
+            if (ShowHeader && Create(HeaderTemplate) is View header)
+                _parts.Add(header);
+            if (Create(ContentTemplate) is View content)
+                _parts.Add(content);
+        }
+
+        View Create(DataTemplate template)
+        {
+            if (template is DataTemplateSelector selector)
+                template = selector.SelectTemplate(BindingContext, this);
+            var made = template?.CreateContent();
+            if (made is ViewCell cell)
+            {
+                var view = cell.View;
+                cell.View = null;
+                return view;
+            }
+            return made as View;
+        }
+    }
+
+    // How the popup and the overlay behind it would be drawn; nothing is.
+    public class PopupStyle
+    {
+        public Color OverlayColor { get; set; } = Color.Default;
+        public double OverlayOpacity { get; set; }
+        public double CornerRadius { get; set; }
+    }
+}
