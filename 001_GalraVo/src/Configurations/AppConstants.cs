@@ -104,7 +104,9 @@ namespace GalraVo.Configurations
 
             public static string NameAccount { get; } = "NameAccount";
 
-            public static string Clientcode { get; } = "ClientCode";
+            public static string ClientCode { get; } = "ClientCode";
+
+            public static string ClientName { get; } = "ClientName";
 
             public static string Jwt { get; } = "Jwt";
 
@@ -456,6 +458,14 @@ namespace GalraVo.Configurations
         /// </summary>
         public class ParameterConstant
         {
+            internal static string ClientCode = "ClientCode";
+
+            internal static string SessionToken = "SessionToken";
+
+            internal static string Language = "Language";
+
+            internal static string DetailOrder = "DetailOrder";
+
             internal static string UnfocusEntry = "UnfocusEntry";
 
             internal static string OverViewParameter = "OverviewPage";
@@ -633,6 +643,20 @@ namespace GalraVo.Configurations
             public const string FuturesProviderPath = "content://com.fennevo.welvivel.AccountProvider/accounts";
 
             public const string FuturesPackageName = "com.fennevo.galravo";
+        }
+
+        /// <summary>
+        /// Messages sent when the app comes back to the foreground.
+        /// </summary>
+        public static class AppCenterConstants
+        {
+            public const string ForceStartTimer = "ForceStartTimer";
+        }
+
+        public static class MoneyTransferConstants
+        {
+            /// <summary>The navigation parameter holding the transfer type, "1" to "4".</summary>
+            public const string TransType = "TransType";
         }
 
         public static class NavigationParameter

@@ -66,6 +66,11 @@ namespace GalraVo.Configurations
 
         public static string RefreshPageAfterLostSession => nameof(RefreshPageAfterLostSession);
 
+        // Navigation names of pages that more than one caller opens.
+        public const string LoginPage = "LoginPage";
+        public const string TransferDetailPage = "TransferDetailPage";
+        public const string MoneyTransferHisPage = "MoneyTransferHisPage";
+
         /// <summary>
         /// These URLs are fixed to production and do not follow AppEnvironment.
         /// </summary>

@@ -1,13 +1,12 @@
+using GalraVo.Configurations;
 using static GalraVo.Configurations.AppConstants;
 using GalraVo.Core;
-using GalraVo.Events;
 using GalraVo.Helpers;
 using GalraVo.Infrastructure;
 using GalraVo.Models.Dto;
 using GalraVo.Models.FuturesGatewayModel;
 using GalraVo.Resources;
 using GalraVo.Services.Report;
-using GalraVo.Services.Trading;
 using GalraVo.ViewModels.Login;
 using GalraVo.ViewModels.Sliders;
 using Prism.Commands;

@@ -1,6 +1,5 @@
 using GalraVo.Configurations;
 using GalraVo.Core;
-using GalraVo.Utils;
 using Prism.Navigation;
 using System.Collections.Generic;
 

@@ -1,6 +1,4 @@
-using GalraVo.Repositories;
 using GalraVo.Services.PushQuoteService;
-using GalraVo.ViewModels.Home.ContentPage;
 using GalraVo.Views.Home;
 using Prism.Navigation;
 using System;

@@ -14,6 +14,7 @@ using GalraVo.Services.PushQuoteService;
 using GalraVo.Services.Report;
 using GalraVo.ViewModels.Login;
 using GalraVo.ViewModels.Sliders;
+using Prism;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

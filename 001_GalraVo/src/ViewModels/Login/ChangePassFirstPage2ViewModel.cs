@@ -300,11 +300,11 @@ namespace GalraVo.ViewModels.Login
                     if (resultChoice)
                     {
                         // Carries the user's choice from the dialog to the login page.
-                        param.Add(AppConstants.IsSessionExpired, true);
+                        param.Add(AppConstants.NavigationParameter.IsSessionExpired, true);
                     }
                     else
                     {
-                        param.Add(AppConstants.IsSessionExpired, false);
+                        param.Add(AppConstants.NavigationParameter.IsSessionExpired, false);
                     }
 
                     await _navigationService.NavigateAsync(AppSettings.LoginPage, param, useModalNavigation: true);

@@ -11,6 +11,7 @@ using GalraVo.Services.Account;
 using GalraVo.Services.Transfer;
 
 using FFImageLoading.Svg.Forms;
+using Prism;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

@@ -1,10 +1,8 @@
 using GalraVo.Configurations;
 using GalraVo.Core;
-using GalraVo.Utils;
 using GalraVo.Helpers;
 using GalraVo.Models;
 using GalraVo.Models.Dto;
-using GalraVo.Models.Response;
 using GalraVo.Services.Index;
 using GalraVo.Services.PushQuoteService;
 using FFImageLoading.Svg.Forms;
@@ -18,7 +16,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Prism.Services;
 using System.Linq;
-using NetUtils = GalraVo.Helpers.NetUtils;
 using System.Windows.Input;
 
 namespace GalraVo.ViewModels.Info.Index

@@ -1,3 +1,4 @@
+using GalraVo.Configurations;
 using GalraVo.Helpers;
 using static GalraVo.Configurations.AppConstants;
 using GalraVo.Services.Report;
@@ -9,17 +10,14 @@ using System.Windows.Input;
 using Prism.Services.Dialogs;
 using GalraVo.Services.Order;
 using GalraVo.Services.Account;
-using GalraVo.Services.WebSocket;
 using GalraVo.ViewModels.Sliders.ModifyOrder;
 using Prism.Commands;
 using GalraVo.Models.Dto.Sliders.Pending;
-using GalraVo.Assets.CustomViews.DetailModifyOrder;
 using System.Collections.Generic;
 using Prism;
 using Prism.AppModel;
 using GalraVo.ViewModels.Info;
 using GalraVo.Services.PushQuoteService;
-using GalraVo.Services.Markets;
 using GalraVo.Infrastructure;
 using GalraVo.Resources;
 

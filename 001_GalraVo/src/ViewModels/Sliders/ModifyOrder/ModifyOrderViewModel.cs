@@ -2,7 +2,6 @@ namespace GalraVo.ViewModels.Sliders.ModifyOrder
 {
     using GalraVo.Configurations;
     using GalraVo.Helpers;
-    using GalraVo.Models.ReqParams;
     using GalraVo.Resources;
     using GalraVo.Services.Database;
     using GalraVo.Services.Report;

@@ -5,7 +5,6 @@ using GalraVo.Models.Dto.Sliders.Pending;
 using GalraVo.Resources;
 using GalraVo.Services.Order;
 using GalraVo.Services.Report;
-using GalraVo.ViewModels.Contests;
 using Prism.Commands;
 using Prism.Ioc;
 using Prism.Mvvm;

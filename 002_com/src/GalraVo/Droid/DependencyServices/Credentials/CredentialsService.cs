@@ -57,9 +57,9 @@ namespace GalraVo.Droid.DependencyServices.Credentials
 
         public string GetJwtToken() => Get(AccountConstants.Jwt);
 
-        public void SaveClientCode(string clientCode) => Save(AccountConstants.Clientcode, clientCode);
+        public void SaveClientCode(string clientCode) => Save(AccountConstants.ClientCode, clientCode);
 
-        public string GetClientCode() => Get(AccountConstants.Clientcode);
+        public string GetClientCode() => Get(AccountConstants.ClientCode);
 
         public void SaveClientName(string clientName) => Save(AccountConstants.NameAccount, clientName);
 
@@ -78,7 +78,7 @@ namespace GalraVo.Droid.DependencyServices.Credentials
         {
             foreach (var key in new[]
                      {
-                         AccountConstants.SessionToken, AccountConstants.Jwt, AccountConstants.Clientcode,
+                         AccountConstants.SessionToken, AccountConstants.Jwt, AccountConstants.ClientCode,
                          AccountConstants.NameAccount, AccountConstants.Password, AccountConstants.RememberLogin,
                      })
                 Delete(key);

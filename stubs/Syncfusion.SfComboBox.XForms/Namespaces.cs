@@ -1,0 +1,8 @@
+// Stands in for a namespace that the app imports with `using` and takes nothing from; a namespace exists once it holds a type.
+// An assembly name written as a namespace (Views/AccountManagement/AccountManagementPage.xaml.cs).
+namespace Syncfusion.SfComboBox.XForms
+{
+    internal static class NamespaceOnly
+    {
+    }
+}
