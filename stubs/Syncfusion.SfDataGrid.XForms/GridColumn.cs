@@ -1,5 +1,6 @@
 // Stands in for Syncfusion.SfDataGrid.XForms.GridColumn and its kinds: what a column's cells show, and its title.
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Syncfusion.SfDataGrid.XForms
 {
@@ -76,7 +77,9 @@ namespace Syncfusion.SfDataGrid.XForms
 
         internal override View CreateCell()
         {
-            var made = CellTemplate?.CreateContent();
+#pragma warning disable CS0612 // IDataTemplate, obsolete, is the one public way to see that a template is empty
+            var made = ((IDataTemplate)CellTemplate)?.LoadTemplate == null ? null : CellTemplate.CreateContent();
+#pragma warning restore CS0612
             if (made is ViewCell cell)
             {
                 var view = cell.View;

@@ -82,7 +82,11 @@ namespace Syncfusion.SfDataGrid.XForms
             Rebuild();
         }
 
-        void OnColumnChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) => Rebuild();
+        void OnColumnChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != BindingContextProperty.PropertyName)
+                Rebuild();
+        }
 
         void Rebuild()
         {

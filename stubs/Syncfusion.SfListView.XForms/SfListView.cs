@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Syncfusion.ListView.XForms
 {
@@ -230,17 +231,24 @@ namespace Syncfusion.ListView.XForms
                 var tap = new TapGestureRecognizer();
                 tap.Tapped += (sender, e) => TapItem(item);
                 row.GestureRecognizers.Add(tap);
-                row.Children.Add(Create(ItemTemplate, item) ?? new Label { Text = item?.ToString() });
+                var content = ItemTemplate == null ? new Label { Text = item?.ToString() } : Create(ItemTemplate, item);
+                if (content != null)
+                    row.Children.Add(content);
                 _items.Add(item);
                 _parts.Add(row);
             }
         }
 
+        // The template's content (a ViewCell's view); nothing for an empty template.
         View Create(DataTemplate template, object item)
         {
             if (template is DataTemplateSelector selector)
                 template = selector.SelectTemplate(item, this);
-            var made = template?.CreateContent();
+#pragma warning disable CS0612 // IDataTemplate, obsolete, is the one public way to see that a template is empty
+            if (((IDataTemplate)template)?.LoadTemplate == null)
+#pragma warning restore CS0612
+                return null;
+            var made = template.CreateContent();
             if (made is ViewCell cell)
             {
                 var view = cell.View;

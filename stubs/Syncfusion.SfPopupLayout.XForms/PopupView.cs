@@ -1,6 +1,7 @@
 // Stands in for Syncfusion.XForms.PopupLayout.PopupView: the popup of an SfPopupLayout, its header and content made from templates; nothing is drawn.
 using System.Collections.Generic;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Syncfusion.XForms.PopupLayout
 {
@@ -18,17 +19,18 @@ namespace Syncfusion.XForms.PopupLayout
     public class PopupView : TemplatedView
     {
         public static readonly BindableProperty HeaderTemplateProperty = BindableProperty.Create(
-            nameof(HeaderTemplate), typeof(DataTemplate), typeof(PopupView), null, propertyChanged: (b, o, n) => ((PopupView)b).Rebuild());
+            nameof(HeaderTemplate), typeof(DataTemplate), typeof(PopupView), null, propertyChanged: (b, o, n) => ((PopupView)b).Reload());
 
         public static readonly BindableProperty ContentTemplateProperty = BindableProperty.Create(
-            nameof(ContentTemplate), typeof(DataTemplate), typeof(PopupView), null, propertyChanged: (b, o, n) => ((PopupView)b).Rebuild());
+            nameof(ContentTemplate), typeof(DataTemplate), typeof(PopupView), null, propertyChanged: (b, o, n) => ((PopupView)b).Reload());
 
         public static readonly BindableProperty ShowHeaderProperty = BindableProperty.Create(
-            nameof(ShowHeader), typeof(bool), typeof(PopupView), true, propertyChanged: (b, o, n) => ((PopupView)b).Rebuild());
+            nameof(ShowHeader), typeof(bool), typeof(PopupView), true, propertyChanged: (b, o, n) => ((PopupView)b).Reload());
 
         // The shown parts, the header (while ShowHeader) and then the content: the children of the one layout the template makes.
         // (Kept as a list, not as the layout itself, so the phone does not name the layout after this field.)
         readonly IList<View> _parts;
+        bool _loaded;
 
         public PopupView()
         {
@@ -73,8 +75,11 @@ namespace Syncfusion.XForms.PopupLayout
                 SetInheritedBindingContext(child, BindingContext);
         }
 
-        void Rebuild()
+        // The header and content are made when the popup is first shown, and again when shown after a template changes.
+        internal void Load()
         {
+            if (_loaded) return;
+            _loaded = true;
             _parts.Clear();
             if (ShowHeader && Create(HeaderTemplate) is View header)
                 _parts.Add(header);
@@ -82,11 +87,23 @@ namespace Syncfusion.XForms.PopupLayout
                 _parts.Add(content);
         }
 
+        void Reload()
+        {
+            _loaded = false;
+            if (Parent != null)
+                Load();
+        }
+
+        // The template's content (a ViewCell's view); nothing for an empty template.
         View Create(DataTemplate template)
         {
             if (template is DataTemplateSelector selector)
                 template = selector.SelectTemplate(BindingContext, this);
-            var made = template?.CreateContent();
+#pragma warning disable CS0612 // IDataTemplate, obsolete, is the one public way to see that a template is empty
+            if (((IDataTemplate)template)?.LoadTemplate == null)
+#pragma warning restore CS0612
+                return null;
+            var made = template.CreateContent();
             if (made is ViewCell cell)
             {
                 var view = cell.View;

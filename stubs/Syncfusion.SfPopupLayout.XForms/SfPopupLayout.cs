@@ -78,7 +78,7 @@ namespace Syncfusion.XForms.PopupLayout
         {
             var layout = (SfPopupLayout)bindable;
             if (oldValue != null && layout._parts.Remove((View)oldValue) && newValue != null)
-                layout._parts.Add((View)newValue);
+                layout.Open((PopupView)newValue);
         }
 
         static void OnIsOpenChanged(BindableObject bindable, object oldValue, object newValue)
@@ -87,9 +87,15 @@ namespace Syncfusion.XForms.PopupLayout
             var popup = layout.PopupView;
             if (popup == null) return;
             if ((bool)newValue)
-                layout._parts.Add(popup);
+                layout.Open(popup);
             else
                 layout._parts.Remove(popup);
+        }
+
+        void Open(PopupView popup)
+        {
+            _parts.Add(popup);
+            popup.Load();
         }
     }
 }
