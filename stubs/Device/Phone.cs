@@ -54,7 +54,7 @@ namespace PhoneStub
             Settle();
         }
 
-        public T Call<T>(Func<T> func) => _looper.InvokeAsync(func).GetAwaiter().GetResult();
+        public T Call<T>(Func<T> func) => _looper.IsCurrentThread ? func() : _looper.InvokeAsync(func).GetAwaiter().GetResult();
 
         /// <summary>Waits until the main thread is idle and no request is in flight, for a short while running.</summary>
         public void Settle(int maxMilliseconds = 15000)

@@ -63,7 +63,11 @@ namespace ServerStub
             var state = State.Load(dataPath);
             state.Log = log ? line => Console.WriteLine($"{DateTime.Now:HH:mm:ss.fff} {line}") : _ => { };
 
-            var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory, Args = Array.Empty<string>() });
+            var builder = WebApplication.CreateBuilder(new WebApplicationOptions
+            {
+                // No file watchers: a test process may start many servers.
+                ContentRootPath = AppContext.BaseDirectory, Args = new[] { "--hostBuilder:reloadConfigOnChange=false" }
+            });
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls(url);
             builder.Services.AddSingleton(state);
@@ -76,7 +80,15 @@ namespace ServerStub
 
             app.Use(async (ctx, next) =>
             {
-                await next();
+                try
+                {
+                    await next();
+                }
+                catch (Exception e)
+                {
+                    state.Log($"{ctx.Request.Method} {ctx.Request.Path}: {e}");
+                    throw;
+                }
                 state.Log($"{ctx.Request.Method} {ctx.Request.Path}{ctx.Request.QueryString} -> {ctx.Response.StatusCode}");
             });
             StockGateway.Map(app, state);
@@ -111,9 +123,9 @@ namespace ServerStub
             object Quote(string code) => st.Contract(code) is { } k ? new { k.Code, k.Price, k.High, k.Low, k.TotalQty, Info = st.Info(k) } : null;
 
             app.MapPost("/_admin/price", (HttpContext c) => Do(() =>
-                st.SetPrice(Q(c, "code"), State.Num(Q(c, "price")), long.TryParse(Q(c, "qty"), out var q) ? q : 0) ?? Quote(Q(c, "code"))));
+                (object)st.SetPrice(Q(c, "code"), State.Num(Q(c, "price")), long.TryParse(Q(c, "qty"), out var q) ? q : 0) ?? Quote(Q(c, "code"))));
             app.MapPost("/_admin/index", (HttpContext c) => Do(() =>
-                st.SetIndex(Q(c, "code"), State.Num(Q(c, "value"))) ?? st.Data.Indexes.First(i => i.Code.Equals(Q(c, "code"), StringComparison.OrdinalIgnoreCase) || i.Key == Q(c, "code"))));
+                (object)st.SetIndex(Q(c, "code"), State.Num(Q(c, "value"))) ?? st.Data.Indexes.First(i => i.Code.Equals(Q(c, "code"), StringComparison.OrdinalIgnoreCase) || i.Key == Q(c, "code"))));
             app.MapPost("/_admin/market", (HttpContext c) => Do(() =>
             {
                 if (string.IsNullOrWhiteSpace(Q(c, "status"))) return "status is missing";
@@ -188,6 +200,7 @@ namespace ServerStub
         public static readonly JsonSerializerOptions Options = new()
         {
             DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull,
+            IncludeFields = true,
             Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
         };
 

@@ -11,147 +11,78 @@ using System.Text.Json.Serialization;
 
 namespace ServerStub
 {
-    // ---- what data.json holds ----
+    // ---- what data.json holds (public fields: the seed is read with IncludeFields) ----
     public sealed class Seed
     {
-        public List<Account> Accounts { get; set; } = new();
-        public List<Contract> Contracts { get; set; } = new();
-        public List<IndexRow> Indexes { get; set; } = new();
-        public List<Stock> Stocks { get; set; } = new();
-        public List<ErrorRow> Errors { get; set; } = new();
-        public List<Notice> Notifications { get; set; } = new();
-        public Dictionary<string, string> Versions { get; set; } = new();
-        public Maintenance Maintenance { get; set; } = new();
-        public string Market { get; set; } = "O";
-        public Dictionary<string, string> Products { get; set; } = new();
-        public Dictionary<string, long> TransferFees { get; set; } = new();
-        public double TransferSeconds { get; set; }
-        public long FeePerContract { get; set; }
-        public double TaxRate { get; set; }
+        public List<Account> Accounts = new();
+        public List<Contract> Contracts = new();
+        public List<IndexRow> Indexes = new();
+        public List<Stock> Stocks = new();
+        public List<ErrorRow> Errors = new();
+        public List<Notice> Notifications = new();
+        public Dictionary<string, string> Versions = new(), Products = new();
+        public Maintenance Maintenance = new();
+        public string Market = "O";
+        public Dictionary<string, long> TransferFees = new();
+        public double TransferSeconds, TaxRate;
+        public long FeePerContract;
     }
 
     public sealed class Account
     {
-        public string ClientCode { get; set; }
-        public string Name { get; set; }
-        public string Password { get; set; }
-        public string TradingPassword { get; set; }
-        public bool FirstLogin { get; set; }
-        public bool TradingPassEveryOrder { get; set; }
-        public Cash Cash { get; set; } = new();
-        public List<Position> Positions { get; set; } = new();
-        public List<Template> Templates { get; set; } = new();
+        public string ClientCode, Name, Password, TradingPassword;
+        public bool FirstLogin, TradingPassEveryOrder;
+        public Cash Cash = new();
+        public List<Position> Positions = new();
+        public List<Template> Templates = new();
     }
 
     /// <summary>Stock = the stock account (CKCS), Deriv = the broker's futures account, Vsd = margin deposited at VSD.</summary>
-    public sealed class Cash
-    {
-        public long Stock { get; set; }
-        public long Deriv { get; set; }
-        public long Vsd { get; set; }
-    }
+    public sealed class Cash { public long Stock, Deriv, Vsd; }
 
     /// <summary>Net &gt; 0 is long, &lt; 0 short.</summary>
-    public sealed class Position
-    {
-        public string Code { get; set; }
-        public long Net { get; set; }
-        public double AvgPrice { get; set; }
-    }
+    public sealed class Position { public string Code; public long Net; public double AvgPrice; }
 
-    public sealed class Template
-    {
-        public long Score { get; set; }
-        public string OrderType { get; set; }
-        public string Symbol { get; set; }
-        public string Qty { get; set; }
-        public string Price { get; set; }
-        public string ProfitNo { get; set; }
-        public string LossNo { get; set; }
-        public string VarNo { get; set; }
-    }
+    public sealed class Template { public long Score; public string OrderType, Symbol, Qty, Price, ProfitNo, LossNo, VarNo; }
 
     public sealed class Contract
     {
-        public string Code { get; set; }
-        public string Alias { get; set; }
-        public string Maturity { get; set; }
-        public double Ref { get; set; }
-        public double Ceiling { get; set; }
-        public double Floor { get; set; }
-        public double Unit { get; set; }
-        public double Price { get; set; }
-        public double Open { get; set; }
-        public double High { get; set; }
-        public double Low { get; set; }
-        public long LastQty { get; set; }
-        public long TotalQty { get; set; }
-        public long OpenInterest { get; set; }
-        public double[][] Bids { get; set; } = Array.Empty<double[]>();
-        public double[][] Asks { get; set; } = Array.Empty<double[]>();
-        public long Limit { get; set; }
-        public double Multiplier { get; set; }
-        public double MarginRate { get; set; }
+        public string Code, Alias, Maturity;
+        public double Ref, Ceiling, Floor, Unit, Price, Open, High, Low, Multiplier, MarginRate;
+        public long LastQty, TotalQty, OpenInterest, Limit;
+        /// <summary>The best three levels, [price, quantity], best first.</summary>
+        public double[][] Bids = Array.Empty<double[]>(), Asks = Array.Empty<double[]>();
     }
 
     public sealed class IndexRow
     {
-        public string Code { get; set; }
-        public string Feed { get; set; }
-        /// <summary>The HNX feed's id (i41, i02 ...); the HSX feed uses Code.</summary>
-        public string Key { get; set; }
-        public double Ref { get; set; }
-        public double Value { get; set; }
-        public long Qty { get; set; }
-        public double Val { get; set; }
-        public int Up { get; set; }
-        public int Same { get; set; }
-        public int Down { get; set; }
+        /// <summary>Feed is hsx or hnx; Key is the HNX feed's id (i41, i02 ...), the HSX feed uses Code.</summary>
+        public string Code, Feed, Key;
+        public double Ref, Value, Val;
+        public long Qty;
+        public int Up, Same, Down;
         [JsonIgnore] public string FeedKey => Key ?? Code;
     }
 
     public sealed class Stock
     {
-        public string Code { get; set; }
-        public string Exchange { get; set; }
-        public List<string> Groups { get; set; } = new();
-        public double Ref { get; set; }
-        public double Price { get; set; }
-        public double Open { get; set; }
-        public double High { get; set; }
-        public double Low { get; set; }
-        public long Qty { get; set; }
+        public string Code, Exchange;
+        public List<string> Groups = new();
+        public double Ref, Price, Open, High, Low;
+        public long Qty;
     }
 
-    public sealed class ErrorRow
-    {
-        public int Id { get; set; }
-        public string Vn { get; set; }
-        public string En { get; set; }
-    }
+    public sealed class ErrorRow { public int Id; public string Vn, En; }
 
     public sealed class Notice
     {
-        public int Id { get; set; }
-        public string Client { get; set; } = "ALL";
-        public string Type { get; set; } = "1";
-        public double HoursAgo { get; set; }
-        public string Url { get; set; }
-        public string Title { get; set; }
-        public string TitleEn { get; set; }
-        public string Content { get; set; }
-        public string ContentEn { get; set; }
-        [JsonIgnore] public DateTime Schedule { get; set; }
+        public int Id;
+        public string Client = "ALL", Type = "1", Url, Title, TitleEn, Content, ContentEn;
+        public double HoursAgo;
+        [JsonIgnore] public DateTime Schedule;
     }
 
-    public sealed class Maintenance
-    {
-        public bool On { get; set; }
-        public string DescVN { get; set; }
-        public string DescEN { get; set; }
-        public string ToTime { get; set; }
-        public string ToDate { get; set; }
-    }
+    public sealed class Maintenance { public bool On; public string DescVN, DescEN, ToTime, ToDate; }
 
     // ---- what happens at run time ----
     public sealed class Session
@@ -213,11 +144,11 @@ namespace ServerStub
 
         public static State Load(string path)
         {
-            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+            if (string.IsNullOrEmpty(path) || !File.Exists(path)) throw new FileNotFoundException("the seed data.json is missing", path);
+            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, IncludeFields = true });
             var s = new State { Data = seed };
-            var now = s.Now();
             foreach (var n in seed.Notifications)
-                n.Schedule = now.AddHours(-n.HoursAgo).AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
+                n.Schedule = Whole(s.Now().AddHours(-n.HoursAgo));
             foreach (var t in seed.Accounts.SelectMany(a => a.Templates))
                 t.Score = s.NextId();
             return s;
@@ -233,6 +164,7 @@ namespace ServerStub
         public static string F(double d) => Math.Round(d, 4).ToString("0.####", Inv);
         public static double Num(string s) => double.TryParse((s ?? "").Replace(",", "."), NumberStyles.Float, Inv, out var d) ? d : double.NaN;
         static double OnTick(double price, double unit) => Math.Round(Math.Round(price / unit) * unit, 4);
+        static DateTime Whole(DateTime d) => d.AddTicks(-(d.Ticks % TimeSpan.TicksPerSecond));
         static string NewToken() => Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
 
         /// <summary>P = opening auction (ATO), A = closing auction (ATC), K/I/Z = closed, any other code = continuous (CMS).</summary>
@@ -553,6 +485,7 @@ namespace ServerStub
         {
             var c = Contract(code);
             if (c == null) return "unknown contract";
+            if (double.IsNaN(price)) return "price is missing";
             price = OnTick(price, c.Unit);
             if (price > c.Ceiling + 1e-9 || price < c.Floor - 1e-9) return $"the price must lie between {F(c.Floor)} and {F(c.Ceiling)}";
             var delta = price - c.Price;
@@ -574,6 +507,7 @@ namespace ServerStub
         {
             var ix = Data.Indexes.FirstOrDefault(i => string.Equals(i.Code, code, StringComparison.OrdinalIgnoreCase) || string.Equals(i.Key, code, StringComparison.OrdinalIgnoreCase));
             if (ix == null) return "unknown index";
+            if (double.IsNaN(value)) return "value is missing";
             ix.Value = Math.Round(value, 2);
             PushIndex(ix);
             return null;
@@ -719,7 +653,7 @@ namespace ServerStub
             {
                 Id = Data.Notifications.Select(x => x.Id).DefaultIfEmpty(0).Max() + 1, Client = string.IsNullOrWhiteSpace(client) ? "ALL" : client,
                 Type = string.IsNullOrWhiteSpace(type) ? "1" : type, Title = title, TitleEn = title, Content = content, ContentEn = content, Url = url,
-                Schedule = Now().AddTicks(-(Now().Ticks % TimeSpan.TicksPerSecond))
+                Schedule = Whole(Now())
             };
             Data.Notifications.Add(n);
             Log($"notification {n.Id} for {n.Client}: {title}");

@@ -1,5 +1,6 @@
 // Stands in for the broker's stock gateway (stock-gateway.example/sg/api/gateway/v1): login and sessions, passwords, notifications, versions, the maintenance notice.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using static ServerStub.Http;
@@ -70,7 +71,7 @@ namespace ServerStub
 
             g.Get("open/permission", c => Env(0, new
             {
-                Table = c.St.Data.Products.Select(p => new { PRODUCTTYPE = p.Key, STATUS = p.Value, product = p.Key, status = p.Value })
+                Table = c.St.Data.Products.Select(p => new Dictionary<string, string> { ["PRODUCTTYPE"] = p.Key, ["STATUS"] = p.Value, ["product"] = p.Key, ["status"] = p.Value })
             }));
 
             // ---- Cache (the stock gateway's own copies) ----

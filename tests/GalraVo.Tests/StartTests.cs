@@ -8,14 +8,14 @@ namespace GalraVo.Tests
         [Fact]
         public void App_starts_on_the_login_page_with_its_fields()
         {
-            var phone = TestPhone.Start();
+            using var phone = new TestPhone();
 
             var screen = phone.Screen();
 
             Assert.Contains("(LoginPage)", screen);
             Assert.Contains("[CustomEntry UserEntry]", screen);
             Assert.Contains("[CustomEntry PasswordEntry]", screen);
-            phone.Type("UserEntry", "C000123");
+            phone.Phone.Type("UserEntry", "C000123");
             Assert.Contains("[CustomEntry UserEntry] \"C000123\"", phone.Screen());
         }
     }
