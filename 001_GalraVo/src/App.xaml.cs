@@ -120,6 +120,30 @@ namespace GalraVo
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
+
+            // Notificaton, MoneyTransfer (with TransferHistory), Global, Login, Template, and the
+            // settings and password web pages.
+            containerRegistry.RegisterForNavigation<Views.Notificaton.NotiPage, ViewModels.Notificaton.NotiPageViewModel>("NotiPage");
+            containerRegistry.RegisterForNavigation<Views.Notificaton.OrderNotiPage, ViewModels.Notificaton.OrderNotiPageViewModel>("OrderNotiPage");
+            containerRegistry.RegisterForNavigation<Views.Notificaton.MoneyNotiPage, ViewModels.Notificaton.MoneyNotiPageViewModel>("MoneyNotiPage");
+            containerRegistry.RegisterForNavigation<Views.Notificaton.SettingNotiPage, ViewModels.Notificaton.SettingNotiPageViewModel>("SettingNotiPage");
+            containerRegistry.RegisterForNavigation<Views.MoneyTransfer.TransfersPage, ViewModels.MoneyTransfer.TransfersPageViewModel>("TransfersPage");
+            containerRegistry.RegisterForNavigation<Views.MoneyTransfer.TransferDetailPage, ViewModels.MoneyTransfer.TransferDetailPageViewModel>(AppSettings.TransferDetailPage);
+            containerRegistry.RegisterForNavigation<Views.MoneyTransfer.TransferHistory.MoneyTransferHisPage, ViewModels.MoneyTransfer.TransferHistory.MoneyTransferHisPageViewModel>(AppSettings.MoneyTransferHisPage);
+            containerRegistry.RegisterForNavigation<Views.MoneyTransfer.TransferHistory.DetailTransferHisPage, ViewModels.MoneyTransfer.TransferHistory.DetailTransferHisPageViewModel>("DetailTransferHisPage");
+            containerRegistry.RegisterForNavigation<Views.Global.NetworkErrorPopupPage, ViewModels.Global.NetworkErrorPopupPageViewModel>("NetworkErrorPopupPage");
+            containerRegistry.RegisterForNavigation<Views.Global.UpdateSystemPopupPage, ViewModels.Global.UpdateSystemPopupPageViewModel>("UpdateSystemPopupPage");
+            containerRegistry.RegisterForNavigation<Views.Login.ChangePassFirstPage2, ChangePassFirstPage2ViewModel>("ChangePassFirstPage2");
+            containerRegistry.RegisterForNavigation<Views.Login.UpdateAppPage, UpdateAppPageViewModel>("UpdateAppPage");
+            containerRegistry.RegisterForNavigation<Views.Template.CalendarPage, ViewModels.Template.CalendarPageViewModel>("CalendarPage");
+            containerRegistry.RegisterForNavigation<Views.Home.SettingPage, ViewModels.Home.SettingPageViewModel>("SettingPage");
+            containerRegistry.RegisterForNavigation<Views.PassWord.SettingPassWordPage, ViewModels.PassWord.SettingPassWordPageViewModel>("SettingPassWordPage");
+            containerRegistry.RegisterForNavigation<Views.Login.ChangePassPage, ChangePassPageViewModel>("ChangePassPage");
+            containerRegistry.RegisterForNavigation<Views.PassWord.ChangePassword, ViewModels.PassWord.ChangePasswordViewModel>("ChangePassword");
+            containerRegistry.RegisterForNavigation<Views.PassWord.TransactionPassPage, ViewModels.PassWord.TransactionPassPageViewModel>("TransactionPassPage");
+            containerRegistry.RegisterForNavigation<Views.PassWord.AdminTokenPage, ViewModels.PassWord.AdminTokenPageViewModel>("AdminTokenPage");
+            containerRegistry.RegisterForNavigation<Views.Feedback.FeedbackPage, ViewModels.Feedback.FeedbackPageViewModel>("FeedbackPage");
+            containerRegistry.RegisterForNavigation<Views.Login.AccountInfoPage, AccountInfoPageViewModel>("AccountInfoPage");
         }
     }
 }

@@ -236,6 +236,8 @@ namespace PhoneStub
                     return activity.IsRunning ? "running" : null;
                 case TextCell cell:
                     return Quote(cell.Text) + (string.IsNullOrEmpty(cell.Detail) ? "" : " " + Quote(cell.Detail));
+                case WebView web:
+                    return web.Source is UrlWebViewSource url ? "url " + url.Url : null;
             }
             var type = element.GetType();
             foreach (var property in new[] { "Text", "IsChecked", "IsToggled", "Value", "SelectedItem" })

@@ -74,7 +74,8 @@ namespace Xamarin.Forms
             public Task<System.IO.Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
                 Http.GetStreamAsync(uri, cancellationToken);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            // Xamarin.Forms asks for it as soon as an image source names a uri (UriImageSource's cache).
+            public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneStorageFile();
 
             public void OpenUriAction(Uri uri) => Console.WriteLine("[phone] opens browser: " + uri);
 
@@ -92,6 +93,36 @@ namespace Xamarin.Forms
 
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
                 new SizeRequest(new Size(Math.Min(widthConstraint, 100), Math.Min(heightConstraint, 20)));
+        }
+
+        /// <summary>The app's isolated storage: the folder &lt;phone&gt;/isolated.</summary>
+        private sealed class PhoneStorageFile : IIsolatedStorageFile
+        {
+            private static string Full(string path)
+            {
+                var root = Path.Combine(Context.PhoneDirectory, "isolated");
+                Directory.CreateDirectory(root);
+                return Path.Combine(root, path.TrimStart('/', '\\'));
+            }
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                Directory.CreateDirectory(Full(path));
+                return Task.CompletedTask;
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) =>
+                Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path)), TimeSpan.Zero));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         private sealed class LooperTicker : Ticker

@@ -21,11 +21,13 @@ namespace GalraVo.Views.Notificaton
 
         protected override void OnAppearing()
         {
-            var app = Application.Current as App;
+            // Xamarin.Forms' Application: the iOSSpecific namespace has an Application too.
+            var app = Xamarin.Forms.Application.Current as App;
             base.OnAppearing();
             DependencyService.Get<IOrientationHandler>().ForcePortrait();
 
-            if (app.Page == CurrentPage.Watchlist)
+            // The enum member is spelt WatchList.
+            if (app.Page == CurrentPage.WatchList)
             {
                 app.IsWatchlist = true;
             }

@@ -7,19 +7,16 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Notificaton
 {
-    [XamlCompilation(options: XamlCompilationOptions.Compile)]
-    public class OrderNotiPage : ContentPage
+    // The rest of OrderNotiPage (its constructor and [XamlCompilation]) is in OrderNotiPage.xaml.cs;
+    // this part was a second, non-partial declaration with its own constructor and an
+    // [XamlCompilation(options: ...)] that does not compile (the parameter is not named options).
+    public partial class OrderNotiPage : ContentPage
     {
         private SfSwitch Switch1;
         private SfSwitch Switch2;
         private SfSwitch Switch3;
         private SfSwitch Switch4;
         private SfSwitch Switch5;
-
-        public OrderNotiPage()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

@@ -1,5 +1,6 @@
 using GalraVo.Controls;
 using GalraVo.Helpers;
+using GalraVo.ViewModels.Template;
 using Syncfusion.SfCalendar.XForms;
 using Xamarin.Forms;
 using static GalraVo.Configurations.AppConstants;
@@ -27,8 +28,10 @@ namespace GalraVo.Views.Template
                 SelectedDayTextColor = Color.FromHex("#FFFFFF"),
                 PreviousMonthTextColor = Color.FromHex("#C9C9C9"),
                 TodaySelectionBackgroundColor = Color.FromHex("#50B748"),
-                DayCellFontFamily = (string)(OnPlatform<string>)Application.Current.Resources["FontFamilyRegular"],
-                DayHeaderFontFamily = (string)(OnPlatform<string>)Application.Current.Resources["FontFamilyRegular"],
+                // The resource is a plain string (App.xaml), not an OnPlatform<string>: that cast
+                // threw an InvalidCastException.
+                DayCellFontFamily = (string)Application.Current.Resources["FontFamilyRegular"],
+                DayHeaderFontFamily = (string)Application.Current.Resources["FontFamilyRegular"],
 
                 MonthLabelSettings = new MonthLabelSettings
                 {

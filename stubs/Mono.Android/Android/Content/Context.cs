@@ -7,6 +7,7 @@ namespace Android.Content
     public abstract class Context
     {
         public const string InputMethodService = "input_method";
+        public const string NotificationService = "notification";
 
         /// <summary>The app's package, as its manifest names it.</summary>
         internal const string AppPackageName = "com.fennevo.welvivel";
@@ -38,13 +39,15 @@ namespace Android.Content
 
         public virtual PM.PackageManager PackageManager => Packages;
 
-        /// <summary>The system service of that name (here only the input method manager), or null.</summary>
+        /// <summary>The system service of that name (here only the input method and notification managers), or null.</summary>
         public virtual Java.Lang.Object GetSystemService(string name) =>
-            name == InputMethodService ? Android.Views.InputMethods.InputMethodManager.Phone : null;
+            name == InputMethodService ? Android.Views.InputMethods.InputMethodManager.Phone
+            : name == NotificationService ? Android.App.NotificationManager.Phone
+            : (Java.Lang.Object)null;
 
         /// <summary>
         /// Starts the installed activity that handles the intent. Nothing is drawn: the phone writes
-        /// what opens ("[phone] opens store: ...", "[phone] opens browser: ...") to its screen, the
+        /// what opens ("[phone] opens store: ...", "[phone] opens browser: ...", "[phone] opens settings: ...") to its screen, the
         /// console. Throws when no app on the phone handles the intent, as Android does.
         /// </summary>
         public virtual void StartActivity(Intent intent)

@@ -1,4 +1,4 @@
-// Stands in for the Android API (Mono.Android): android.content.pm.PackageManager, the phone's installed apps: the app itself, the store and a browser.
+// Stands in for the Android API (Mono.Android): android.content.pm.PackageManager, the phone's installed apps: the app itself, the store, a browser and the settings app.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -10,6 +10,7 @@ namespace Android.Content.PM
     {
         private static readonly ComponentName Store = new ComponentName("com.android.vending", "com.android.vending.AssetBrowserActivity");
         private static readonly ComponentName Browser = new ComponentName("com.android.chrome", "com.google.android.apps.chrome.Main");
+        private static readonly ComponentName Settings = new ComponentName("com.android.settings", "com.android.settings.Settings$AppNotificationSettingsActivity");
 
         internal PackageManager()
         {
@@ -29,10 +30,13 @@ namespace Android.Content.PM
         /// <summary>
         /// The activity that handles the intent and what the phone shows when it starts, or null:
         /// store links (market://details?id=..., https://play.google.com/store/apps/...) open the
-        /// store, other http(s) URLs the browser; no other app is installed.
+        /// store, other http(s) URLs the browser, an app's notification settings the settings app;
+        /// no other app is installed.
         /// </summary>
         internal (ComponentName Component, string Opens)? Resolve(Intent intent)
         {
+            if (intent.Action == Android.Provider.Settings.ActionAppNotificationSettings)
+                return (Settings, "opens settings: notifications of " + (intent.GetStringExtra(Android.Provider.Settings.ExtraAppPackage) ?? "?"));
             var data = intent.Data;
             if (intent.Action != Intent.ActionView || data == null)
                 return null;
