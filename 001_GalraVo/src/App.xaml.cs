@@ -27,7 +27,15 @@ using GalraVo.Services.Transfer;
 using GalraVo.Services.UpdateSystem;
 using GalraVo.Services.Version;
 using GalraVo.ViewModels.Login;
+using GalraVo.ViewModels.Order;
+using GalraVo.ViewModels.Order.ModifyOrder;
+using GalraVo.ViewModels.OrderHistory;
+using GalraVo.ViewModels.TodayOrders;
 using GalraVo.Views;
+using GalraVo.Views.Order;
+using GalraVo.Views.Order.ModifyOrder;
+using GalraVo.Views.OrderHistory;
+using GalraVo.Views.TodayOrders;
 using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
@@ -120,6 +128,17 @@ namespace GalraVo
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
+
+            // Views/Order (with Order/ModifyOrder), Views/OrderHistory, Views/TodayOrders
+            containerRegistry.RegisterForNavigation<PlaceOrderPage, PlaceOrderPageViewModel>("PlaceOrderPage");
+            containerRegistry.RegisterForNavigation<ModifyOrderPage, ModifyOrderPageViewModel>("ModifyOrderPage");
+            containerRegistry.RegisterForNavigation<AddOrderTemplateView, AddOrderTemplateViewViewModel>("AddOrderTemplateView");
+            containerRegistry.RegisterForNavigation<DetailOrderTemplateView, DetailOrderTemplateViewViewModel>("DetailOrderTemplateView");
+            containerRegistry.RegisterForNavigation<DetailCancelPage, DetailCancelPageViewModel>("DetailCancelPage");
+            containerRegistry.RegisterForNavigation<DetailModifyPage, DetailModifyPageViewModel>("DetailModifyPage");
+            containerRegistry.RegisterForNavigation<DetailOrderPage, DetailOrderPageViewModel>(nameof(DetailOrderPage));
+            containerRegistry.RegisterForNavigation<TodayOrdersPage, TodayOrdersPageViewModel>("TodayOrdersPage");
+            containerRegistry.RegisterForNavigation<OrderHistoryPage, OrderHistoryPageViewModel>("OrderHistoryPage");
         }
     }
 }

@@ -8,6 +8,11 @@ namespace GalraVo.Models.Dto
     /// </summary>
     public class OrderHistoryObj
     {
+        public string DateTime { get; set; }
+        public string Symbol { get; set; }
+        public string OrderType { get; set; }
+        public string ConditionType { get; set; }
+        public string OrderStatus { get; set; }
         public string BuySell { get; set; }
         public string Quantity { get; set; }
         public string Price { get; set; }

@@ -5,6 +5,8 @@ namespace GalraVo.Models.Dto
     /// </summary>
     public class TodayOrdersDto
     {
+        public string Symbol { get; set; }
+        public string Price { get; set; }
         public string BuySell { get; set; }
         public string Quantity { get; set; }
         public string RemainingQty { get; set; }

@@ -8,6 +8,8 @@ namespace GalraVo.Models.Dto
     /// </summary>
     public class TradedResultHistory
     {
+        public string TradeDate { get; set; }
+        public string Symbol { get; set; }
         public string BuySell { get; set; }
         public string Quantity { get; set; }
         public string Price { get; set; }

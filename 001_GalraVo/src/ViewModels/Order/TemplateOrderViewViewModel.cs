@@ -295,15 +295,15 @@ namespace GalraVo.ViewModels.Order
         /// </summary>
         public async void MoveTo(int oldTemplate, int newTemplate)
         {
-            // The move is applied to a copy, and it is OrderTemplateListExtend, not this copy,
-            // that is passed to UpdateListTemplate.
+            // The move is applied to a copy, and that copy is what UpdateListTemplate saves (the
+            // unmoved OrderTemplateListExtend was saved before, so a drag changed nothing).
             _cacheListUpdate = new ObservableCollection<OrderTemplateModelExtend>(OrderTemplateListExtend.ToList());
             if (_cacheListUpdate != null && _cacheListUpdate.Any())
             {
                 Syncfusion.Data.Extensions.FunctionalExtensions.MoveTo(_cacheListUpdate, oldTemplate, newTemplate);
             }
 
-            await UpdateListTemplate(OrderTemplateListExtend);
+            await UpdateListTemplate(_cacheListUpdate);
             await GetListOrderTemplate(true);
         }
 

@@ -1,4 +1,3 @@
-using FullSolution.Models.Protobuf.Request;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.XForms.ComboBox;

@@ -12,6 +12,8 @@ namespace GalraVo.Views.Order
         public AddOrderTemplateView()
         {
             InitializeComponent();
+            // The price suggestions' rows come from CreateItemTemplate (AddOrderTemplateView.2).
+            PriceSuggestionListView.ItemTemplate = CreateItemTemplate();
         }
 
         private void PriceEntry_Focused(object sender, FocusEventArgs e)

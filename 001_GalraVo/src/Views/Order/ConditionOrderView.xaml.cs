@@ -1,4 +1,5 @@
 using System;
+using GalraVo.Configurations;
 using static GalraVo.Configurations.AppConstants;
 using GalraVo.Helpers;
 using GalraVo.ViewModels.Condition;
@@ -49,7 +50,7 @@ namespace GalraVo.Views.Order
         /// <summary>
         /// Any selection change resets the form, even one made from the view model.
         /// </summary>
-        private void ConditionTypeCombobox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void ConditionTypeCombobox_OnSelectionChanged(object sender, Syncfusion.XForms.ComboBox.SelectionChangedEventArgs e)
         {
             (BindingContext as PlaceOrderPageViewModel)?.ConditionOrderVM?.ResetPage();
         }

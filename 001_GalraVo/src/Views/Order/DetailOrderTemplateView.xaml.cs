@@ -7,14 +7,8 @@ using GalraVo.Helpers;
 
 namespace GalraVo.Views.Order
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DetailOrderTemplateView : PopupPage
     {
-        public DetailOrderTemplateView()
-        {
-            InitializeComponent();
-        }
-
         protected override void OnAppearing()
         {
             base.OnAppearing();

@@ -155,8 +155,10 @@ namespace GalraVo.Views.Order
             {
                 MessagingCenter.Subscribe<App>(Application.Current as App, "ConditionOrderFocusPassword", (sender) =>
                 {
-                    var view = conditionOrderView as View;
-                    var passwordEntry = (Entry)view.FindByName("PasswordEntry");
+                    // The entry is named inside the ConditionOrderView this container holds; its
+                    // own FindByName would look in the order view's names instead.
+                    var view = (conditionOrderView as ContentView)?.Content;
+                    var passwordEntry = (Entry)view?.FindByName("PasswordEntry");
                     // Focus is posted to the main thread because the message may be sent from
                     // another thread.
                     Device.BeginInvokeOnMainThread(() =>
@@ -167,8 +169,8 @@ namespace GalraVo.Views.Order
 
                 MessagingCenter.Subscribe<App>(Application.Current as App, "RequestFocusActivateTriggerPrice", (sender) =>
                 {
-                    var view = conditionOrderView as View;
-                    var entry = (Entry)view.FindByName("ActivateTriggerPriceEntry");
+                    var view = (conditionOrderView as ContentView)?.Content;
+                    var entry = (Entry)view?.FindByName("ActivateTriggerPriceEntry");
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         entry?.Focus();

@@ -1,11 +1,5 @@
-using GalraVo.Extensions;
-using GalraVo.Helpers.OutsideAnimation;
-using GalraVo.Model;
 using GalraVo.Models;
-using GalraVo.Services.Portfolio;
-using GalraVo.Services.Stock;
 using GalraVo.ViewModels.Order;
-using GalraVo.Views.Base;
 using GalraVo.Views.Template;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -17,18 +11,8 @@ using System.Reactive.Subjects;
 using PopupPage = Rg.Plugins.Popup.Pages.PopupPage;
 using Xamarin.CommunityToolkit.UI.Views;
 using GalraVo.Controls;
-using GalraVo.Views.Order.Templates;
 using GalraVo.Helpers;
-using GalraVo.Services.Authenticate;
-using GalraVo.Services.Connection;
-using GalraVo.Events.Command;
-using GalraVo.Events.ViewCommunication;
-using GalraVo.Services.Logging;
 using DryIoc;
-using GalraVo.Services.Event;
-using GalraVo.Services.CountDown;
-using GalraVo.Events.ExternalCommunication;
-using GalraVo.Enums;
 
 namespace GalraVo.Views.Order
 {

@@ -7,6 +7,8 @@ namespace GalraVo.Views.Order
     {
         private sealed partial class DepthLevelsTemplate
         {
+            internal PlaceOrderView root;
+
             /// <summary>
             /// Builds the view for one template item, a 2x2 grid of tappable depth cells, each
             /// bound to a StockObject on the binding context.
@@ -19,7 +21,7 @@ namespace GalraVo.Views.Order
                     Setters =
                     {
                         new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal },
-                        new Setter { Property = Layout.PaddingProperty, Value = new Thickness(15, 6) },
+                        new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(15, 6) },
                         new Setter { Property = StackLayout.SpacingProperty, Value = 10d }
                     }
                 });

@@ -1,5 +1,3 @@
-using GalraVo.Helpers.Constants;
-using GalraVo.Helpers.Transitional;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
@@ -21,6 +19,10 @@ namespace GalraVo.Views.Order
 		    // Set after InitializeComponent, since RecentlyQuantityListView only exists once the
 		    // XAML has loaded.
 		    RecentlyQuantityListView.ItemTemplate = CreateRecentlyQuantityItemTemplate();
+		    // The contract list and the depth levels 2 and 3 are built by the template
+		    // builders beside this file.
+		    ListStockListView.ItemTemplate = CreateListStockItemTemplate();
+		    Expander.ContentTemplate = new DataTemplate(new DepthLevelsTemplate { root = this }.LoadDataTemplate);
 	    }
 
 	    private DataTemplate CreateRecentlyQuantityItemTemplate()

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Order
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlaceOrderView : ContentView
     {
-        public PlaceOrderView()
-        {
-            InitializeComponent();
-        }
-
         void ClickItemListStock_Tapped(object sender, System.EventArgs e)
         {
 

@@ -3,10 +3,6 @@ using GalraVo.ViewModels.Order;
 using System.Reactive.Linq;
 using GalraVo.ViewModels.Sliders.ModifyOrder;
 using static GalraVo.Configurations.AppConstants;
-using GalraVo.Views.BottomBar;
-using GalraVo.ViewModels.BottomBar;
-using GalraVo.ViewModels.Sliders.ConditionOrder;
-using GalraVo.ViewModels.Sliders.TemplateOrder;
 using Xamarin.CommunityToolkit.UI.Views;
 using System.Reactive.Disposables;
 using Xamarin.Forms;
@@ -254,5 +250,163 @@ namespace GalraVo.Views.Order
         {
             ChangeBackGroundTimer(timechange, FramePrice, Xamarin.Forms.Color.Transparent, ColorConstants.ColorFlickering);
         }
+
+        #region Members the code above calls (defined nowhere before)
+        private PlaceOrderPageViewModel _viewModel;
+        private bool _isFirstConditionView;
+        private bool _isFirstTemplateView;
+        private bool _isMethodLocked;
+
+        /// <summary>
+        /// Seconds a tapped field stays highlighted.
+        /// </summary>
+        private readonly double timechange = 0.1;
+
+        // The quick panel's drag: the direction of the last move, the panel's Y when the drag
+        // started, its three resting places (top, middle, bottom) and where it rests now.
+        private int direction;
+        private double layoutBoundsHeight;
+        private double layoutPropHeightMin;
+        private double layoutProHeightMedium;
+        private double layoutPropHeightMax;
+        private double PreProY;
+
+        // Android moves the panel by TranslationY instead: its lowest offset and the time a move takes.
+        private double _translateYMax;
+        private double PrevtransY;
+        private readonly uint _during = 250;
+
+        private void SetValuePropY()
+        {
+            layoutPropHeightMin = 50;
+            layoutProHeightMedium = Math.Max(layoutPropHeightMin, this.Height - 330);
+            layoutPropHeightMax = Math.Max(layoutProHeightMedium, this.Height - 50);
+        }
+
+        private void SetValueTranslateY()
+        {
+            _translateYMax = Math.Max(0, this.Height - 50);
+        }
+
+        /// <summary>
+        /// Runs the action unless one ran less than the given seconds ago.
+        /// </summary>
+        private void MethodLockedSync(Action action, int seconds)
+        {
+            if (_isMethodLocked)
+                return;
+            _isMethodLocked = true;
+            action();
+            Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(seconds), () =>
+            {
+                _isMethodLocked = false;
+                return false;
+            });
+        }
+
+        /// <summary>
+        /// iOS drags the panel by its Y constraint (PanGestureRecognizer_iOS).
+        /// </summary>
+        private void InitializeObservables()
+        {
+            if (Xamarin.Forms.Device.RuntimePlatform != Xamarin.Forms.Device.iOS)
+                return;
+            EventSubscriptions.Add(Observable.FromEventPattern<PanUpdatedEventArgs>(
+                    handler => SlidePanGesture.PanUpdated += handler,
+                    handler => SlidePanGesture.PanUpdated -= handler)
+                .Subscribe(PanGestureRecognizer_iOS));
+        }
+
+        /// <summary>
+        /// Android drags the panel by its TranslationY, between 0 (open) and _translateYMax (closed).
+        /// </summary>
+        private void RegisterTranslateSlider()
+        {
+            if (Xamarin.Forms.Device.RuntimePlatform != Xamarin.Forms.Device.Android)
+                return;
+            SlidePanGesture.PanUpdated -= SlidePanGesture_PanUpdated;
+            SlidePanGesture.PanUpdated += SlidePanGesture_PanUpdated;
+        }
+
+        private void UnRegisterTranslateSlide()
+        {
+            SlidePanGesture.PanUpdated -= SlidePanGesture_PanUpdated;
+        }
+
+        private void SlidePanGesture_PanUpdated(object sender, PanUpdatedEventArgs e)
+        {
+            SetValueTranslateY();
+            switch (e.StatusType)
+            {
+                case GestureStatus.Running:
+                    SlidePanel.TranslationY = Math.Min(_translateYMax, Math.Max(0, PrevtransY + e.TotalY));
+                    break;
+                case GestureStatus.Completed:
+                case GestureStatus.Canceled:
+                    PrevtransY = SlidePanel.TranslationY;
+                    BackGroundSlidePanel.IsVisible = PrevtransY < _translateYMax;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The page's money bar button: the open menu and contract list close.
+        /// </summary>
+        public void MoneyBarVisibilityChanged()
+        {
+            if (BindingContext is PlaceOrderPageViewModel vm)
+            {
+                vm.IsShowMenuLayout = false;
+                vm.IsShowListStock = false;
+            }
+        }
+
+        public void ClickIconMenu_Tapped()
+        {
+            if (BindingContext is PlaceOrderPageViewModel vm)
+            {
+                vm.IsShowMenuLayout = !vm.IsShowMenuLayout;
+            }
+        }
+
+        /// <summary>
+        /// The view model asks for the password or quantity entry when either is missing or wrong;
+        /// PlaceOrderPage drops these when its tab is left.
+        /// </summary>
+        public void RegisterMessagingCenter()
+        {
+            MessagingCenter.Subscribe<App>(Application.Current as App, ParameterConstant.OrderpageRequestFocusPassword, (sender) =>
+            {
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => PasswordEntry?.Focus());
+            });
+            MessagingCenter.Subscribe<App>(Application.Current as App, ParameterConstant.OrderpageRequestFocusQuantity, (sender) =>
+            {
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => QuantityEntry?.Focus());
+            });
+        }
+
+        private void RecentlyQuantity_OnTapped(object sender, EventArgs e)
+        {
+            ChangeBackGroundTimer(timechange, FrameQuantity, Xamarin.Forms.Color.Transparent, ColorConstants.ColorFlickering);
+        }
+
+        /// <summary>
+        /// A depth price or quantity that changes flashes its cell.
+        /// </summary>
+        private void WatchList_OnPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (sender is Xamarin.Forms.Label lbl)
+            {
+                if (lbl.Parent is StackLayout stacklayout)
+                {
+                    GalraVo.Helpers.BackgroundColorChangerHelper.SetBackgroundColorChange(sender, e, stacklayout, true);
+                }
+                else
+                {
+                    GalraVo.Helpers.BackgroundColorChangerHelper.SetBackgroundColorChange(sender, e, null, false);
+                }
+            }
+        }
+        #endregion
     }
 }

@@ -1,5 +1,3 @@
-using GalraVo.Behaviors;
-using GalraVo.I18N;
 using GalraVo.Models;
 using GalraVo.ViewModels;
 using RestSharp;
@@ -13,14 +11,17 @@ namespace GalraVo.Views.Order
 {
     public partial class TemplateOrderView : ContentView
     {
+        private SfListView OrderTemplateListView;
+        private DataTemplate RightSwipeTemplate;
+
         public TemplateOrderView()
         {
             InitializeComponent();
-            BindingContext = new TemplateOrderViewModel();
-
-            // Runs after the view model is set, so anything it reads from bindings is already
-            // there.
-            SetLBitems();
+            // The BindingContext is the one PlaceOrderView passes down, the PlaceOrderPageViewModel
+            // whose TemplateOrderVM the bindings below and the drag handler read. (A
+            // TemplateOrderViewModel set here had no TemplateOrderVM for those paths, and made the
+            // drag handler's cast fail; SetLBitems, called here, exists nowhere: the header's texts
+            // come from HeaderTemplateLoader.)
             OrderTemplateListView.DataSource.DataSourceChanged += DataSource_DataSourceChanged;
 
         }
@@ -91,16 +92,14 @@ namespace GalraVo.Views.Order
                 SelectionBackgroundColor = Color.White,
                 SwipeOffset = 70
             };
-            OrderTemplateListView.SetBinding(VisualElement.HeightRequestProperty, "HeightListTemplate");
+            OrderTemplateListView.SetBinding(VisualElement.HeightRequestProperty, "TemplateOrderVM.HeightListTemplate");
             OrderTemplateListView.ItemDragging += OrderTemplateListView_ItemDragging;
             OrderTemplateListView.SetBinding(SfListView.ItemsSourceProperty, "TemplateOrderVM.OrderTemplateListExtend", BindingMode.OneWay);
             OrderTemplateListView.SwipeReset += OrderTemplateListView_SwipeReset;
             OrderTemplateListView.Swiping += OrderTemplateListView_Swiping;
 
-            var rightSwipeLoader = new RightSwipeTemplateLoader();
-            RightSwipeTemplate = new DataTemplate(rightSwipeLoader.LoadDataTemplate);
-            rightSwipeLoader.parentValues = new object[] { RightSwipeTemplate, OrderTemplateListView, rootLayout, this };
-            rightSwipeLoader.root = this;
+            // The swipe cell and the row are built by CreateRightSwipeCell and CreateOrderTemplateItem.
+            RightSwipeTemplate = new DataTemplate(CreateRightSwipeCell);
             OrderTemplateListView.RightSwipeTemplate = RightSwipeTemplate;
 
             var headerLoader = new HeaderTemplateLoader();
@@ -109,11 +108,7 @@ namespace GalraVo.Views.Order
             headerLoader.root = this;
             OrderTemplateListView.HeaderTemplate = headerTemplate;
 
-            var itemLoader = new ItemTemplateLoader();
-            var itemTemplate = new DataTemplate(itemLoader.LoadDataTemplate);
-            itemLoader.parentValues = new object[] { itemTemplate, OrderTemplateListView, rootLayout, this };
-            itemLoader.root = this;
-            OrderTemplateListView.ItemTemplate = itemTemplate;
+            OrderTemplateListView.ItemTemplate = new DataTemplate(CreateOrderTemplateItem);
 
             rootLayout.Children.Add(OrderTemplateListView);
             Content = rootLayout;

@@ -7,17 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Order
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TemplateOrderView : ContentView
     {
-        public TemplateOrderView()
-        {
-            InitializeComponent();
-            // TemplateOrderVM is assigned before the swipe cell binds to
-            // BindingContext.TemplateOrderVM.DeleteCommand, so the path resolves on this view.
-            BindingContext = TemplateOrderVM = new TemplateOrderViewModel();
-        }
-
         public event EventHandler OnItemSelectionChanged;
 
         private void SfListView_SelectionChanged(object sender, Syncfusion.ListView.XForms.ItemSelectionChangedEventArgs e)

@@ -9,6 +9,9 @@ namespace GalraVo.Views.Order
     {
 		private sealed partial class HeaderTemplateLoader
 		{
+			internal object[] parentValues;
+			internal TemplateOrderView root;
+
 			internal object LoadDataTemplate()
 			{
 				// Builds the eight-column header; the fifth column (index 4) is 1.2 times as wide

@@ -8,15 +8,8 @@ using Syncfusion.SfDataGrid.XForms;
 
 namespace GalraVo.Views.Order
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TemplateOrderView : ContentView
     {        
-        public TemplateOrderView()
-        {
-            
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one row of the template list; column indices below must stay in step with the
         /// eight column definitions.

@@ -10,11 +10,6 @@ namespace GalraVo.Views.Order
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TemplateOrderView : ContentView
     {
-        public TemplateOrderView()
-        {
-            InitializeComponent();
-        }
-
         #region TemplateOrder Events
 
         /// <summary>

@@ -10,6 +10,8 @@ namespace GalraVo.Views.Order.ModifyOrder
     {
         private sealed partial class cf
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var cell = new ViewCell();
@@ -92,7 +94,7 @@ namespace GalraVo.Views.Order.ModifyOrder
                 var layoutButton = CreateColumnLayout(3);
                 // Registered in the cell's own name scope, so every row created from this template
                 // gets its own "layoutButton".
-                nameScope.RegisterName("layoutButton", layoutButton);
+                ((INameScope)nameScope).RegisterName("layoutButton", layoutButton);
                 // Sets the StyleId to the registered name only when none was set, so an existing
                 // StyleId is kept.
                 if (layoutButton.StyleId == null)

@@ -8,6 +8,8 @@ namespace GalraVo.Views.Order.ModifyOrder {
         
         private sealed partial class cg {
             
+            internal object[] parentValues;
+
             internal object LoadDataTemplate() {
                 var cell = new ViewCell();
                 var grid = new Grid {

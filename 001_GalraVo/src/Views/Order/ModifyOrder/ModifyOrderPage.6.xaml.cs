@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Order.ModifyOrder
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ModifyOrderPage : ContentPage
     {
-        public ModifyOrderPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// The factory runs once per template instantiation, so each MoneyBarView gets its own name
         /// scope and binding rather than sharing state across instances.

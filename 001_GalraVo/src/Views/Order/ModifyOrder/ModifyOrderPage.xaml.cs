@@ -1,5 +1,6 @@
 using System;
 
+using GalraVo.Models.Dto.Sliders.Pending;
 using GalraVo.ViewModels.Order.ModifyOrder;
 
 using IntelliAbb.Xamarin.Controls;
@@ -19,6 +20,22 @@ namespace GalraVo.Views.Order.ModifyOrder
             // Must follow InitializeComponent, which creates MenuLayout; the pop-up menu starts
             // hidden.
             MenuLayout.IsVisible = false;
+            // Sell orders get the row cf builds, buy orders the one cg builds; both reach the view
+            // model through the page, which is named "Page".
+            PendingOrderListView.ItemTemplate = new PendingOrderTemplateSelector
+            {
+                SellTemplate = new DataTemplate(new cf { parentValues = new object[] { this } }.LoadDataTemplate),
+                BuyTemplate = new DataTemplate(new cg { parentValues = new object[] { this } }.LoadDataTemplate)
+            };
+        }
+
+        private sealed class PendingOrderTemplateSelector : DataTemplateSelector
+        {
+            public DataTemplate BuyTemplate { get; set; }
+            public DataTemplate SellTemplate { get; set; }
+
+            protected override DataTemplate OnSelectTemplate(object item, BindableObject container) =>
+                (item as PendingOrderExtend)?.IsBuy == true ? BuyTemplate : SellTemplate;
         }
 
         private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
