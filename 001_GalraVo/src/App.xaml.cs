@@ -26,8 +26,10 @@ using GalraVo.Services.RestApiService;
 using GalraVo.Services.Transfer;
 using GalraVo.Services.UpdateSystem;
 using GalraVo.Services.Version;
+using GalraVo.ViewModels.AccountManagement;
 using GalraVo.ViewModels.Login;
 using GalraVo.Views;
+using GalraVo.Views.AccountManagement;
 using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
@@ -120,6 +122,8 @@ namespace GalraVo
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<AccountManagementPage, AccountManagementPageViewModel>();
+            containerRegistry.RegisterForNavigation<ClosePositionPage, ClosePositionPageViewModel>();
         }
     }
 }

@@ -1,12 +1,13 @@
 using static GalraVo.Configurations.AppConstants;
+using GalraVo.Helpers;
 using GalraVo.Infrastructure;
+using GalraVo.Models.Dto;
 using GalraVo.Models.Dto.Sliders;
 using GalraVo.Models.Dto.Sliders.Pending;
 using GalraVo.Resources;
 using GalraVo.Services.Order;
 using GalraVo.Services.Report;
 using GalraVo.ViewModels.Sliders.ModifyOrder;
-using GalraVo.Views.Sliders;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
@@ -37,6 +38,7 @@ namespace GalraVo.ViewModels.Sliders
     private Timer _reLoadDataPosition;
     private List<PendingOrderExtend> _listPendingOrderAll;
     private List<PendingOrderExtend> _listPendingOrder;
+    private List<PositionsDto> openPositions = new List<PositionsDto>();
 
     public bool IsLoading
     {
@@ -54,6 +56,16 @@ namespace GalraVo.ViewModels.Sliders
     {
       get { return closePositionVM; }
       set { SetProperty(ref closePositionVM, value); }
+    }
+
+    /// <summary>
+    /// The account's open positions (the positions report, less the GB05 contracts that are never
+    /// shown), listed by the close-position view; each can be closed, or all at once.
+    /// </summary>
+    public List<PositionsDto> OpenPositions
+    {
+      get { return openPositions; }
+      set { SetProperty(ref openPositions, value); }
     }
 
     public ICommand PlaceSellOrderCommand { get; set; }
@@ -124,6 +136,9 @@ namespace GalraVo.ViewModels.Sliders
       PlaceBuyOrderCommand = new DelegateCommand<PositionDto>(PlaceBuyOrder);
 
       ShowErrorCancelCommand = new DelegateCommand<PendingOrderExtend>(ShowErrorCancel);
+
+      CloseOnePositionCommand = new DelegateCommand<PositionsDto>(CloseOnePosition);
+      CloseAllPositionCommand = new DelegateCommand(CloseAllPosition);
 
       IsShowCarouselView = true;
 
@@ -274,6 +289,7 @@ namespace GalraVo.ViewModels.Sliders
       await PendingOrderVM.GetAutoListPendingOrder("1");
       IsShowModifyOrder = false;
       IsShowCancelOrder = false;
+      IsShowClosePosition = false;
       IsShowCarouselView = !IsShowCarouselView;
       IsLoading = false;
     }
@@ -288,6 +304,7 @@ namespace GalraVo.ViewModels.Sliders
 
       IsLoading = true;
       await ClosePositionVM.GetPositionAsync();
+      await GetOpenPositions();
       await PendingOrderVM.GetAutoListPendingOrder("0");
       IsLoading = false;
     }
@@ -306,6 +323,7 @@ namespace GalraVo.ViewModels.Sliders
 
       IsLoading = true;
       await ClosePositionVM.GetPositionAsync();
+      await GetOpenPositions();
       await PendingOrderVM.GetAutoListPendingOrder("0");
       IsLoading = false;
     }
@@ -402,7 +420,84 @@ namespace GalraVo.ViewModels.Sliders
 
       IsLoading = true;
       await ClosePositionVM.GetPositionAsync();
+      await GetOpenPositions();
       IsLoading = false;
+    }
+
+    /// <summary>
+    /// Reloads OpenPositions from the positions report (the one the account-management positions
+    /// tab reads). A failed load keeps the list that was shown.
+    /// </summary>
+    private async Task GetOpenPositions()
+    {
+      try
+      {
+        var result = await _reportService.GetPositionsMarginAsync();
+        if (result != null)
+        {
+          OpenPositions = result.Table1 == null
+            ? new List<PositionsDto>()
+            : result.Table1.Where(x => !x.StockCode.Contains("GB05") && x.IsShowClosePosition).ToList();
+        }
+      }
+      catch (Exception ex)
+      {
+        CrashesHelper.TrackError(ex);
+      }
+    }
+
+    /// <summary>
+    /// Closes one open position: its opposite order goes to the confirm view, which asks for the
+    /// trading password and sends it (OrderClosePostionCommand). A failed send alerts at once.
+    /// </summary>
+    private async void CloseOnePosition(PositionsDto position)
+    {
+      if (IsLoading || position == null || !position.IsShowClosePosition)
+      {
+        return;
+      }
+
+      IsLoading = true;
+      await ShowConfirmClosePosition(() => ClosePositionVM.ClosePosition(position));
+      IsLoading = false;
+    }
+
+    /// <summary>
+    /// Closes every open position: one opposite order each goes to the confirm view; with nothing
+    /// open, the "no data" alert shows instead.
+    /// </summary>
+    private async void CloseAllPosition()
+    {
+      if (IsLoading)
+      {
+        return;
+      }
+
+      IsLoading = true;
+      var positions = OpenPositions?.Where(x => x.IsShowClosePosition).ToList();
+      if (positions != null && positions.Any())
+      {
+        await ShowConfirmClosePosition(() => ClosePositionVM.ClosePositionAccountManagement(positions));
+      }
+      else
+      {
+        await _pageDialogService.DisplayAlertAsync(AppResources._1001, AppResources._1250, "OK");
+      }
+      IsLoading = false;
+    }
+
+    /// <summary>
+    /// Starts a fresh list of orders to confirm (with the account's one-time password mode) and
+    /// switches from the carousel to the confirm view, as cancel and modify do.
+    /// </summary>
+    private async Task ShowConfirmClosePosition(Action addOrders)
+    {
+      ClosePositionVM.ListPosition.Clear();
+      ClosePositionVM.ResetData();
+      await ClosePositionVM.GetAccountInfo();
+      addOrders();
+      IsShowClosePosition = !IsShowClosePosition;
+      IsShowCarouselView = !IsShowCarouselView;
     }
 
 

@@ -13,9 +13,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 namespace GalraVo.Views.AccountManagement {
-	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/AccountManagement/ClosePositionPage.xaml")]
-	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class ClosePositionPage : PopupPage {
+		// The named elements of the layout (no .xaml generates them: the layout is built below).
+		private SfListView Page;
+		private Label textPw;
+		private CustomEntry entryPassword;
+
 		/// <summary>
 		/// Resources is assigned first because StaticResource reads it, and the templates and
 		/// selector are stored in it.
@@ -29,16 +32,12 @@ namespace GalraVo.Views.AccountManagement {
 			labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = PlatformValue(13d, Device.GetNamedSize(NamedSize.Small, typeof(Label))) });
 			resources.Add(labelStyle);
 
-			var sellTemplate = new DataTemplate();
-			var sellTemplateLoader = new dv { root = this };
-			sellTemplateLoader.parentValues = new object[] { sellTemplate, resources, this };
-			((IDataTemplate)sellTemplate).LoadTemplate = sellTemplateLoader.LoadDataTemplate;
+			// A sell row (GenerateCellCloseRequest) and a buy row (LoadPositionTemplate) of the
+			// orders that close the positions.
+			var sellTemplate = new DataTemplate(GenerateCellCloseRequest);
 			resources.Add("sellTemplate", sellTemplate);
 
-			var buyTemplate = new DataTemplate();
-			var buyTemplateLoader = new dw { root = this };
-			buyTemplateLoader.parentValues = new object[] { buyTemplate, resources, this };
-			((IDataTemplate)buyTemplate).LoadTemplate = buyTemplateLoader.LoadDataTemplate;
+			var buyTemplate = new DataTemplate(LoadPositionTemplate);
 			resources.Add("buyTemplate", buyTemplate);
 
 			var positionTemplateSelector = new PositionTemplateSelector {
@@ -146,7 +145,6 @@ namespace GalraVo.Views.AccountManagement {
 				Margin = new Thickness(0),
 				ItemSize = 40,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
-				SelectedItem = "ListView_ItemSelected",
 				SelectionBackgroundColor = Color.Transparent,
 				ItemTemplate = positionTemplateSelector,
 				VerticalOptions = LayoutOptions.FillAndExpand,
@@ -156,6 +154,7 @@ namespace GalraVo.Views.AccountManagement {
 			Grid.SetColumn(Page, 0);
 			Grid.SetColumnSpan(Page, 3);
 			Page.SetBinding(SfListView.ItemsSourceProperty, "ClosePositionVM.ListPosition");
+			Page.SelectionChanged += ListView_ItemSelected;
 			bodyGrid.Children.Add(Page);
 
 			textPw = new Label {

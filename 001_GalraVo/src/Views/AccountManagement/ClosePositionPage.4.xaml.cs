@@ -7,34 +7,18 @@ using GalraVo.Services;
 using GalraVo.Views.Login;
 using System.Net.Http;
 using GalraVo.Helpers;
-using GalraVo.Models.OrderServices;
 using GalraVo.Models;
 
 namespace GalraVo.Views.AccountManagement
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClosePositionPage : PopupPage
     {
-        #region atributes
-        AccountManagementService accountManagementService = DependencyService.Get<AccountManagementService>();
-        #endregion
-        public ClosePositionPage()
-        {
-            InitializeComponent();
-        }
 
         public DataTemplate CloseRequestTemplate
         {
             // Every read of this property builds a new DataTemplate, and the template calls the
             // generator once for each cell it creates.
             get { return new DataTemplate(() => GenerateCellCloseRequest()); }
-        }
-
-        static string Translate(string key)
-        {
-            // This reuses the XAML TranslateExtension from code with no service provider and casts
-            // the result to string.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
         }
 
         ViewCell GenerateCellCloseRequest()
@@ -162,13 +146,13 @@ namespace GalraVo.Views.AccountManagement
             {
                 Margin = new Thickness(0, 0, 5, 0),
                 HorizontalOptions = LayoutOptions.EndAndExpand,
-                Text = " ",
+                // Closing orders go at the market price, as in the buy row.
+                Text = Translate("1263"),
                 TextColor = (Color)Application.Current.Resources["ColorPriceDown"],
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
 
-            // While IsPricePosition does not match "True", the label keeps the single-space text
-            // set above. The setter swaps in the text for key 1263 only for matching rows.
+            // A row whose IsPricePosition is "True" shows the same text (1263).
             DataTrigger triggerBalance = new DataTrigger(typeof(Label))
             {
                 Binding = new Binding("IsPricePosition", BindingMode.Default),

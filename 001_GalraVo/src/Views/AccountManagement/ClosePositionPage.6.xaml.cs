@@ -175,15 +175,6 @@ namespace GalraVo.Views.AccountManagement
         }
 
         /// <summary>
-        /// ProvideValue is called with a null service provider, so the translation is resolved once
-        /// when the cell is built and does not follow later language changes.
-        /// </summary>
-        private static string Translate(string key)
-        {
-            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
-        }
-
-        /// <summary>
         /// A key is looked up in the page's own resources first and falls back to the application
         /// resources; if it exists in neither, the indexer on Application.Current.Resources throws
         /// rather than returning null.

@@ -60,7 +60,7 @@ namespace GalraVo.Views.AccountManagement
             MessagingCenter.Unsubscribe<ClosePositionViewModel>(this, AppConstants.StatusEntryFocus.FocusPassword);
         }
 
-        private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void ListView_ItemSelected(object sender, ItemSelectionChangedEventArgs e)
         {
             var listView = sender as SfListView;
             if (listView != null)
@@ -71,10 +71,14 @@ namespace GalraVo.Views.AccountManagement
 
         }
 
+        /// <summary>
+        /// A tap outside the popup goes back once, through BackgroundClicked
+        /// (PopupPage_BackgroundClicked); going back closes the popup, so it is not closed again
+        /// here (a second GoBackOrder would leave the page under it too).
+        /// </summary>
         protected override bool OnBackgroundClicked()
         {
-            ((ClosePositionPageViewModel)BindingContext)?.GoBackOrder();
-            return base.OnBackgroundClicked();
+            return false;
         }
 
         private void PopupPage_BackgroundClicked(object sender, EventArgs e)

@@ -1,25 +1,20 @@
-using Xamarin.Essentials;
-using GalraVo.Localize;
-using GalraVo.ViewModels;
-using Xamarin.CommunityToolkit.UI.Views;
 using static Xamarin.Forms.Device;
-using GalraVo.Views.AccountManagement;
 using GalraVo.Views.Template;
 using GalraVo.Controls;
 using Xamarin.Forms;
 using GalraVo.Helpers;
-using GalraVo.ViewModels.AccountManagement;
-using GalraVo.Views.OrderManagement;
-using Syncfusion.ListView.XForms.Control;
 using Syncfusion.ListView.XForms;
-using Rg.Plugins.Popup.Services;
-using Rg.Plugins.Popup.Pages;
-using DryIoc;
 
 namespace GalraVo.Views.AccountManagement
 {
     public partial class PositionsView : ContentView
     {
+        // The named elements of the layout (the .xaml, which would generate them, is not built:
+        // the layout is built below).
+        private StackLayout LayoutPosition;
+        private SfListView listPositions;
+        private SfListView list;
+
         /// <summary>
         /// Builds the view in code; the fields assigned at the end (LayoutPosition, listPositions,
         /// list) stay null until this runs, so handlers touching them must not fire earlier.
@@ -169,14 +164,7 @@ namespace GalraVo.Views.AccountManagement
             positionResources.Add(positionLabelStyle);
             positionList.Resources = positionResources;
 
-            var positionTemplate = new DataTemplate();
-            var positionTemplateLoader = new dx
-            {
-                parentValues = new object[] { positionTemplate, positionList, positionLayout, content, scroll, root, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)positionTemplate).LoadTemplate = positionTemplateLoader.LoadDataTemplate;
-            positionList.ItemTemplate = positionTemplate;
+            positionList.ItemTemplate = new DataTemplate(() => LoadOpenPositionRow(positionList));
             positionLayout.Children.Add(positionList);
             content.Children.Add(positionLayout);
 
@@ -202,7 +190,8 @@ namespace GalraVo.Views.AccountManagement
             };
             availableList.SetBinding(SfListView.ItemsSourceProperty, "ClosePositionVM.ListPositionAvail");
             availableList.PropertyChanged += Page_PropertyChanged;
-            availableList.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("35"));
+            // Rows of 35, as the row template and Page_PropertyChanged count them.
+            availableList.ItemSize = 35;
 
             var availableLabelStyle = new Style(typeof(Label));
             availableLabelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = RuntimePlatform == iOS ? 14d : 15d });
@@ -226,7 +215,7 @@ namespace GalraVo.Views.AccountManagement
             availableList.HeaderTemplate = availableHeaderTemplate;
 
             var availableItemTemplate = new DataTemplate();
-            var availableItemLoader = new dz
+            var availableItemLoader = new PositionItemTemplate
             {
                 parentValues = new object[] { availableItemTemplate, availableList, content, scroll, root, this },
                 root = this
@@ -253,8 +242,101 @@ namespace GalraVo.Views.AccountManagement
             LayoutPosition = positionLayout;
             listPositions = positionList;
             list = availableList;
+            // The available-position rows find their commands through the element named "list".
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("list", availableList);
 
             Content = root;
+        }
+
+        /// <summary>
+        /// One open-position row (the row template of PositionsView.xaml, built in code): symbol,
+        /// open buy over open sell, pending buy over pending sell, unrealised profit or loss, and
+        /// a close button (only where something is open) that sends the row to the list's
+        /// ClosePositionCommand.
+        /// </summary>
+        private static View LoadOpenPositionRow(SfListView owner)
+        {
+            var money = (IValueConverter)FindResource("StringToMoney");
+            var grid = new Grid { Padding = new Thickness(0), ColumnSpacing = 0, RowSpacing = 0 };
+            var gridLength = new GridLengthTypeConverter();
+            foreach (var width in new[] { "1.4*", "*", "*", "2*", "*" })
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)gridLength.ConvertFromInvariantString(width) });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0.5) });
+
+            var symbol = new Label { HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
+            symbol.SetBinding(Label.TextProperty, "StockCode");
+            grid.Children.Add(symbol, 0, 0);
+
+            grid.Children.Add(BuySellPair("OpenBuy", "OpenSell", money), 1, 0);
+            grid.Children.Add(BuySellPair("PendingBuy", "PendingSell", money), 2, 0);
+
+            var loss = new Label
+            {
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                TextColor = (Color)FindResource("ColorTextBlackGray")
+            };
+            loss.SetBinding(Label.TextProperty, new Binding("VMLoss", converter: money));
+            grid.Children.Add(loss, 3, 0);
+
+            var close = new Button
+            {
+                BackgroundColor = (Color)FindResource("ColorFENNEVOBlue"),
+                Margin = new Thickness(0, 0, 10, 0),
+                Padding = new Thickness(0),
+                CornerRadius = 12,
+                FontFamily = (string)FindResource("FontFamilyRegular"),
+                FontSize = RuntimePlatform == iOS ? 12 : 11,
+                HeightRequest = 25,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                Text = TranslateText("1153"),
+                TextColor = Color.White,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                WidthRequest = 60
+            };
+            close.SetBinding(Button.CommandProperty, new Binding("BindingContext.ClosePositionCommand", source: owner));
+            close.SetBinding(Button.CommandParameterProperty, ".");
+            close.SetBinding(IsVisibleProperty, "IsShowClosePosition");
+            grid.Children.Add(close, 4, 0);
+
+            var separator = new BoxView
+            {
+                BackgroundColor = (Color)FindResource("ColorFENNEVOLightGray"),
+                HeightRequest = 0.5,
+                HorizontalOptions = LayoutOptions.FillAndExpand
+            };
+            grid.Children.Add(separator, 0, 5, 1, 2);
+            return grid;
+        }
+
+        /// <summary>
+        /// A buy quantity (green) above a sell quantity (red).
+        /// </summary>
+        private static Grid BuySellPair(string buyPath, string sellPath, IValueConverter money)
+        {
+            var pair = new Grid { RowSpacing = 0 };
+            pair.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            pair.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            var buy = new Label
+            {
+                TextColor = (Color)FindResource("ColorFENNEVOBuyGreen"),
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.CenterAndExpand
+            };
+            buy.SetBinding(Label.TextProperty, new Binding(buyPath, converter: money));
+            pair.Children.Add(buy, 0, 0);
+            var sell = new Label
+            {
+                TextColor = (Color)FindResource("ColorFENNEVOSellRed"),
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.CenterAndExpand
+            };
+            sell.SetBinding(Label.TextProperty, new Binding(sellPath, converter: money));
+            pair.Children.Add(sell, 0, 1);
+            return pair;
         }
 
         private static object FindResource(string key)

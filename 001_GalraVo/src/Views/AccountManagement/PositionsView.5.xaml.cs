@@ -2,22 +2,17 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GalraVo.ViewModels;
 using GalraVo.Helpers;
-using Syncfusion.XForms.DataGrid;
-using Syncfusion.Data.Extensions;
-using Syncfusion.Data.Extensions.ComponentModel;
 
 namespace GalraVo.Views.AccountManagement
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PositionsView : ContentView
     {
-        public PositionsView()        
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class dy
         {
+            // The template's parents, nearest first, and the view (set by InitializeComponent).
+            internal object[] parentValues;
+            internal PositionsView root;
+
             /// <summary>
             /// Builds the positions header as a three-row grid: a top divider, the caption row and
             /// a bottom divider. It returns object so that it can act as a DataTemplate loader.

@@ -4,11 +4,14 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.AccountManagement
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PositionsView : Xamarin.Forms.ContentView
     {
         private sealed partial class PositionItemTemplate
         {
+            // The template's parents, nearest first, and the view (set by InitializeComponent).
+            internal object[] parentValues;
+            internal PositionsView root;
+
             /// <summary>
             /// Builds one list row in code: symbol, tappable max-buy and max-sell quantities, then
             /// a 1-unit separator row beneath all three columns.

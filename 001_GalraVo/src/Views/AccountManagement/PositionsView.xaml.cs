@@ -19,10 +19,10 @@ public partial class PositionsView : ContentView
 
     private void Page_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-        // Height is 35 per row plus a fixed 74, so 3 positions give 179.
+        // Height is 35 per row plus a fixed 74, so 3 positions give 179 (and no list, 74).
         if (e.PropertyName == "ItemsSource")
             (sender as SfListView).HeightRequest =
-                ((sender as SfListView).ItemsSource as List<PositionDto>).Count *
+                (((sender as SfListView).ItemsSource as List<PositionDto>)?.Count ?? 0) *
                 35 + 74;
     }
 

@@ -1,5 +1,3 @@
-using GalraVo.Models.AccountManagement;
-using GalraVo.Models.Common;
 using GalraVo.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Sliders.ModifyOrder
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CancelOrderView : ContentView
     {
         public CancelOrderView()
@@ -20,6 +19,10 @@ namespace GalraVo.Views.Sliders.ModifyOrder
 
         private sealed partial class OrderRowTemplate
         {
+            // The template's parents, nearest first, and the view (set by InitializeComponent).
+            internal object[] parentValues;
+            internal CancelOrderView root;
+
             internal object LoadDataTemplate()
             {
                 var cell = new ViewCell();
@@ -88,7 +91,7 @@ namespace GalraVo.Views.Sliders.ModifyOrder
                 var layoutButton = CreateColumnLayout(3);
                 // Registering in the cell's own name scope lets this price column be found by name
                 // per row, since every row builds its own scope.
-                nameScope.RegisterName("layoutButton", layoutButton);
+                ((INameScope)nameScope).RegisterName("layoutButton", layoutButton);
                 // StyleId is set only when it is still empty, so a value given earlier is kept.
                 if (layoutButton.StyleId == null)
                 {

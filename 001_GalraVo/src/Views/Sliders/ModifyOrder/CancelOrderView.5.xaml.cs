@@ -6,13 +6,8 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 namespace GalraVo.Views.Sliders.ModifyOrder
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CancelOrderView : ContentView
     {
-      public CancelOrderView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Resources in this view take precedence over application resources; a key found in

@@ -7,6 +7,19 @@ namespace GalraVo.Views.Sliders.ModifyOrder
 {
     public partial class CancelOrderView : ContentView
     {
+        // The view itself under its name "Page" (the .xaml, which would generate it, holds only
+        // that name and is not built: the layout is built below).
+        private ContentView Page;
+
+        /// <summary>
+        /// Clears the selection, so a tapped row does not stay highlighted and can be tapped again.
+        /// </summary>
+        private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (sender is ListView listView && e.SelectedItem != null)
+                listView.SelectedItem = null;
+        }
+
         /// <summary>
         /// Builds the view in code; bindings resolve against the inherited BindingContext.
         /// </summary>
@@ -35,20 +48,16 @@ namespace GalraVo.Views.Sliders.ModifyOrder
             labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = smallFontSize });
             resources.Add(labelStyle);
 
+            // A sell row (OrderRowTemplate) and a buy row (LoadOrderItemCell) of a pending order.
             var sellTemplate = new DataTemplate();
-            ((IDataTemplate)sellTemplate).LoadTemplate = new SellTemplateLoader
+            ((IDataTemplate)sellTemplate).LoadTemplate = new OrderRowTemplate
             {
                 parentValues = new object[] { sellTemplate, resources, this },
                 root = this
             }.LoadDataTemplate;
             resources.Add("sellTemplate", sellTemplate);
 
-            var buyTemplate = new DataTemplate();
-            ((IDataTemplate)buyTemplate).LoadTemplate = new BuyTemplateLoader
-            {
-                parentValues = new object[] { buyTemplate, resources, this },
-                root = this
-            }.LoadDataTemplate;
+            var buyTemplate = new DataTemplate(LoadOrderItemCell);
             resources.Add("buyTemplate", buyTemplate);
 
             var positionTemplateSelector = new PositionTemplateSelector

@@ -5,20 +5,22 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Sliders.ModifyOrder
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PendingOrderView : ContentView
     {
-        public PendingOrderView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds in code the whole view, including the buy and sell row templates the selector
         /// picks between by order side.
         /// </summary>
         private void InitializeComponent()
         {
+            // The rows reach the view model's commands through the view, registered as "Page".
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("Page", this);
+            if (StyleId == null)
+                StyleId = "Page";
+            Page = this;
+
             var resources = new ResourceDictionary();
 
             var labelStyle = new Style(typeof(Label));
@@ -31,10 +33,16 @@ namespace GalraVo.Views.Sliders.ModifyOrder
             buttonStyle.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = OnPlatformValue(12d, 11d) });
             resources.Add(buttonStyle);
 
-            var sellTemplate = new DataTemplate(CreateSellTemplateCell);
+            // A sell row (CreatePendingOrderCell) and a buy row (ba) of a pending order.
+            var sellTemplate = new DataTemplate(CreatePendingOrderCell);
             resources.Add("sellTemplate", sellTemplate);
 
-            var buyTemplate = new DataTemplate(CreateBuyTemplateCell);
+            var buyTemplate = new DataTemplate();
+            ((Xamarin.Forms.Internals.IDataTemplate)buyTemplate).LoadTemplate = new ba
+            {
+                parentValues = new object[] { buyTemplate, resources, this },
+                root = this
+            }.LoadDataTemplate;
             resources.Add("buyTemplate", buyTemplate);
 
             var positionTemplateSelector = new PositionTemplateSelector

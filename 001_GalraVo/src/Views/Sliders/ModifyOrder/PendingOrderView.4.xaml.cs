@@ -201,15 +201,6 @@ namespace GalraVo.Views.Sliders.ModifyOrder
         }
 
         /// <summary>
-        /// ProvideValue is called with no service provider, so the text is fixed when the cell is
-        /// built.
-        /// </summary>
-        private static string Translate(string key)
-        {
-            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
-        }
-
-        /// <summary>
         /// A resource defined on this view wins over an application-wide one with the same key. If
         /// the key is missing from both, the application dictionary's indexer throws instead of
         /// returning null.

@@ -9,6 +9,10 @@ namespace GalraVo.Views.Sliders.ModifyOrder
 	{
 		private sealed partial class ba
 		{
+			// The template's parents, nearest first, and the view (set by InitializeComponent).
+			internal object[] parentValues;
+			internal PendingOrderView root;
+
 			internal object LoadDataTemplate()
 			{
 				var cell = new ViewCell();
@@ -80,7 +84,7 @@ namespace GalraVo.Views.Sliders.ModifyOrder
 				var layoutButton = CreateColumnLayout(3);
 				// The name is registered in the cell's own scope, so every row gets its own
 				// "layoutButton" without clashing with other rows.
-				nameScope.RegisterName("layoutButton", layoutButton);
+				((INameScope)nameScope).RegisterName("layoutButton", layoutButton);
 				if (layoutButton.StyleId == null)
 					layoutButton.StyleId = "layoutButton";
 

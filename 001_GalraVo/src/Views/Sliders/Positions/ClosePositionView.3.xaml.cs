@@ -1,19 +1,27 @@
 using GalraVo.Helpers;
-using GalraVo.Models.App;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Sliders.Positions
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClosePositionView : ContentView
     {
+        /// <summary>
+        /// Looks in this view's resources (which hold only its styles and templates), then in the
+        /// application's; a key in neither throws.
+        /// </summary>
+        private object FindResource(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return value;
+            return Application.Current.Resources[key];
+        }
+
        /// <summary>
-       /// The new modifier hides an inherited member of the same name. Calls made through the base
-       /// type do not reach this method.
+       /// The row of a short position: symbol, side, quantity and a button that closes it.
        /// </summary>
-       new DataTemplate DataTemplateLoad()
+       DataTemplate DataTemplateLoad()
         {
             // This factory runs for every cell the list creates. Each Resources lookup happens
             // again per cell, and a missing key throws at that point rather than when the page
@@ -54,18 +62,18 @@ namespace GalraVo.Views.Sliders.Positions
                 // BindingContext.
                 var Label = new Label
                 {
-                    TextColor = (Color)this.Resources["ColorPriceDown"],
+                    TextColor = (Color)FindResource("ColorPriceDown"),
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand
                 };
-                Label.SetBinding(Xamarin.Forms.Label.TextProperty, new Xamarin.Forms.Binding() { Path = nameof(ContractSymbol.Symbol) });
+                Label.SetBinding(Xamarin.Forms.Label.TextProperty, new Xamarin.Forms.Binding() { Path = "Symbol" });
 
                 layoutButton.Children.Add(Label);
                 //divider
                 var vLabel = new BoxView
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand,
-                    BackgroundColor = (Color)this.Resources["ColorFENNEVOLightGray"],
+                    BackgroundColor = (Color)FindResource("ColorFENNEVOLightGray"),
                     WidthRequest=0.5,
                     HorizontalOptions=LayoutOptions.End
                 };
@@ -85,7 +93,7 @@ namespace GalraVo.Views.Sliders.Positions
                 var LabelEntry = new Label
                 {
                     Text = (string)((IMarkupExtension)new TranslateExtension { Text = "1122" }).ProvideValue(null),
-                    TextColor = (Color)this.Resources["ColorPriceDown"],
+                    TextColor = (Color)FindResource("ColorPriceDown"),
                     HorizontalOptions = LayoutOptions.EndAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     Margin = new OnPlatform<Thickness> { iOS = new Thickness(0, 0, 5, 0), Android = new Thickness(0, 0, 10, 0) }
@@ -96,7 +104,7 @@ namespace GalraVo.Views.Sliders.Positions
                 var vLabelEntry = new BoxView
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand,
-                    BackgroundColor = (Color)this.Resources["ColorFENNEVOLightGray"],
+                    BackgroundColor = (Color)FindResource("ColorFENNEVOLightGray"),
                     WidthRequest = 0.5,
                     HorizontalOptions = LayoutOptions.End
                 };
@@ -115,21 +123,21 @@ namespace GalraVo.Views.Sliders.Positions
 
                 var LabelQty = new Label
                 {
-                    TextColor = (Color)this.Resources["ColorPriceDown"],
+                    TextColor = (Color)FindResource("ColorPriceDown"),
                     HorizontalOptions = LayoutOptions.EndAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     Margin = new OnPlatform<Thickness> { iOS = new Thickness(0, 0, 5, 0), Android = new Thickness(0, 0, 10, 0) }
                 };
                 // Quantity is shown through the StringToMoney converter taken from this view's
                 // resources, so its formatting follows that converter, not the raw value.
-                LabelQty.SetBinding(Xamarin.Forms.Label.TextProperty, new Xamarin.Forms.Binding() { Path = nameof(ContractSymbol.Quantity), Converter = (Xamarin.Forms.IValueConverter)this.Resources["StringToMoney"] });
+                LabelQty.SetBinding(Xamarin.Forms.Label.TextProperty, new Xamarin.Forms.Binding() { Path = "Quantity", Converter = (Xamarin.Forms.IValueConverter)FindResource("StringToMoney") });
 
                 layoutLabel.Children.Add(LabelQty);
 
                 var vLabelPrice = new BoxView
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand,
-                    BackgroundColor = (Color)this.Resources["ColorFENNEVOLightGray"],
+                    BackgroundColor = (Color)FindResource("ColorFENNEVOLightGray"),
                     WidthRequest = 0.5,
                     HorizontalOptions = LayoutOptions.End
                 };
@@ -154,7 +162,7 @@ namespace GalraVo.Views.Sliders.Positions
                     CornerRadius = 12,
                     HeightRequest = 25,
                     WidthRequest = 60,
-                    BackgroundColor = (Color)this.Resources["ColorPriceUp"],
+                    BackgroundColor = (Color)FindResource("ColorPriceUp"),
                     Padding = new Thickness(2),
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
@@ -179,7 +187,7 @@ namespace GalraVo.Views.Sliders.Positions
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Margin = new Thickness(0),
-                    BackgroundColor = (Color)this.Resources["ColorFENNEVOLightGray"],
+                    BackgroundColor = (Color)FindResource("ColorFENNEVOLightGray"),
                     HeightRequest = 0.5
                 };
 

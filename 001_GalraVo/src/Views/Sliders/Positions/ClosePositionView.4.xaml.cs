@@ -1,13 +1,8 @@
-using GalraVo.Models.Sliders;
-using GalraVo.ViewModels.Sliders.Positions;
-using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.UI.Views;
+using GalraVo.ViewModels.Sliders;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Sliders.Positions
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClosePositionView : ContentView
     {
         /// <summary>
@@ -16,7 +11,7 @@ namespace GalraVo.Views.Sliders.Positions
         /// </summary>
         public static readonly BindableProperty AllSaveCommandProperty = BindableProperty.Create(
             nameof(AllSaveCommand),
-            typeof(Command<CommonClosePositionViewModel>),
+            typeof(Command<ClosePositionViewModel>),
             typeof(ClosePositionView),
             null,
             defaultBindingMode: BindingMode.TwoWay);
@@ -24,9 +19,9 @@ namespace GalraVo.Views.Sliders.Positions
         /// <summary>
         /// The hosting page sets this command to save every close-position entry at once.
         /// </summary>
-        public Command<CommonClosePositionViewModel> AllSaveCommand
+        public Command<ClosePositionViewModel> AllSaveCommand
         {
-            get => (Command<CommonClosePositionViewModel>)GetValue(AllSaveCommandProperty);
+            get => (Command<ClosePositionViewModel>)GetValue(AllSaveCommandProperty);
             set => SetValue(AllSaveCommandProperty, value);
         }
     }

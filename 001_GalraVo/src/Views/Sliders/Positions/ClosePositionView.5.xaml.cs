@@ -11,6 +11,10 @@ namespace GalraVo.Views.Sliders.Positions
 	{
 		private sealed partial class au
 		{
+			// The template's parents, nearest first, and the view (set by the constructor).
+			internal object[] parentValues;
+			internal ClosePositionView root;
+
 			/// <summary>
 			/// Builds one row: symbol, caption, formatted quantity and a close button across four
 			/// star columns (3:2:2:3), with a 1-unit second row for the bottom divider.

@@ -9,6 +9,18 @@ namespace GalraVo.Views.Sliders.Positions
         public ClosePositionView()
         {
             InitializeComponent();
+
+            // The .xaml holds the selector with two empty templates: the rows are built in code,
+            // a short position's by DataTemplateLoad and a long position's by au.
+            var selector = (PositionTemplateSelector)Resources["positionTemplateSelector"];
+            selector.SellTemplate = DataTemplateLoad();
+            var buyTemplate = new DataTemplate();
+            ((Xamarin.Forms.Internals.IDataTemplate)buyTemplate).LoadTemplate = new au
+            {
+                parentValues = new object[] { buyTemplate, Resources, this },
+                root = this
+            }.LoadDataTemplate;
+            selector.BuyTemplate = buyTemplate;
         }
 
         /// <summary>

@@ -8,15 +8,11 @@ namespace GalraVo.Views.Sliders.Positions
 {
     public partial class ConfirmClosePositionView : ContentView
     {
-        /// <summary>
-        /// Builds the close-positions panel in code; the view model must expose ClosePositionVM and
-        /// the commands.
-        /// </summary>
-        public ConfirmClosePositionView()
-        {
-            InitializeComponent();
-
-        }
+        // The named elements of the layout (the .xaml, which holds only a row template, is not
+        // built: the layout is built below).
+        private ContentView Page;
+        private Label textPw;
+        private Entry entryPassword;
 
         /// <summary>
         /// Local resources are checked before Application.Current.Resources, so the Label style and
@@ -57,14 +53,10 @@ namespace GalraVo.Views.Sliders.Positions
                 }
             });
 
-            var sellTemplateLoader = new SellTemplateLoader { root = this };
-            var sellTemplate = new DataTemplate(sellTemplateLoader.LoadDataTemplate);
-            sellTemplateLoader.parentValues = new object[] { sellTemplate, resources, this };
+            var sellTemplate = new DataTemplate(() => CreatePositionCell(false));
             resources.Add("sellTemplate", sellTemplate);
 
-            var buyTemplateLoader = new BuyTemplateLoader { root = this };
-            var buyTemplate = new DataTemplate(buyTemplateLoader.LoadDataTemplate);
-            buyTemplateLoader.parentValues = new object[] { buyTemplate, resources, this };
+            var buyTemplate = new DataTemplate(() => CreatePositionCell(true));
             resources.Add("buyTemplate", buyTemplate);
 
             var positionTemplateSelector = new PositionTemplateSelector

@@ -7,19 +7,16 @@ using TranslateExtension = GalraVo.Helpers.TranslateExtension;
 
 namespace GalraVo.Views.Sliders.Positions
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConfirmClosePositionView : ContentView
     {
-        public ConfirmClosePositionView()
-        {
-            InitializeComponent();
-        }        
-
         /// <summary>
-        /// Row of a position: symbol, caption, quantity, price and notification.
+        /// Row of an order that closes a position: symbol, side, quantity, price and notification,
+        /// in the side's colour (the buy row is the row template of
+        /// ConfirmClosePositionView.xaml, which is not built).
         /// </summary>
-        private ViewCell CreatePositionCell()
+        private ViewCell CreatePositionCell(bool isBuy)
         {
+            var sideColor = isBuy ? "ColorPriceUp" : "ColorPriceDown";
             var grid = new Grid
             {
                 RowSpacing = 0,
@@ -40,7 +37,7 @@ namespace GalraVo.Views.Sliders.Positions
 
             var symbolLabel = new Label
             {
-                TextColor = (Color)FindResource("ColorPriceDown"),
+                TextColor = (Color)FindResource(sideColor),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
@@ -51,8 +48,8 @@ namespace GalraVo.Views.Sliders.Positions
             // to the row.
             var captionLabel = new Label
             {
-                Text = Translate("1122"),
-                TextColor = (Color)FindResource("ColorPriceDown"),
+                Text = Translate(isBuy ? "1121" : "1122"),
+                TextColor = (Color)FindResource(sideColor),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
@@ -60,7 +57,7 @@ namespace GalraVo.Views.Sliders.Positions
 
             var quantityLabel = new Label
             {
-                TextColor = (Color)FindResource("ColorPriceDown"),
+                TextColor = (Color)FindResource(sideColor),
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 Margin = new Thickness(0, 0, 5, 0),
                 VerticalOptions = LayoutOptions.CenterAndExpand
@@ -73,7 +70,7 @@ namespace GalraVo.Views.Sliders.Positions
 
             var priceLabel = new Label
             {
-                TextColor = (Color)FindResource("ColorPriceDown"),
+                TextColor = (Color)FindResource(sideColor),
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 Margin = new Thickness(0, 0, 5, 0),
                 VerticalOptions = LayoutOptions.CenterAndExpand

@@ -19,7 +19,8 @@ namespace GalraVo.Views.Sliders.Positions
             {
                 if (entryPassword != null)
                 {
-                    (BindingContext as ShortCutViewModel).ClosePositionVM.SetFocusPassWord();
+                    // The view may not have its view model yet (or no longer).
+                    (BindingContext as ShortCutViewModel)?.ClosePositionVM?.SetFocusPassWord();
                     return false;
                 }
                 else

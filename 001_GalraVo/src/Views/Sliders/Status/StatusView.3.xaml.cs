@@ -6,19 +6,11 @@ using HelpersClass   = GalraVo.Helpers;
 using ServicesClass  = GalraVo.Services;
 using ModelsClass    = GalraVo.Models;
 using ViewModelClass = GalraVo.ViewModels;
-using Syncfusion.SfDataGrid.XForms;
-using Syncfusion.Data;
-using FFImageLoading.Svg.Forms;
 
 namespace GalraVo.Views.Sliders.Status
 {
-  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class StatusView : ContentView
   {
-    public StatusView()
-    {
-      InitializeComponent ();
-    }
 
     private sealed partial class ClosePositionTemplate
     {

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Sliders.Status
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StatusView : ContentView
     {
         /// <summary>

@@ -1,10 +1,4 @@
-using System.Reactive.Linq;
-using GalraVo.Models.QueryFieldValues;
-using GalraVo.ViewModels;
-using GalraVo.Views.Controls;
-using Prism.Plugin.Popups;
 using Xamarin.Forms;
-using Xamarin.Forms.StyleSheets;
 using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Sliders.Status
@@ -15,6 +9,11 @@ namespace GalraVo.Views.Sliders.Status
         public StatusView()
         {
             InitializeComponent();
+
+            // The account figures and the legend head the list; each row is a contract with the
+            // quantities that can still be bought and sold, a tap on either placing an order.
+            PositionAvailList.HeaderTemplate = new DataTemplate(new ClosePositionTemplate().LoadDataTemplate);
+            PositionAvailList.ItemTemplate = new DataTemplate(new OrderRowTemplate(this).LoadDataTemplate);
         }
 
         private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
