@@ -26,6 +26,7 @@ using GalraVo.Services.RestApiService;
 using GalraVo.Services.Transfer;
 using GalraVo.Services.UpdateSystem;
 using GalraVo.Services.Version;
+using GalraVo.ViewModels.AccountManagement;
 using GalraVo.ViewModels.Login;
 using GalraVo.ViewModels.Order;
 using GalraVo.ViewModels.Order.ModifyOrder;
@@ -36,6 +37,7 @@ using GalraVo.Views.Order;
 using GalraVo.Views.Order.ModifyOrder;
 using GalraVo.Views.OrderHistory;
 using GalraVo.Views.TodayOrders;
+using GalraVo.Views.AccountManagement;
 using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
@@ -163,6 +165,8 @@ namespace GalraVo
             containerRegistry.RegisterForNavigation<DetailOrderPage, DetailOrderPageViewModel>(nameof(DetailOrderPage));
             containerRegistry.RegisterForNavigation<TodayOrdersPage, TodayOrdersPageViewModel>("TodayOrdersPage");
             containerRegistry.RegisterForNavigation<OrderHistoryPage, OrderHistoryPageViewModel>("OrderHistoryPage");
+            containerRegistry.RegisterForNavigation<AccountManagementPage, AccountManagementPageViewModel>();
+            containerRegistry.RegisterForNavigation<ClosePositionPage, ClosePositionPageViewModel>();
         }
     }
 }
