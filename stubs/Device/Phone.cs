@@ -25,6 +25,7 @@ namespace PhoneStub
         public static Phone Start()
         {
             var phone = new Phone();
+            Console.SetOut(new Outside(Outside.Original ??= Console.Out, phone.Opened));
             Network.Route();
             phone._looper = Looper.PrepareMainLooper();
             Platform.Overlays = () => PopupNavigation.Instance.PopupStack;
@@ -43,6 +44,9 @@ namespace PhoneStub
             });
             return phone;
         }
+
+        /// <summary>What the app opened outside itself (browser, store, dialer, settings), as the phone printed it.</summary>
+        public List<string> Opened { get; } = new List<string>();
 
         /// <summary>The page in front, under any open alert.</summary>
         public Page TopPage => Call(() => Platform.TopPage);
@@ -301,7 +305,7 @@ namespace PhoneStub
             element is Span span ? span.Text == text
             : element is Page page ? page.Title == text
             : element is MenuItem item ? item.Text == text
-            : ValueOf(element) == Quote(text);
+            : ValueOf(element) is string value && (value == Quote(text) || value == "image " + text);
 
         // Every element in view, with the page it sits on: tabs, toolbar items and spans included.
         private static IEnumerable<(Element element, Page page)> Visible(Element element, Page page)
@@ -393,6 +397,31 @@ namespace PhoneStub
         {
             var key = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
             element.SetValueFromRenderer(key, focused);
+        }
+    }
+
+    // Passes what is printed on to the console and keeps the "[phone] ..." lines for the phone's Opened list.
+    internal sealed class Outside : System.IO.TextWriter
+    {
+        public static System.IO.TextWriter Original;
+        private readonly System.IO.TextWriter _inner;
+        private readonly List<string> _opened;
+
+        public Outside(System.IO.TextWriter inner, List<string> opened)
+        {
+            _inner = inner;
+            _opened = opened;
+        }
+
+        public override Encoding Encoding => _inner.Encoding;
+
+        public override void Write(char value) => _inner.Write(value);
+
+        public override void WriteLine(string value)
+        {
+            if (value != null && value.StartsWith("[phone]"))
+                lock (_opened) _opened.Add(value);
+            _inner.WriteLine(value);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace PhoneStub
         public static int Main()
         {
             var phone = Phone.Start();
-            Console.Write(phone.Screen());
+            Console.WriteLine(phone.Screen());
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -37,14 +37,14 @@ namespace PhoneStub
                             phone.Wait(double.Parse(words[1], CultureInfo.InvariantCulture));
                             break;
                         default:
-                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | back | wait SECONDS | quit");
+                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | back | wait SECONDS | quit\n");
                             continue;
                     }
-                    Console.Write(phone.Screen());
+                    Console.WriteLine(phone.Screen());
                 }
-                catch (Exception ex) when (ex is ArgumentException || ex is InvalidOperationException || ex is FormatException)
+                catch (Exception ex)
                 {
-                    Console.WriteLine("?? " + ex.Message);
+                    Console.WriteLine("?? " + ex.Message + "\n");
                 }
             }
             return 0;

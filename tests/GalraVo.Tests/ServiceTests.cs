@@ -88,7 +88,7 @@ namespace GalraVo.Tests
             using var phone = new TestPhone();
             phone.LogIn();
             var store = phone.Resolve<IDatabaseService>();
-            var seeded = phone.Server.Data.Notifications.Count(n => n.Client == "ALL" || n.Client == TestPhone.User);
+            var seeded = phone.Server.Data.Notifications.Count(n => n.Client == "ALL" || n.Client == TestBackend.User);
 
             Assert.True(Await(phone, () => store.DeleteCacheNotification()));
             Assert.True(Await(phone, () => store.UpdateNotification()));
@@ -111,8 +111,8 @@ namespace GalraVo.Tests
         private static void LogInElsewhere(TestPhone phone)
         {
             using var http = new HttpClient();
-            var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "LoginName", TestPhone.User }, { "Password", TestPhone.Password } });
-            var url = Environment.GetEnvironmentVariable("GALRAVO_SERVER") + "/stock-gateway.example/sg/api/gateway/v1/account/login";
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "LoginName", TestBackend.User }, { "Password", TestBackend.Password } });
+            var url = phone.Address + "/stock-gateway.example/sg/api/gateway/v1/account/login";
             http.PostAsync(url, form).GetAwaiter().GetResult().EnsureSuccessStatusCode();
         }
     }

@@ -8,7 +8,7 @@ namespace GalraVo.Tests
         [Fact]
         public void App_starts_on_the_login_page_with_its_fields()
         {
-            using var phone = new TestPhone();
+            using var phone = new TestDevice();
 
             var screen = phone.Screen();
 

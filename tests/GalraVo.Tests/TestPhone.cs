@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net.Http;
 using Microsoft.AspNetCore.Builder;
 using PhoneStub;
@@ -9,55 +8,104 @@ using Xunit;
 
 namespace GalraVo.Tests
 {
-    /// <summary>
-    /// The stand-in servers on a free loopback port and the app on the phone of DESIGN.md §4, with a
-    /// fresh phone folder, as a user finds them after installing the app.
-    /// </summary>
-    public sealed class TestPhone : IDisposable
+    /// <summary>The stand-in servers on a free loopback port, seeded afresh from data.json.</summary>
+    public class TestBackend : IDisposable
     {
         public const string User = "058C000123", Password = "123456", TradingPassword = "654321";
         public const string FirstLoginUser = "058C000456", FirstLoginPassword = "abc123";
 
         private readonly WebApplication _server;
 
-        public TestPhone(string phoneFolder = null)
+        /// <param name="before">Admin calls made on the server before the app starts.</param>
+        public TestBackend(params string[] before)
         {
             _server = StandInServer.StartAsync("http://127.0.0.1:0", priceClockSeconds: 0, log: false).GetAwaiter().GetResult();
-            Environment.SetEnvironmentVariable("GALRAVO_SERVER", StandInServer.Address(_server));
-            Folder = phoneFolder ?? Path.Combine(Path.GetTempPath(), "galravo-test-" + Guid.NewGuid().ToString("N"));
+            Address = StandInServer.Address(_server);
+            foreach (var call in before)
+                Admin(call);
+            Folder = Path.Combine(Path.GetTempPath(), "galravo-test-" + Guid.NewGuid().ToString("N"));
+        }
+
+        public string Address { get; }
+
+        /// <summary>The phone's own folder, kept across restarts of the app.</summary>
+        public string Folder { get; }
+
+        public State Server => StandInServer.StateOf(_server);
+
+        /// <summary>Calls one of the server's admin endpoints, e.g. "maintenance?on=1".</summary>
+        public void Admin(string call)
+        {
+            using var http = new HttpClient();
+            http.PostAsync(Address + "/_admin/" + call, null).GetAwaiter().GetResult().EnsureSuccessStatusCode();
+        }
+
+        public virtual void Dispose()
+        {
+            _server.DisposeAsync().AsTask().GetAwaiter().GetResult();
+        }
+    }
+
+    /// <summary>
+    /// The app on the phone program in its own process (DESIGN.md §4), driven as a user drives it:
+    /// type, tap, read the screen.
+    /// </summary>
+    public sealed class TestDevice : TestBackend
+    {
+        public TestDevice(params string[] before) : base(before)
+        {
+            Phone = new PhoneProcess(Address, Folder);
+        }
+
+        public PhoneProcess Phone { get; private set; }
+
+        public string Screen() => Phone.Screen();
+
+        /// <summary>Logs in on the login page as a user would.</summary>
+        public string LogIn(string user = User, string password = Password)
+        {
+            Phone.Type("UserEntry", user);
+            Phone.Type("PasswordEntry", password);
+            return Phone.Tap(Phone.LastScreen.Contains("\"Log in\"") ? "Log in" : "Đăng nhập");
+        }
+
+        /// <summary>Closes the app and starts it again on the same phone.</summary>
+        public string Restart()
+        {
+            Phone.Dispose();
+            Phone = new PhoneProcess(Address, Folder);
+            return Phone.LastScreen;
+        }
+
+        public override void Dispose()
+        {
+            Phone.Dispose();
+            base.Dispose();
+        }
+    }
+
+    /// <summary>The app on the phone class in the test's own process, for tests that reach its services.</summary>
+    public sealed class TestPhone : TestBackend
+    {
+        public TestPhone()
+        {
+            Environment.SetEnvironmentVariable("GALRAVO_SERVER", Address);
             Environment.SetEnvironmentVariable("GALRAVO_PHONE_DIR", Folder);
             Phone = Phone.Start();
         }
 
         public Phone Phone { get; }
 
-        public string Folder { get; }
-
-        public State Server => StandInServer.StateOf(_server);
-
         public string Screen() => Phone.Screen();
 
-        /// <summary>Calls one of the server's admin endpoints, e.g. "maintenance?on=1".</summary>
-        public void Admin(string call)
-        {
-            using var http = new HttpClient();
-            http.PostAsync(StandInServer.Address(_server) + "/_admin/" + call, null).GetAwaiter().GetResult().EnsureSuccessStatusCode();
-        }
-
-        /// <summary>Logs in on the login page as a user would.</summary>
         public void LogIn(string user = User, string password = Password)
         {
             Phone.Type("UserEntry", user);
             Phone.Type("PasswordEntry", password);
-            Phone.Tap(Phone.Screen().Contains("\"Log in\"") ? "Log in" : "Đăng nhập");
+            Phone.Tap("Đăng nhập");
         }
 
         public T Resolve<T>() => Phone.Call(() => Prism.Ioc.IContainerProviderExtensions.Resolve<T>(((App)Xamarin.Forms.Application.Current).Container));
-
-        public void Dispose()
-        {
-            _server.DisposeAsync().AsTask().GetAwaiter().GetResult();
-        }
     }
 
     [CollectionDefinition("phone", DisableParallelization = true)]
