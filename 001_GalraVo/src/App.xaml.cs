@@ -120,6 +120,16 @@ namespace GalraVo
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
+
+            // Views/Home, Views/Info (with Info/Index) and Views/Chart.
+            containerRegistry.RegisterForNavigation<Views.Home.MainPage, ViewModels.Home.MainPageViewModel>("MainPage");
+            containerRegistry.RegisterForNavigation<Views.Info.OverviewPage, ViewModels.Info.OverviewPageViewModel>("OverviewPage");
+            containerRegistry.RegisterForNavigation<Views.Info.WatchlistPage, ViewModels.Info.WatchlistPageViewModel>("WatchlistPage");
+            containerRegistry.RegisterForNavigation<Views.Info.StockDetailPage, ViewModels.Info.StockDetailPageViewModel>("StockDetailPage");
+            containerRegistry.RegisterForNavigation<Views.Info.ChartStockDetailPage, ViewModels.Info.ChartStockDetailPageViewModel>("ChartStockDetailPage");
+            containerRegistry.RegisterForNavigation<Views.Info.Index.IndexesPage, ViewModels.Info.Index.IndexesPageViewModel>("IndexesPage");
+            containerRegistry.RegisterForNavigation<Views.Info.Index.IndexDetailPage, ViewModels.Info.Index.IndexDetailPageViewModel>("IndexDetailPage");
+            containerRegistry.RegisterForNavigation<Views.Chart.ChartsPage, ViewModels.Chart.ChartsPageViewModel>("ChartsPage");
         }
     }
 }

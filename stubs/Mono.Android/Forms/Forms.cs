@@ -74,7 +74,7 @@ namespace Xamarin.Forms
             public Task<System.IO.Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
                 Http.GetStreamAsync(uri, cancellationToken);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new AppStorageFile();
 
             public void OpenUriAction(Uri uri) => Console.WriteLine("[phone] opens browser: " + uri);
 
@@ -118,6 +118,32 @@ namespace Xamarin.Forms
             public override Size ScaledScreenSize => new Size(360, 780);
 
             public override double ScalingFactor => 3;
+        }
+
+        // The app's own storage, a folder of the phone's folder, as Android gives each app (UriImageSource keeps its cache there).
+        private sealed class AppStorageFile : IIsolatedStorageFile
+        {
+            private static string Root => Path.Combine(global::Android.App.Application.Context.FilesDir.AbsolutePath, "isolated");
+
+            private static string Full(string path) => Path.Combine(Root, path);
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                Directory.CreateDirectory(Full(path));
+                return Task.CompletedTask;
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         private sealed class SystemResourcesProvider : ISystemResourcesProvider

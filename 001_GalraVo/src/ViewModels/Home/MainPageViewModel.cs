@@ -120,6 +120,15 @@ namespace GalraVo.ViewModels.Home
             {
                 await NavigateAsync(page);
             });
+            // Declared but never assigned, so a binding to it did nothing: opens the URL in the
+            // browser.
+            NavigateToUrlCommand = new DelegateCommand<string>((url) =>
+            {
+                if (!string.IsNullOrEmpty(url))
+                {
+                    Device.OpenUri(new Uri(url));
+                }
+            });
             SetMenuCommand = new DelegateCommand(async () =>
             {
                 await SetMenu();

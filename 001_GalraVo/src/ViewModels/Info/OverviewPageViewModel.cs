@@ -209,6 +209,8 @@ namespace GalraVo.ViewModels.Info
 
         public DelegateCommand<string> SelectCodeListCommand { get; set; }
 
+        public DelegateCommand<string> WatchlistChangeCommand { get; set; }
+
         public ICommand ChangeAppCommand { get; set; }
 
         private bool _isNavigatedTo;
@@ -275,6 +277,9 @@ namespace GalraVo.ViewModels.Info
             ItemIndexCommand = new DelegateCommand<object>(ItemIndexListviewClick);
             ChangeAppCommand = new DelegateCommand(ChangeApp);
             SelectCodeListCommand = new DelegateCommand<string>(async (param) => await CodeListSlect(param));
+            // The watch-list title is bound to this command but it was never made: it changes to
+            // the series given, or without one to the series after the current one.
+            WatchlistChangeCommand = new DelegateCommand<string>(async (param) => await CodeListSlect(param ?? NextTemplateCodeListTitle()));
             MoneyBarVM = new MoneyBarViewModel(true, navigationService);
             // _isVisibleData blocks a second reload while one is running. Stock lists are rebuilt
             // before the index list and its data.
@@ -348,6 +353,20 @@ namespace GalraVo.ViewModels.Info
             InitStock();
             _propertyService.SetValue("TemplateCodeListSelected", CurrentTemplateCodeList.Title);
             await _propertyService.SavePropertiesAsync();
+        }
+
+        /// <summary>
+        /// The title of the series after the current one, the first after the last; null before the
+        /// series are loaded.
+        /// </summary>
+        private string NextTemplateCodeListTitle()
+        {
+            if (TemplateCodeLists == null || TemplateCodeLists.Count == 0)
+            {
+                return null;
+            }
+            var index = TemplateCodeLists.IndexOf(CurrentTemplateCodeList);
+            return TemplateCodeLists[(index + 1) % TemplateCodeLists.Count].Title;
         }
         #endregion
         private async void ChangeApp()

@@ -10,12 +10,20 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MenuView : ContentView
     {
         public MenuView()
         {
-            InitializeComponent();            
+            InitializeComponent();
+            // The XAML's row and popup templates are empty; their bodies are built in code
+            // (CreateMenuCell, MenuItemTemplate, LoadDataTemplate, ds and dt).
+            var selector = (MenuDataTemplateSelector)Resources["DataTemplateSelector"];
+            selector.FolderBasic = new DataTemplate(CreateMenuCell);
+            selector.ItemBasic = MenuItemTemplate;
+            selector.FolderFavorite = (DataTemplate)LoadDataTemplate();
+            selector.ItemsFavorite = (DataTemplate)LoadDataTemplate();
+            popup.PopupView.HeaderTemplate = new DataTemplate(new ds { root = this, parentValues = new object[] { popup, Page, this } }.LoadDataTemplate);
+            popup.PopupView.ContentTemplate = new DataTemplate(new dt { root = this, parentValues = new object[] { popup, Page, this } }.LoadDataTemplate);
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MenuView : ContentView
     {
         /// <summary>

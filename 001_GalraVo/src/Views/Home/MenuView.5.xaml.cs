@@ -2,30 +2,16 @@ using System;
 using System.Reactive;
 
 using GalraVo.ViewModels.Home;
-using GalraVo.Views.Home.MenuTemplates;
-using GalraVo.Views.Home.Templates;
 
 using FFImageLoading.Svg.Forms;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using static GalraVo.Helpers.EnumsHelper;
-
 namespace GalraVo.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MenuView : ContentView
     {
-        #region Fields
-
-        /// <summary>
-        /// Declared and never used in this class.
-        /// </summary>
-        Widgets widget;
-
-        #endregion
-
         #region Progress Templates
 
         public object LoadDataTemplate()
@@ -78,7 +64,8 @@ namespace GalraVo.Views.Home
                     Margin = new Thickness(0, 0, 17, 5),
                     HeightRequest = 15,
                     HorizontalOptions = LayoutOptions.EndAndExpand,
-                    Source = new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://LorbeTiaTrading.Portable.Resources.Svg.icon_star_green.svg") as ImageSource,
+                    // The star named another app's resource (LorbeTiaTrading.Portable); it is this app's.
+                    Source = new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://GalraVo.Resources.Svg.icon_star_green.svg") as ImageSource,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     WidthRequest = 15
                 };

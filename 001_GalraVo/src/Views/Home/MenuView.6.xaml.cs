@@ -1,7 +1,5 @@
 using GalraVo.Helpers;
 using GalraVo.Services;
-using GalraVo.Services.Interface;
-using GalraVo.Services.MessageCenter;
 using GalraVo.ViewModels;
 using FFImageLoading.Svg.Forms;
 using Xamarin.CommunityToolkit.Extensions;
@@ -14,6 +12,12 @@ namespace GalraVo.Views.Home
     {
         private sealed partial class ds
         {
+            /// <summary>
+            /// Parent values are what FindResource searches, in array order.
+            /// </summary>
+            internal object[] parentValues;
+            internal MenuView root;
+
             /// <summary>
             /// Builds the menu header: a bold translated title centred over a close icon, with the
             /// close tap routed to the menu's own handler.

@@ -1,10 +1,6 @@
-using GalraVo.Common;
 using GalraVo.Helpers;
 using GalraVo.Models;
 using GalraVo.Services;
-using GalraVo.Services.Club;
-using GalraVo.Services.Interfaces;
-using GalraVo.Services.System;
 using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
 using Prism.Commands;
@@ -20,7 +16,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MenuView : ContentView
     {
         private sealed partial class dt

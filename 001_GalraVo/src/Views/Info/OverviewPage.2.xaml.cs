@@ -1,8 +1,7 @@
 using System.Reactive.Linq;
 using GalraVo.Models;
-using GalraVo.Models.Helper;
 using GalraVo.ViewModels;
-using GalraVo.ViewModels.AppStart;
+using GalraVo.ViewModels.Info;
 using GalraVo.Views.Template;
 using Lottie.Forms;
 using Prism.Services;

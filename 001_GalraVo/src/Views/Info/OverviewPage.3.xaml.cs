@@ -7,6 +7,13 @@ namespace GalraVo.Views.Info {
 
         private sealed partial class co {
 
+            /// <summary>
+            /// The elements around the index list, whose name scopes and resources the row looks
+            /// in, nearest first.
+            /// </summary>
+            internal object[] parentValues;
+            internal OverviewPage root;
+
             internal object LoadDataTemplate() {
                 var contentView = new ContentView { BackgroundColor = Color.White };
                 // Each cell gets its own name scope so names registered inside one template

@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Info
 { 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OverviewPage : ContentPage
 	{
-		public OverviewPage()
-		{
-			InitializeComponent (); 
-        }
-
 		private object LoadIndexDetailTemplate()
 		{
 			var layout = new StackLayout
@@ -78,7 +72,7 @@ namespace GalraVo.Views.Info
 				listViewWatchlist.StyleId = "ListViewWatchlist";
 			}
 			listViewWatchlist.SetBinding(ListView.ItemsSourceProperty, new Binding("CategoryList"));
-			listViewWatchlist.ItemTemplate = new DataTemplate(LoadCategoryItemTemplate);
+			listViewWatchlist.ItemTemplate = CreateCodeListItemTemplate();
 
 			layout.Children.Add(listViewWatchlist);
 			return layout;

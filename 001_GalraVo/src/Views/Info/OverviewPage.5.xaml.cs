@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Info
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OverviewPage : ContentPage
     {
-        public OverviewPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateCodeListItemTemplate()
         {
             return new DataTemplate(() =>

@@ -1,15 +1,12 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using GalraVo.Behavior;
 using System.Reactive.Disposables;
 using System.Timers;
-using GalraVo.Constant;
 using Timer = System.Timers.Timer;
 using GalraVo.Helpers;
 
 namespace GalraVo.Views.Info
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OverviewPage : ContentPage
     {
         /// <summary>

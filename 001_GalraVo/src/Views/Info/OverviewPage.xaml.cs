@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Svg.Forms;
 using Syncfusion.XForms.BadgeView;
@@ -11,6 +12,17 @@ namespace GalraVo.Views.Info
 {
     public partial class OverviewPage : ContentPage
     {
+        private Lottie.Forms.AnimationView AnimationView;
+        private SfBadgeView Badge;
+        private SvgCachedImage MoneyBarVisibilityChangeButton;
+        private StackLayout MainLayout;
+        private Xamarin.CommunityToolkit.UI.Views.Expander ExpanderMoney;
+        private CollectionView ListViewIndexes;
+        private Label lbTitle;
+        private SfPopupLayout popupLayout;
+        private StackLayout stackDown;
+        private Syncfusion.ListView.XForms.SfListView ListViewWatchlist;
+
         /// <summary>
         /// Builds the title bar in code; bell, badge and tap overlay share column 2, tap overlay
         /// added last to sit on top.
@@ -204,7 +216,7 @@ namespace GalraVo.Views.Info
             var mainLayout = new StackLayout { BackgroundColor = Color.White, Spacing = 0.0 };
             var expanderMoney = new Xamarin.CommunityToolkit.UI.Views.Expander();
             expanderMoney.SetBinding(Xamarin.CommunityToolkit.UI.Views.Expander.IsExpandedProperty, new Binding { Path = "IsExpander" });
-            expanderMoney.ContentTemplate = new DataTemplate(new ExpanderMoneyContentTemplate { root = this }.LoadDataTemplate);
+            expanderMoney.ContentTemplate = CreateMoneyBarTemplate();
             mainLayout.Children.Add(expanderMoney);
 
             var gridContent = new Grid { RowSpacing = 0.0 };
@@ -252,8 +264,8 @@ namespace GalraVo.Views.Info
             Grid.SetRow(listViewIndexes, 1);
             listViewIndexes.SetBinding(ItemsView.ItemsSourceProperty, new Binding { Path = "IndexWatchList" });
             listViewIndexes.SetBinding(StructuredItemsView.FooterProperty, new Binding { Path = "." });
-            listViewIndexes.ItemTemplate = new DataTemplate(new IndexItemTemplate { root = this }.LoadDataTemplate);
-            listViewIndexes.FooterTemplate = new DataTemplate(new IndexFooterTemplate { root = this }.LoadDataTemplate);
+            listViewIndexes.ItemTemplate = new DataTemplate(new co { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            listViewIndexes.FooterTemplate = new DataTemplate(LoadIndexDetailTemplate);
             gridContent.Children.Add(listViewIndexes);
 
             var MainLayout1 = new StackLayout
@@ -330,7 +342,7 @@ namespace GalraVo.Views.Info
                 OverlayOpacity = 0.0,
                 CornerRadius = 0
             };
-            popView.ContentTemplate = new DataTemplate(new WatchlistPopupContentTemplate { root = this }.LoadDataTemplate);
+            popView.ContentTemplate = new DataTemplate(LoadWatchlistTemplate);
             sfPopupLayout.PopupView = popView;
             watchlistHeader.Children.Add(sfPopupLayout);
 
@@ -409,7 +421,7 @@ namespace GalraVo.Views.Info
             };
             listViewWatchlist.SetBinding(Syncfusion.ListView.XForms.SfListView.ItemsSourceProperty, new Binding { Path = "StockWatchList" });
             listViewWatchlist.SetBinding(Syncfusion.ListView.XForms.SfListView.SelectedItemProperty, new Binding { Mode = BindingMode.TwoWay, Path = "SelectStockPriceItem" });
-            listViewWatchlist.ItemTemplate = new DataTemplate(new WatchlistItemTemplate { root = this }.LoadDataTemplate);
+            listViewWatchlist.ItemTemplate = new DataTemplate(CreateWatchListItemCell);
             MainLayout1.Children.Add(listViewWatchlist);
 
             gridContent.Children.Add(MainLayout1);
@@ -426,6 +438,42 @@ namespace GalraVo.Views.Info
             popupLayout = sfPopupLayout;
             stackDown = stackDownLayout;
             ListViewWatchlist = listViewWatchlist;
+            // The row templates find the lists' binding context by these names.
+            var nameScope = new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            ((INameScope)nameScope).RegisterName("ListViewIndexes", listViewIndexes);
+            ((INameScope)nameScope).RegisterName("ListViewWatchlist", listViewWatchlist);
+        }
+
+        /// <summary>
+        /// The watch-list title and its arrow open and close the list chooser.
+        /// </summary>
+        private void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
+        {
+            if (popupLayout.IsOpen)
+            {
+                popupLayout.IsOpen = false;
+            }
+            else
+            {
+                popupLayout.ShowRelativeToView(stackDown, RelativePosition.AlignTop, 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// A list picked in the chooser closes it; the row's command switches the list.
+        /// </summary>
+        private void LabelItem_Tapped(object sender, EventArgs e)
+        {
+            popupLayout.IsOpen = false;
+        }
+
+        /// <summary>
+        /// A watch-list cell whose price changes flashes its background.
+        /// </summary>
+        private void WatchList_OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            BackgroundColorChangerHelper.SetBackgroundColorChange(sender, e, null, false);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using GalraVo.Views.Template;
 using Xamarin.Forms;
 
@@ -8,6 +9,18 @@ namespace GalraVo.Views.Info
         public StockDetailView() 
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// A code picked in the stock list closes the list; the row's SelectItemStockCommand shows
+        /// the contract.
+        /// </summary>
+        private void ClickItemListStock_Tapped(object sender, EventArgs e)
+        {
+            if (FindByName("ListStockLayout") is View listStockLayout)
+            {
+                listStockLayout.IsVisible = false;
+            }
         }
 
         private DataTemplate CreateMoneyBarTemplate() 

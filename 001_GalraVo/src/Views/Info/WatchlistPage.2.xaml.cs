@@ -3,7 +3,6 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace GalraVo.Views.Info
 {
@@ -87,19 +86,6 @@ namespace GalraVo.Views.Info
 
                 return new ViewCell { View = itemLayout };
             });
-        }
-
-        /// <summary>
-        /// Page resources win over application resources; a key missing from both makes the
-        /// application indexer throw.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-            return Application.Current.Resources[key];
         }
     }
 }

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Info
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WatchlistPage : ContentPage
     {
         /// <summary>
@@ -134,7 +133,7 @@ namespace GalraVo.Views.Info
             {
                 StyleId = "LabelQuantity"
             };
-            nameScope.RegisterName("LabelQuantity", quantityLabel);
+            ((INameScope)nameScope).RegisterName("LabelQuantity", quantityLabel);
             quantityLabel.Margin = new Thickness(0);
             quantityLabel.MaxLines = 1;
             quantityLabel.VerticalOptions = LayoutOptions.Center;

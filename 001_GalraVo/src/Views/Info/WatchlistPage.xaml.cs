@@ -28,6 +28,12 @@ namespace GalraVo.Views.Info
         public WatchlistPage()
         {
             InitializeComponent();
+            // The page's row, footer and series-list templates are built in code.
+            ListViewIndexes.ItemTemplate = new DataTemplate(CreateIndexItemCell);
+            ListViewIndexes.FooterTemplate = new DataTemplate(new db { root = this }.LoadDataTemplate);
+            ContentListView.ItemTemplate = new DataTemplate(PopupContent);
+            CategoryPopup.PopupView.ContentTemplate = CreateCategoryListTemplate();
+            CategoryPopupCustom.PopupView.ContentTemplate = CreateCategoryListTemplate();
             // The static reference always points to the newest instance created.
             CurrentWathList = this;
             myApp = Application.Current as App;

@@ -421,7 +421,8 @@ namespace GalraVo.ViewModels.Sliders.ModifyOrder
             NavigationParameters navigationParams = new NavigationParameters();
             navigationParams.Add(Configurations.AppConstants.ParameterConstant.DetailOrder, param);
 
-            await _navigationService.NavigateAsync(nameof(Views.Order.DetailOrderPage),navigationParams);
+            // The page's name: no DetailOrderPage class is built (yet) for nameof to name.
+            await _navigationService.NavigateAsync("DetailOrderPage",navigationParams);
             _isShowPopup = false;
         }
 

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalraVo.Views.Info.Index
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IndexDetailPage : ContentPage
     {
         /// <summary>

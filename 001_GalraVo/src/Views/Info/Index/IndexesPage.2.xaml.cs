@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Reactive.Linq;
 using GalraVo.Helpers;
 using GalraVo.Models;
-using GalraVo.Views.StockBoard;
-using GalraVo.Views.Tab;
 using Microsoft.AppCenter.Analytics;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
@@ -14,15 +12,13 @@ namespace GalraVo.Views.Info.Index
 {
     public partial class IndexesPage : ContentPage
     {
+        private ListView HSXListView;
+        private ListView HNXListView;
+
         /// <summary>
         /// Builds the whole layout in code, with bindings resolved against the page's
         /// BindingContext.
         /// </summary>
-        public IndexesPage()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             var titleLabel = new Label
@@ -94,10 +90,7 @@ namespace GalraVo.Views.Info.Index
                 Footer = new Label()
             };
             HSXListView.SetBinding(ListView.ItemsSourceProperty, "HsxData", BindingMode.OneWay);
-            var hsxTemplateLoader = new df { root = this };
-            var hsxTemplate = new DataTemplate(hsxTemplateLoader.LoadDataTemplate);
-            hsxTemplateLoader.parentValues = new object[] { hsxTemplate, HSXListView, hsxContent, hsxTab, tabView, rootLayout, this };
-            HSXListView.ItemTemplate = hsxTemplate;
+            HSXListView.ItemTemplate = new DataTemplate(CreateHsxIndexItemCell);
             hsxContent.Children.Add(HSXListView);
             hsxTab.Content = hsxContent;
             tabView.Items.Add(hsxTab);
@@ -114,10 +107,7 @@ namespace GalraVo.Views.Info.Index
             };
             HNXListView.SetBinding(ListView.ItemsSourceProperty, "HnxData");
             HNXListView.SetBinding(ListView.SelectedItemProperty, "IndexCode");
-            var hnxTemplateLoader = new dg { root = this };
-            var hnxTemplate = new DataTemplate(hnxTemplateLoader.LoadDataTemplate);
-            hnxTemplateLoader.parentValues = new object[] { hnxTemplate, HNXListView, hnxContent, hnxTab, tabView, rootLayout, this };
-            HNXListView.ItemTemplate = hnxTemplate;
+            HNXListView.ItemTemplate = new DataTemplate(CreateHnxIndexItemCell);
             hnxContent.Children.Add(HNXListView);
             hnxTab.Content = hnxContent;
             tabView.Items.Add(hnxTab);
