@@ -108,6 +108,11 @@ namespace PhoneStub
                 Platform.Answer(alert, nameOrText == alert.Accept && alert.Accept != null);
                 return;
             }
+            if (nameOrText == "menu" && Platform.Application.MainPage is FlyoutPage flyout)
+            {
+                flyout.IsPresented = !flyout.IsPresented;
+                return;
+            }
             var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing to tap: " + nameOrText);
             Activate(target);
         });
@@ -179,6 +184,8 @@ namespace PhoneStub
                     text.AppendLine($"{indent}== {(string.IsNullOrEmpty(p.Title) ? "" : p.Title + " ")}({p.GetType().Name}) ==");
                     foreach (var item in p.ToolbarItems)
                         text.AppendLine($"{indent}  [ToolbarItem] \"{item.Text}\"");
+                    if (NavigationPage.GetTitleView(p) is View titleView)
+                        Write(text, titleView, depth + 1, p);
                     break;
             }
             var line = Describe(element, page);
@@ -195,8 +202,44 @@ namespace PhoneStub
                 }
                 return;
             }
+            if (element is ItemsView items)
+            {
+                var row = 0;
+                foreach (var view in Rows(items))
+                {
+                    text.AppendLine($"{indent}  row {row++}:");
+                    Write(text, view, childDepth + 1, page);
+                }
+                return;
+            }
             foreach (var child in Children(element))
                 Write(text, child, childDepth, page);
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ItemsView, Dictionary<object, View>> ItemRows =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+
+        // The rows a collection view shows: its ItemTemplate made for each item, kept while the item stays.
+        private static List<View> Rows(ItemsView items)
+        {
+            var cache = ItemRows.GetOrCreateValue(items);
+            var rows = new List<View>();
+            foreach (var item in items.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>())
+            {
+                if (item == null)
+                    continue;
+                if (!cache.TryGetValue(item, out var view))
+                {
+                    var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
+                    var content = template?.CreateContent();
+                    view = content is ViewCell cell ? cell.View : content as View ?? new Label { Text = item.ToString() };
+                    view.BindingContext = item;
+                    view.Parent = items;
+                    cache[item] = view;
+                }
+                rows.Add(view);
+            }
+            return rows;
         }
 
         private static IEnumerable<Element> Children(Element element) =>
@@ -243,6 +286,8 @@ namespace PhoneStub
                 case WebView web:
                     return web.Source is UrlWebViewSource url ? "url " + url.Url : null;
             }
+            if (element is ItemsView)
+                return null;
             var type = element.GetType();
             foreach (var property in new[] { "Text", "IsChecked", "IsToggled", "Value", "SelectedItem" })
             {
@@ -331,6 +376,9 @@ namespace PhoneStub
                 case ViewCell cell:
                     children = new Element[] { cell.View };
                     break;
+                case ItemsView items:
+                    children = Rows(items);
+                    break;
                 case Label label when label.FormattedText != null:
                     children = label.FormattedText.Spans;
                     break;
@@ -339,7 +387,7 @@ namespace PhoneStub
                     break;
             }
             if (element is Page p)
-                children = children.Concat(p.ToolbarItems);
+                children = children.Concat(p.ToolbarItems).Concat(new Element[] { NavigationPage.GetTitleView(p) });
             foreach (var child in children.Where(c => c != null))
             {
                 var childPage = child is Page cp && !(element is TabbedPage) ? cp : page;
