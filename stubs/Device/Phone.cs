@@ -117,6 +117,9 @@ namespace PhoneStub
             Activate(target);
         });
 
+        /// <summary>Closes the app, as swiping it away does.</summary>
+        public void Close() => Run(Platform.Close);
+
         /// <summary>The hardware back button.</summary>
         public void Back() => Run(() =>
         {

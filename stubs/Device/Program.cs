@@ -21,6 +21,7 @@ namespace PhoneStub
                     switch (words[0])
                     {
                         case "quit":
+                            phone.Close();
                             return 0;
                         case "show":
                             break;
@@ -47,6 +48,7 @@ namespace PhoneStub
                     Console.WriteLine("?? " + ex.Message + "\n");
                 }
             }
+            phone.Close();
             return 0;
         }
     }

@@ -105,6 +105,12 @@ namespace GalraVo.Tests
             Phone.Tap("Đăng nhập");
         }
 
+        public override void Dispose()
+        {
+            Phone.Close();
+            base.Dispose();
+        }
+
         public T Resolve<T>() => Phone.Call(() => Prism.Ioc.IContainerProviderExtensions.Resolve<T>(((App)Xamarin.Forms.Application.Current).Container));
     }
 

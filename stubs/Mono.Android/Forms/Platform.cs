@@ -48,6 +48,15 @@ namespace Xamarin.Forms.Platform.Android
             Refresh();
         }
 
+        /// <summary>The app is closed: the pages in view disappear and the app goes to sleep.</summary>
+        public static void Close()
+        {
+            foreach (var page in _shown.AsEnumerable().Reverse().Concat(Overlays().Reverse()))
+                page.SendDisappearing();
+            _shown = new List<Page>();
+            Application?.SendSleep();
+        }
+
         /// <summary>Answers an open alert as its button would.</summary>
         public static void Answer(AlertArguments alert, bool accept)
         {
