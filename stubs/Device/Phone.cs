@@ -64,7 +64,7 @@ namespace PhoneStub
         public void Settle(int maxMilliseconds = 15000)
         {
             var quiet = 0;
-            for (var waited = 0; quiet < 150 && waited < maxMilliseconds; waited += 10)
+            for (var waited = 0; quiet < 300 && waited < maxMilliseconds; waited += 10)
             {
                 Thread.Sleep(10);
                 quiet = _looper.IsBusy || Network.InFlight > 0 ? 0 : quiet + 10;
@@ -393,11 +393,11 @@ namespace PhoneStub
                 children = children.Concat(p.ToolbarItems).Concat(new Element[] { NavigationPage.GetTitleView(p) });
             foreach (var child in children.Where(c => c != null))
             {
-                var childPage = child is Page cp && !(element is TabbedPage) ? cp : page;
-                if (element is TabbedPage)
+                // A tabbed page's tabs can be tapped by their titles; only the current one shows its content.
+                if (element is TabbedPage tabs && child != tabs.CurrentPage)
                     yield return (child, page);
                 else
-                    foreach (var e in Visible(child, childPage))
+                    foreach (var e in Visible(child, child is Page cp ? cp : page))
                         yield return e;
             }
         }

@@ -97,7 +97,7 @@ namespace Prism.Navigation
                 if (uri.StartsWith("/") || Application.Current?.MainPage == null)
                     await NavigateAbsolute(segments, parameters, animated);
                 else
-                    await NavigateFrom(Page != null && !(Page is PopupPage) && IsAlive(Page) ? Page : TopLayer(false),
+                    await NavigateFrom(Page != null && !(Page is PopupPage) && IsAlive(Page) ? Page : Leaf(TopLayer(false)),
                         segments, parameters, useModalNavigation, animated);
             });
 
@@ -189,7 +189,7 @@ namespace Prism.Navigation
                     flyout.IsPresented = false;
             }
             else if (useModalNavigation != true && !typeof(NavigationPage).IsAssignableFrom(type)
-                && (context as NavigationPage ?? context.Parent as NavigationPage) is NavigationPage navigation)
+                && (context as NavigationPage ?? NavigationOf(context)) is NavigationPage navigation)
             {
                 previous = navigation.CurrentPage;
                 page = await Build(segments, parameters, made);
@@ -431,6 +431,14 @@ namespace Prism.Navigation
             while (Shown(page) is Page shown && shown != page)
                 page = shown;
             return page;
+        }
+
+        // The navigation page a page is pushed in, through the tabbed page it may be a tab of.
+        private static NavigationPage NavigationOf(Page page)
+        {
+            while (page.Parent is TabbedPage tabs)
+                page = tabs;
+            return page.Parent as NavigationPage;
         }
 
         private static FlyoutPage FlyoutOf(Page page)

@@ -54,9 +54,57 @@ namespace GalraVo.Tests
             using var phone = new TestDevice();
             phone.LogIn(TestBackend.FirstLoginUser, TestBackend.FirstLoginPassword);
             Assert.Contains("(ChangePassFirstPage2)", phone.Screen());
+            foreach (var (field, text) in new[] { ("CurrentLoginPass", TestBackend.FirstLoginPassword), ("NewLoginPass", "new999"), ("ConfirmNewLoginPass", "new999"),
+                ("CurrentTradePass", "111111"), ("NewTradePass", "222222"), ("ConfirmNewTradePass", "222222") })
+                phone.Phone.Type(field, text);
 
-            var account = phone.Server.FindAccount(TestBackend.FirstLoginUser);
-            Assert.True(account.FirstLogin);
+            phone.Phone.Tap("ExecuteButton");
+            phone.Phone.Tap("OK");
+
+            Assert.Contains("(LoginPage)", phone.Screen());
+            Assert.Contains("!! alert", phone.LogIn(TestBackend.FirstLoginUser, TestBackend.FirstLoginPassword));
+            phone.Phone.Tap("OK");
+            Assert.Contains("(OverviewPage)", phone.LogIn(TestBackend.FirstLoginUser, "new999"));
+        }
+
+        [Fact]
+        public void J5_a_lost_session_asks_to_log_in_again_and_returns_to_the_page()
+        {
+            using var phone = new TestDevice();
+            phone.LogIn();
+            LogInElsewhere(phone);
+
+            var screen = phone.Phone.Tap("Tài sản");
+            Assert.Contains("!! alert \"Hết phiên đăng nhập\"", screen);
+            Assert.Contains("(LoginPage)", phone.Phone.Tap("OK"));
+
+            screen = phone.LogIn();
+            Assert.DoesNotContain("(LoginPage)", screen);
+            Assert.Contains("<Tài sản>", screen);
+        }
+
+        [Fact]
+        public void J6_log_out_returns_to_the_login_page_and_the_old_token_is_refused()
+        {
+            using var phone = new TestDevice();
+            phone.LogIn();
+            var token = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(phone.Folder, "securestorage.json"))).RootElement.GetProperty("Token").GetString();
+
+            phone.Phone.Tap("menu");
+            Assert.Contains("!! alert", phone.Phone.Tap("icon_menu_logout.svg"));
+            Assert.Contains("(LoginPage)", phone.Phone.Tap("Đăng xuất"));
+
+            using var http = new System.Net.Http.HttpClient();
+            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", token);
+            var answer = http.GetAsync(phone.Address + "/stock-gateway.example/sg/api/gateway/v1/notification/unread/count?app_name=ALL").GetAwaiter().GetResult();
+            Assert.Equal(System.Net.HttpStatusCode.Unauthorized, answer.StatusCode);
+        }
+
+        private static void LogInElsewhere(TestBackend phone)
+        {
+            using var http = new System.Net.Http.HttpClient();
+            var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { { "LoginName", TestBackend.User }, { "Password", TestBackend.Password } });
+            http.PostAsync(phone.Address + "/stock-gateway.example/sg/api/gateway/v1/account/login", form).GetAwaiter().GetResult().EnsureSuccessStatusCode();
         }
 
         [Fact]
