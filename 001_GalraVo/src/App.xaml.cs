@@ -93,8 +93,22 @@ namespace GalraVo
             var languageId = properties.Exists("Language") ? properties.GetValueAsync<int>("Language") : AppSettings.LanguageVI.Id;
             var language = AppSettings.LanguageList.FirstOrDefault(l => l.Id == languageId) ?? AppSettings.LanguageVI;
             LocalizationResourceHelper.SetCulture(new CultureInfo(language.CultureName));
+            TimeRunHelpers.UpdateTimeRun();
+            Xamarin.Essentials.Connectivity.ConnectivityChanged += OnConnectivityChanged;
 
             await NavigationService.NavigateAsync("LoginPage");
+        }
+
+        /// <summary>The phone's network goes off: the network notice shows over the app until it is back.</summary>
+        private async void OnConnectivityChanged(object sender, Xamarin.Essentials.ConnectivityChangedEventArgs e)
+        {
+            var up = e.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet;
+            MessagingCenter.Send(this, up ? AppSettings.NetworkUpMessaging : AppSettings.NetworkDownMessaging);
+            var notice = Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Views.Global.NetworkErrorPopupPage>().FirstOrDefault();
+            if (!up && notice == null)
+                await NavigationService.NavigateAsync("NetworkErrorPopupPage");
+            else if (up && notice != null)
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(notice);
         }
 
         protected override void RegisterTypes(IContainerRegistry containerRegistry)

@@ -284,7 +284,7 @@ namespace PhoneStub
                 case TextCell cell:
                     return Quote(cell.Text) + (string.IsNullOrEmpty(cell.Detail) ? "" : " " + Quote(cell.Detail));
                 case WebView web:
-                    return web.Source is UrlWebViewSource url ? "url " + url.Url : null;
+                    return web.Source is UrlWebViewSource url ? "url " + url.Url + (Android.Webkit.CookieManager.Instance.GetCookie(url.Url) is string sent ? " cookies " + sent : "") : null;
             }
             if (element is ItemsView)
                 return null;
@@ -391,7 +391,7 @@ namespace PhoneStub
             foreach (var child in children.Where(c => c != null))
             {
                 var childPage = child is Page cp && !(element is TabbedPage) ? cp : page;
-                if (element is TabbedPage)
+                if (element is TabbedPage tabbed && child != tabbed.CurrentPage)
                     yield return (child, page);
                 else
                     foreach (var e in Visible(child, childPage))
@@ -429,7 +429,10 @@ namespace PhoneStub
                 var tap = recognizers?.OfType<TapGestureRecognizer>().FirstOrDefault();
                 if (tap != null)
                 {
-                    tap.SendTapped(element as View ?? (View)element.Parent);
+                    var view = element;
+                    while (!(view is View))
+                        view = view.Parent; // a span sits in a FormattedString in its label
+                    tap.SendTapped((View)view);
                     return;
                 }
                 if (element is ViewCell cell && cell.Parent is ListView)

@@ -1,4 +1,4 @@
-// The stand-in phone's console: starts the app and reads one command a line (show, type, tap, back, wait, quit).
+// The stand-in phone's console: starts the app and reads one command a line (show, type, tap, back, network, wait, quit).
 using System;
 using System.Globalization;
 
@@ -33,11 +33,14 @@ namespace PhoneStub
                         case "back":
                             phone.Back();
                             break;
+                        case "network" when words.Length > 1:
+                            phone.Run(() => Xamarin.Essentials.Connectivity.SetNetworkAccess(words[1] == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet));
+                            break;
                         case "wait" when words.Length > 1:
                             phone.Wait(double.Parse(words[1], CultureInfo.InvariantCulture));
                             break;
                         default:
-                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | back | wait SECONDS | quit\n");
+                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | back | network off|on | wait SECONDS | quit\n");
                             continue;
                     }
                     Console.WriteLine(phone.Screen());

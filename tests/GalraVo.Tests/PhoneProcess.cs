@@ -47,6 +47,9 @@ namespace GalraVo.Tests
 
         public string Back() => Send("back");
 
+        /// <summary>Switches the phone's network "off" or "on".</summary>
+        public string Network(string state) => Send("network " + state);
+
         public string Wait(double seconds) => Send(FormattableString.Invariant($"wait {seconds}"));
 
         private string Send(string command)

@@ -80,11 +80,34 @@ namespace Xamarin.Forms.Platform.Android
                 page.SendAppearing();
         }
 
+        // A web view loads its address when it is set, then tells the page it has navigated, as Android's does.
+        private static void Load(WebView web)
+        {
+            void Navigated()
+            {
+                if (!(web.Source is UrlWebViewSource url) || string.IsNullOrEmpty(url.Url))
+                    return;
+                // The web view's Cookies go into the phone's cookie store before the page loads, as Xamarin.Forms' renderer does.
+                if (web.Cookies != null)
+                    foreach (System.Net.Cookie cookie in web.Cookies.GetCookies(new Uri(url.Url)))
+                        global::Android.Webkit.CookieManager.Instance.SetCookie(url.Url, cookie.ToString());
+                Device.BeginInvokeOnMainThread(() => web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url.Url, WebNavigationResult.Success)));
+            }
+            web.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == WebView.SourceProperty.PropertyName)
+                    Navigated();
+            };
+            Navigated();
+        }
+
         private static void Enable(VisualElement element)
         {
             if (element == null || element.IsPlatformEnabled)
                 return;
             element.IsPlatformEnabled = true;
+            if (element is WebView web)
+                Load(web);
             foreach (var child in ((IElementController)element).LogicalChildren.OfType<VisualElement>())
                 Enable(child);
         }

@@ -1,12 +1,18 @@
+using Prism.Commands;
+using Prism.Navigation;
+
 namespace GalraVo.ViewModels.PassWord
 {
     /// <summary>
-    /// Empty view model with no members.
+    /// The password hub: each row opens its web page (login password, trading password, RSA token).
     /// </summary>
-    class SettingPassWordPageViewModel
+    public class SettingPassWordPageViewModel : ViewModelBase
     {
-        public SettingPassWordPageViewModel()
+        public DelegateCommand<string> NavigationCommand { get; }
+
+        public SettingPassWordPageViewModel(INavigationService navigationService) : base(navigationService)
         {
+            NavigationCommand = new DelegateCommand<string>(async page => await NavigationService.NavigateAsync(page));
         }
     }
 }

@@ -24,6 +24,10 @@ namespace GalraVo.ViewModels.PassWord
         public bool IsLoading { get => _isLoading; set => SetProperty(ref _isLoading, value); }
         public String UrlAccount { get => _urlAccount; set => SetProperty(ref _urlAccount, value); }
 
+        /// <summary>The session cookies the web view sends with the page.</summary>
+        public CookieContainer Cookies { get => _cookies; set => SetProperty(ref _cookies, value); }
+        private CookieContainer _cookies;
+
         public bool IsAliveSession { get; set; }
 
         public WebViewModel(INavigationService navigationService, IPropertyService propertyService, IAccountService accountService) : base(navigationService)
@@ -99,7 +103,7 @@ namespace GalraVo.ViewModels.PassWord
                     DependencyService.Get<DependencyServices.IClearCookies>().Clear();
                     CookieCollection cookieCollection = new CookieCollection
                     {
-                        new Cookie("aspfpt_sessiontoken", _token, "/", ".trading.example")
+                        new Cookie("aspfpt_sessiontoken", _token, "/", ".broker.example")
                     };
                     var language = "EN";
 
@@ -107,9 +111,12 @@ namespace GalraVo.ViewModels.PassWord
                     if (string.IsNullOrEmpty(_propertyService.GetValueAsync<string>(Configurations.AppConstants.ParameterConstant.Language)) || _propertyService.GetValueAsync<string>(Configurations.AppConstants.ParameterConstant.Language) == "1")
                         language = "VN";
 
-                    cookieCollection.Add(new Cookie("aspfpt_language", language, "/", ".trading.example"));
+                    cookieCollection.Add(new Cookie("aspfpt_language", language, "/", ".broker.example"));
 
                     App.CookieCollection = cookieCollection;
+                    var cookies = new CookieContainer();
+                    cookies.Add(cookieCollection);
+                    Cookies = cookies;
 
                     UrlAccount = url;
                 }
