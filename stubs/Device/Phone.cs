@@ -210,6 +210,12 @@ namespace PhoneStub
                     text.AppendLine($"{indent}  row {row++}:");
                     Write(text, view, childDepth + 1, page);
                 }
+                var ends = Ends(items);
+                for (var i = 0; i < ends.Count; i++)
+                {
+                    text.AppendLine($"{indent}  {(i == 0 && ((StructuredItemsView)items).Header != null ? "header" : "footer")}:");
+                    Write(text, ends[i], childDepth + 1, page);
+                }
                 return;
             }
             foreach (var child in Children(element))
@@ -240,6 +246,33 @@ namespace PhoneStub
                 rows.Add(view);
             }
             return rows;
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ItemsView, Dictionary<string, View>> ItemEnds =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<ItemsView, Dictionary<string, View>>();
+
+        // The header and footer a collection view shows around its rows: the view itself, or its template made for it.
+        private static List<View> Ends(ItemsView items)
+        {
+            var ends = new List<View>();
+            if (!(items is StructuredItemsView structured))
+                return ends;
+            var cache = ItemEnds.GetOrCreateValue(items);
+            foreach (var (key, value, template) in new[] { ("header", structured.Header, structured.HeaderTemplate), ("footer", structured.Footer, structured.FooterTemplate) })
+            {
+                if (value == null)
+                    continue;
+                if (!cache.TryGetValue(key, out var view) || view.BindingContext != value && !(value is View))
+                {
+                    view = value as View ?? template?.CreateContent() as View ?? new Label { Text = value.ToString() };
+                    if (!(value is View))
+                        view.BindingContext = value;
+                    view.Parent = items;
+                    cache[key] = view;
+                }
+                ends.Add(view);
+            }
+            return ends;
         }
 
         private static IEnumerable<Element> Children(Element element) =>
@@ -339,11 +372,32 @@ namespace PhoneStub
             layers.AddRange(PopupNavigation.Instance.PopupStack);
             for (var i = layers.Count - 1; i >= 0; i--)
             {
-                var found = Visible(layers[i], layers[i]).FirstOrDefault(e => byText ? Shows(e.element, key) : NameOf(e.element, e.page) == key);
+                var matches = Visible(layers[i], layers[i]).Where(e => byText ? Shows(e.element, key) && Enabled(e.element) : NameOf(e.element, e.page) == key).ToList();
+                var found = matches.FirstOrDefault(e => !byText || Reacts(e.element));
+                found = found.element == null ? matches.FirstOrDefault() : found;
                 if (found.element != null)
                     return found.element;
             }
             return null;
+        }
+
+        // A disabled view, or one inside a disabled layout, takes no taps: they fall on what lies over it.
+        private static bool Enabled(Element element)
+        {
+            for (; element != null; element = element.Parent)
+                if (element is VisualElement visual && !visual.IsEnabled)
+                    return false;
+            return true;
+        }
+
+        // Of two that show the same text, a user taps the one that does something (a label on a popup, not the column header).
+        private static bool Reacts(Element element)
+        {
+            for (; element != null && !(element is Page && !(element.Parent is TabbedPage)); element = element.Parent)
+                if (element is Button || element is MenuItem || element is Cell || element is Switch || element is CheckBox || element is Page
+                    || (element is Span span ? span.GestureRecognizers : (element as View)?.GestureRecognizers)?.OfType<TapGestureRecognizer>().Any() == true)
+                    return true;
+            return false;
         }
 
         private static bool Shows(Element element, string text) =>
@@ -377,7 +431,7 @@ namespace PhoneStub
                     children = new Element[] { cell.View };
                     break;
                 case ItemsView items:
-                    children = Rows(items);
+                    children = Rows(items).Concat(Ends(items));
                     break;
                 case Label label when label.FormattedText != null:
                     children = label.FormattedText.Spans;
@@ -393,6 +447,8 @@ namespace PhoneStub
                 var childPage = child is Page cp && !(element is TabbedPage) ? cp : page;
                 if (element is TabbedPage)
                     yield return (child, page);
+                if (element is TabbedPage && child != ((TabbedPage)element).CurrentPage)
+                    continue;
                 else
                     foreach (var e in Visible(child, childPage))
                         yield return e;

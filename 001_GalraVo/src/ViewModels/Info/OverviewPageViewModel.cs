@@ -129,7 +129,7 @@ namespace GalraVo.ViewModels.Info
                 if (_selectStockPriceItem != value)
                 {
                     SelectStockPriceCommand.Execute(value);
-                    SetProperty(ref _selectStockPriceItem, null);
+                    RaisePropertyChanged();
                 }
             }
         }

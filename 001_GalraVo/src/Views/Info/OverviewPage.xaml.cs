@@ -416,7 +416,7 @@ namespace GalraVo.Views.Info
             {
                 Margin = new Thickness(0.0),
                 SelectionBackgroundColor = Color.LightGray,
-                SelectionMode = Syncfusion.ListView.XForms.SelectionMode.None,
+                SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Single,
                 IsScrollBarVisible = false
             };
             listViewWatchlist.SetBinding(Syncfusion.ListView.XForms.SfListView.ItemsSourceProperty, new Binding { Path = "StockWatchList" });

@@ -50,7 +50,7 @@ namespace GalraVo.Views.Info.Index
                 Property = Label.FontSizeProperty,
                 Value = new OnPlatform<double>
                 {
-                    Platforms = { new On { Platform = { Device.iOS, Device.Android }, Value = 16d } }
+                    Platforms = { new On { Platform = new[] { Device.iOS, Device.Android }, Value = 16d } }
                 }
             });
             labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = FindResource("FontFamilyRegular") });
@@ -198,7 +198,7 @@ namespace GalraVo.Views.Info.Index
                 Property = Label.FontSizeProperty,
                 Value = new OnPlatform<double>
                 {
-                    Platforms = { new On { Platform = { Device.iOS, Device.Android }, Value = 16d } }
+                    Platforms = { new On { Platform = new[] { Device.iOS, Device.Android }, Value = 16d } }
                 }
             });
             labelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = FindResource("FontFamilyRegular") });
