@@ -66,7 +66,11 @@ namespace GalraVo.Tests
         {
             Phone.Type("UserEntry", user);
             Phone.Type("PasswordEntry", password);
-            return Phone.Tap(Phone.LastScreen.Contains("\"Log in\"") ? "Log in" : "Đăng nhập");
+            var screen = Phone.Tap(Phone.LastScreen.Contains("\"Log in\"") ? "Log in" : "Đăng nhập");
+            // The login page stays while the login runs (a spinner, then the next page or an alert).
+            for (var i = 0; i < 20 && screen.Contains("[ActivityIndicator] running") && !screen.Contains("!! alert"); i++)
+                screen = Phone.Wait(0.5);
+            return screen;
         }
 
         /// <summary>Closes the app and starts it again on the same phone.</summary>
