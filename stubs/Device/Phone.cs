@@ -113,9 +113,30 @@ namespace PhoneStub
                 flyout.IsPresented = !flyout.IsPresented;
                 return;
             }
-            var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing to tap: " + nameOrText);
+            var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true, e => e is Button) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing to tap: " + nameOrText);
             Activate(target);
         });
+
+        /// <summary>Swipes aside the list row that shows that text (or has that name), as a finger does.</summary>
+        public void Swipe(string nameOrText) => Run(() => { var (list, item) = Row(nameOrText); list.SwipeItem(item); });
+
+        /// <summary>Drags the list row that shows that text (or has that name) to the place index (0 = first).</summary>
+        public void Drag(string nameOrText, int index) => Run(() => { var (list, item) = Row(nameOrText); list.DragItem(item, index); });
+
+        private (Syncfusion.ListView.XForms.SfListView list, object item) Row(string nameOrText)
+        {
+            var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing shows " + nameOrText);
+            for (var element = target; element != null; element = element.Parent)
+            {
+                var list = element.Parent;
+                while (list != null && !(list is Syncfusion.ListView.XForms.SfListView))
+                    list = list.Parent;
+                if (list is Syncfusion.ListView.XForms.SfListView sfList && element.BindingContext != null
+                    && sfList.ItemsSource?.Cast<object>().Contains(element.BindingContext) == true)
+                    return (sfList, element.BindingContext);
+            }
+            throw new ArgumentException(nameOrText + " is in no row of a list that swipes or drags");
+        }
 
         /// <summary>The hardware back button.</summary>
         public void Back() => Run(() =>
@@ -331,7 +352,7 @@ namespace PhoneStub
 
         // --- finding and acting ---
 
-        private Element Find(string key, bool byText)
+        private Element Find(string key, bool byText, Func<Element, bool> only = null)
         {
             var layers = new List<Page>();
             var app = Platform.Application;
@@ -339,7 +360,7 @@ namespace PhoneStub
             layers.AddRange(PopupNavigation.Instance.PopupStack);
             for (var i = layers.Count - 1; i >= 0; i--)
             {
-                var found = Visible(layers[i], layers[i]).FirstOrDefault(e => byText ? Shows(e.element, key) : NameOf(e.element, e.page) == key);
+                var found = Visible(layers[i], layers[i]).FirstOrDefault(e => (byText ? Shows(e.element, key) : NameOf(e.element, e.page) == key) && (only == null || only(e.element)));
                 if (found.element != null)
                     return found.element;
             }
@@ -393,7 +414,7 @@ namespace PhoneStub
                 var childPage = child is Page cp && !(element is TabbedPage) ? cp : page;
                 if (element is TabbedPage)
                     yield return (child, page);
-                else
+                if (!(element is TabbedPage tabbed) || child == tabbed.CurrentPage)
                     foreach (var e in Visible(child, childPage))
                         yield return e;
             }

@@ -1,4 +1,4 @@
-// The stand-in phone's console: starts the app and reads one command a line (show, type, tap, back, wait, quit).
+// The stand-in phone's console: starts the app and reads one command a line (show, type, tap, swipe, drag, back, wait, quit).
 using System;
 using System.Globalization;
 
@@ -30,6 +30,12 @@ namespace PhoneStub
                         case "tap" when words.Length > 1:
                             phone.Tap(line.Trim().Substring(4).Trim());
                             break;
+                        case "swipe" when words.Length > 1:
+                            phone.Swipe(line.Trim().Substring(6).Trim());
+                            break;
+                        case "drag" when words.Length > 2:
+                            phone.Drag(line.Trim().Substring(5, line.Trim().LastIndexOf(' ') - 5).Trim(), int.Parse(line.Trim().Substring(line.Trim().LastIndexOf(' ') + 1)));
+                            break;
                         case "back":
                             phone.Back();
                             break;
@@ -37,7 +43,7 @@ namespace PhoneStub
                             phone.Wait(double.Parse(words[1], CultureInfo.InvariantCulture));
                             break;
                         default:
-                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | back | wait SECONDS | quit\n");
+                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | swipe NAME|TEXT | drag NAME|TEXT INDEX | back | wait SECONDS | quit\n");
                             continue;
                     }
                     Console.WriteLine(phone.Screen());

@@ -45,6 +45,10 @@ namespace GalraVo.Tests
 
         public string Tap(string nameOrText) => Send("tap " + nameOrText);
 
+        public string Swipe(string nameOrText) => Send("swipe " + nameOrText);
+
+        public string Drag(string nameOrText, int index) => Send($"drag {nameOrText} {index}");
+
         public string Back() => Send("back");
 
         public string Wait(double seconds) => Send(FormattableString.Invariant($"wait {seconds}"));

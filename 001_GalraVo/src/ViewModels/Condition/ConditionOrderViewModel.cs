@@ -70,8 +70,8 @@ namespace GalraVo.ViewModels.Condition
 
             ListConditionType = new List<string>
             {
-                AppResources._1470, AppResources._1290, AppResources._1293, AppResources._1471,
-                AppResources._1472, AppResources._1473, AppResources._1291, AppResources._1292
+                AppResources._1500, AppResources._1290, AppResources._1293, AppResources._1501,
+                AppResources._1502, AppResources._1503, AppResources._1291, AppResources._1292
             };
 
             SelectSideCommand = new DelegateCommand<string>(side => IsBuy = side == "B");

@@ -15,6 +15,7 @@ using GalraVo.Services.Price;
 using GalraVo.Services.Report;
 using GalraVo.ViewModels.Condition;
 using GalraVo.ViewModels.Info;
+using GalraVo.ViewModels.Sliders;
 using Prism;
 using Prism.Commands;
 using Prism.Ioc;
@@ -258,6 +259,8 @@ namespace GalraVo.ViewModels.Order
             set => SetProperty(ref _templateOrderVM, value);
         }
 
+        public ShortCutViewModel ShortCutVM { get; }
+
         public ICommand SelectShowListStockLayoutCommand { get; }
         public ICommand SelectItemStockCommand { get; }
         public ICommand ShowMenuLayoutCommand { get; }
@@ -303,6 +306,7 @@ namespace GalraVo.ViewModels.Order
             MoneyBarVM = new MoneyBarViewModel(true, navigationService);
             ConditionOrderVM = new ConditionOrderViewModel(this, orderService, pageDialogService);
             TemplateOrderVM = ((App)Application.Current).Container.Resolve<TemplateOrderViewViewModel>((typeof(INavigationService), navigationService));
+            ShortCutVM = new ShortCutViewModel(navigationService, reportService, pageDialogService);
             ListRecentlyQuantity = LoadRecentlyQuantity();
 
             SelectShowListStockLayoutCommand = new DelegateCommand(() => IsShowListStock = !IsShowListStock);
@@ -390,6 +394,7 @@ namespace GalraVo.ViewModels.Order
                     }
                 }
                 await GetAccountInfo();
+                await ShortCutVM.GetDataShortCut();
                 if (_moneyBarVisible)
                 {
                     MoneyBarVM?.StartTimer();

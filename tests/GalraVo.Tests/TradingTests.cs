@@ -1,0 +1,217 @@
+using System.Linq;
+using Xunit;
+
+namespace GalraVo.Tests
+{
+    /// <summary>Issues 9 and 10: place, conditional and template orders; pending orders, cancel, modify, positions, close, the quick panel.</summary>
+    [Collection("phone")]
+    public class TradingTests
+    {
+        private static TestDevice LoggedIn()
+        {
+            var phone = new TestDevice();
+            phone.LogIn();
+            return phone;
+        }
+
+        private static void PlaceLimitOrder(TestDevice phone, string price, string quantity = "1")
+        {
+            phone.Phone.Tap("Đặt lệnh");
+            phone.Phone.Wait(1);
+            phone.Phone.Type("PriceEntry", price);
+            phone.Phone.Type("QuantityEntry", quantity);
+            phone.Phone.Type("PasswordEntry", TestBackend.TradingPassword);
+            phone.Phone.Tap("PlaceOrderButton");
+            Assert.Contains("Thành công", phone.Screen());
+            phone.Phone.Tap("OK");
+        }
+
+        [Fact]
+        public void J23_place_a_limit_order_lists_it_as_pending()
+        {
+            using var phone = LoggedIn();
+            PlaceLimitOrder(phone, "1277.7", "2");
+
+            var order = Assert.Single(phone.Server.Orders);
+            Assert.Equal(("B", 2L, 1277.7, "LO", "ACCEPTED"), (order.Side, order.Qty, order.Price, order.PriceType, order.Status));
+            phone.Phone.Tap("Sửa/Hủy lệnh");
+            phone.Phone.Wait(1);
+            Assert.Contains("\"1,277.7\"", phone.Screen());
+        }
+
+        [Fact]
+        public void J24_a_stop_loss_order_is_stored_and_listed_as_pending_with_its_condition()
+        {
+            using var phone = LoggedIn();
+            phone.Phone.Tap("Đặt lệnh");
+            phone.Phone.Wait(1);
+            phone.Phone.Tap("ConditionOrderButton");
+            phone.Phone.Type("ConditionTypeCombobox", "Cắt lỗ");
+            phone.Phone.Type("ActivateTriggerPriceEntry", "1270");
+            phone.Phone.Type("PriceEntry", "1269");
+            phone.Phone.Type("QuantityEntry", "1");
+            phone.Phone.Type("PasswordEntry", TestBackend.TradingPassword);
+            phone.Phone.Tap("SendConditionOrderButton");
+            phone.Phone.Tap("OK");
+
+            var order = Assert.Single(phone.Server.Orders);
+            Assert.Equal(("SL", "PENDING", 1270.0, 1269.0), (order.Cond, order.Status, order.CondPrice, order.Price));
+            phone.Phone.Tap("Sửa/Hủy lệnh");
+            phone.Phone.Wait(1);
+            phone.Phone.Tap("VN30F2612");
+            Assert.Contains("[Label OrderTypeLabel] \"Lệnh điều kiện SL\"", phone.Screen());
+        }
+
+        [Fact]
+        public void J25_order_templates_added_moved_and_deleted_on_the_phone_change_the_servers_list()
+        {
+            using var phone = LoggedIn();
+            phone.Phone.Tap("Đặt lệnh");
+            phone.Phone.Wait(1);
+            phone.Phone.Tap("TemplateOrderButton");
+            phone.Phone.Tap("+");
+            phone.Phone.Type("QuantityEntry", "2");
+            phone.Phone.Type("PriceEntry", "1275");
+            phone.Phone.Tap("AddButton");
+
+            var templates = phone.Server.FindAccount(TestBackend.User).Templates;
+            Assert.Equal(2, templates.Count);
+            Assert.Equal(("1", "2", "1275"), (templates[1].OrderType, templates[1].Qty, templates[1].Price));
+            Assert.Contains("\"1,275\"", phone.Screen());
+
+            phone.Phone.Drag("1,275", 0);
+            Assert.Equal(new[] { "1275", "1280" }, phone.Server.FindAccount(TestBackend.User).Templates.Select(t => t.Price));
+
+            phone.Phone.Swipe("1,280");
+            phone.Phone.Tap("Xóa");
+            phone.Phone.Tap("OK");
+            Assert.Equal("1275", Assert.Single(phone.Server.FindAccount(TestBackend.User).Templates).Price);
+            Assert.DoesNotContain("\"1,280\"", phone.Screen());
+        }
+
+        [Fact]
+        public void J26_buy_from_a_template_places_the_templates_order()
+        {
+            using var phone = LoggedIn();
+            phone.Phone.Tap("Đặt lệnh");
+            phone.Phone.Wait(1);
+            phone.Phone.Tap("TemplateOrderButton");
+            phone.Phone.Tap("Mua");
+            Assert.Contains("(DetailOrderTemplateView)", phone.Screen());
+            phone.Phone.Type("PasswordEntry", TestBackend.TradingPassword);
+            phone.Phone.Tap("OrderButton");
+
+            Assert.Contains("Thành công", phone.Screen());
+            var order = Assert.Single(phone.Server.Orders);
+            Assert.Equal(("B", 1L, 1280.0, "LO"), (order.Side, order.Qty, order.Price, order.PriceType));
+        }
+
+        [Fact]
+        public void J27_pending_orders_list_the_servers_orders_and_a_row_opens_its_detail()
+        {
+            using var phone = LoggedIn();
+            PlaceLimitOrder(phone, "1277.7");
+
+            phone.Phone.Tap("Sửa/Hủy lệnh");
+            phone.Phone.Wait(1);
+            phone.Phone.Tap("VN30F2612");
+
+            var screen = phone.Screen();
+            Assert.Contains("(DetailOrderPage)", screen);
+            Assert.Contains($"[Label TranIdLabel] \"{phone.Server.Orders.Single().TranId}\"", screen);
+            Assert.Contains("[Label PriceLabel] \"1,277.7\"", screen);
+        }
+
+        [Fact]
+        public void J28_cancel_an_order_removes_it_from_the_list_and_the_server()
+        {
+            using var phone = LoggedIn();
+            PlaceLimitOrder(phone, "1277.7");
+            phone.Phone.Tap("Sửa/Hủy lệnh");
+            phone.Phone.Wait(1);
+
+            phone.Phone.Tap("Hủy");
+            phone.Phone.Tap("CancelOrderButton");
+
+            Assert.Equal("CANCELLED", phone.Server.Orders.Single().Status);
+            phone.Phone.Tap("BackButton");
+            phone.Phone.Wait(1);
+            Assert.DoesNotContain("1,277.7", phone.Screen());
+        }
+
+        [Fact]
+        public void J29_modify_an_order_changes_quantity_and_price_on_the_server_and_the_list()
+        {
+            using var phone = LoggedIn();
+            PlaceLimitOrder(phone, "1277.7");
+            phone.Phone.Tap("Sửa/Hủy lệnh");
+            phone.Phone.Wait(1);
+
+            phone.Phone.Tap("Sửa");
+            phone.Phone.Type("entryQuantity", "3");
+            phone.Phone.Tap("IncreasePriceButton");
+            phone.Phone.Tap("ModifyButton");
+
+            var order = phone.Server.Orders.Single();
+            Assert.Equal((3L, 1277.8), (order.Qty, order.Price));
+            phone.Phone.Tap("BackButton");
+            phone.Phone.Wait(1);
+            Assert.Contains("\"1,277.8\"", phone.Screen());
+        }
+
+        [Fact]
+        public void J30_positions_and_margin_show_what_the_server_computes()
+        {
+            using var phone = LoggedIn();
+            phone.Phone.Tap("Tài sản");
+            phone.Phone.Wait(1);
+
+            var screen = phone.Screen();
+            Assert.Contains("[SfListView listPositions]", screen);
+            Assert.Contains("\"1,500,000\"", screen); // (1282.5 - 1275) x 2 x 100,000
+            phone.Phone.Tap("Ký quỹ");
+            screen = phone.Screen();
+            Assert.Contains("[Label CashAtBroker] \"200,000,000\"", screen);
+            Assert.Contains("[Label PositionProfitLoss] \"1,500,000\"", screen);
+        }
+
+        [Fact]
+        public void J31_close_a_position_with_the_trading_password_closes_it()
+        {
+            using var phone = LoggedIn();
+            phone.Phone.Tap("Tài sản");
+            phone.Phone.Wait(1);
+
+            phone.Phone.Tap("Đóng");
+            phone.Phone.Wait(1);
+            phone.Phone.Type("entryPassword", TestBackend.TradingPassword);
+            phone.Phone.Tap("Gửi lệnh");
+            phone.Phone.Wait(1);
+
+            Assert.Contains("Thành công", phone.Screen());
+            Assert.Empty(phone.Server.FindAccount(TestBackend.User).Positions);
+            Assert.Equal(("S", 2L, "TRADED"), (phone.Server.Orders.Single().Side, phone.Server.Orders.Single().Qty, phone.Server.Orders.Single().Status));
+        }
+
+        [Fact]
+        public void J32_the_quick_panel_shows_positions_and_pending_orders_and_cancels_them()
+        {
+            using var phone = LoggedIn();
+            PlaceLimitOrder(phone, "1277.7");
+
+            phone.Phone.Tap("icon_change_password_blue.svg");
+            phone.Phone.Wait(1);
+            var screen = phone.Screen();
+            Assert.Contains("[ClosePositionView Page]", screen);
+            Assert.Contains("[PendingOrderView Page]", screen);
+            Assert.Contains("\"1,277.7\"", screen);
+
+            phone.Phone.Tap("Hủy tất cả");
+            Assert.Contains("[CancelOrderView Page]", phone.Screen());
+            phone.Phone.Tap("Xác nhận hủy");
+            phone.Phone.Wait(1);
+
+            Assert.Equal("CANCELLED", phone.Server.Orders.Single().Status);
+        }
+    }
+}
