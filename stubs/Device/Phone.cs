@@ -113,12 +113,33 @@ namespace PhoneStub
                 flyout.IsPresented = !flyout.IsPresented;
                 return;
             }
-            var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing to tap: " + nameOrText);
+            var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true, e => e is Button) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing to tap: " + nameOrText);
             Activate(target);
         });
 
         /// <summary>Closes the app, as swiping it away does.</summary>
         public void Close() => Run(Platform.Close);
+
+        /// <summary>Swipes aside the list row that shows that text (or has that name), as a finger does.</summary>
+        public void Swipe(string nameOrText) => Run(() => { var (list, item) = Row(nameOrText); list.SwipeItem(item); });
+
+        /// <summary>Drags the list row that shows that text (or has that name) to the place index (0 = first).</summary>
+        public void Drag(string nameOrText, int index) => Run(() => { var (list, item) = Row(nameOrText); list.DragItem(item, index); });
+
+        private (Syncfusion.ListView.XForms.SfListView list, object item) Row(string nameOrText)
+        {
+            var target = Find(nameOrText, byText: false) ?? Find(nameOrText, byText: true) ?? throw new ArgumentException("nothing shows " + nameOrText);
+            for (var element = target; element != null; element = element.Parent)
+            {
+                var list = element.Parent;
+                while (list != null && !(list is Syncfusion.ListView.XForms.SfListView))
+                    list = list.Parent;
+                if (list is Syncfusion.ListView.XForms.SfListView sfList && element.BindingContext != null
+                    && sfList.ItemsSource?.Cast<object>().Contains(element.BindingContext) == true)
+                    return (sfList, element.BindingContext);
+            }
+            throw new ArgumentException(nameOrText + " is in no row of a list that swipes or drags");
+        }
 
         /// <summary>The hardware back button.</summary>
         public void Back() => Run(() =>
@@ -367,7 +388,7 @@ namespace PhoneStub
 
         // --- finding and acting ---
 
-        private Element Find(string key, bool byText)
+        private Element Find(string key, bool byText, Func<Element, bool> only = null)
         {
             var layers = new List<Page>();
             var app = Platform.Application;
@@ -375,7 +396,7 @@ namespace PhoneStub
             layers.AddRange(PopupNavigation.Instance.PopupStack);
             for (var i = layers.Count - 1; i >= 0; i--)
             {
-                var matches = Visible(layers[i], layers[i]).Where(e => byText ? Shows(e.element, key) && Enabled(e.element) : NameOf(e.element, e.page) == key).ToList();
+                var matches = Visible(layers[i], layers[i]).Where(e => (byText ? Shows(e.element, key) && Enabled(e.element) : NameOf(e.element, e.page) == key) && (only == null || only(e.element))).ToList();
                 var found = matches.FirstOrDefault(e => !byText || Reacts(e.element));
                 found = found.element == null ? matches.FirstOrDefault() : found;
                 if (found.element != null)
@@ -450,8 +471,6 @@ namespace PhoneStub
                 // A tabbed page's tabs can be tapped by their titles; only the current one shows its content.
                 if (element is TabbedPage tabs && child != tabs.CurrentPage)
                     yield return (child, page);
-                if (element is TabbedPage && child != ((TabbedPage)element).CurrentPage)
-                    continue;
                 else
                     foreach (var e in Visible(child, child is Page cp ? cp : page))
                         yield return e;
