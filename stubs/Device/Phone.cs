@@ -91,7 +91,10 @@ namespace PhoneStub
                     input.SetValue(InputView.TextProperty, text);
                     break;
                 default:
-                    target.GetType().GetProperty("Text").SetValue(target, text);
+                    if (target.GetType().GetMethod("TapDate") is { } tapDate)
+                        tapDate.Invoke(target, new object[] { DateTime.ParseExact(text, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) });
+                    else
+                        target.GetType().GetProperty("Text").SetValue(target, text);
                     break;
             }
             SetFocused(target, false);
@@ -393,7 +396,7 @@ namespace PhoneStub
                 var childPage = child is Page cp && !(element is TabbedPage) ? cp : page;
                 if (element is TabbedPage)
                     yield return (child, page);
-                else
+                if (!(element is TabbedPage tabbed) || child == tabbed.CurrentPage)
                     foreach (var e in Visible(child, childPage))
                         yield return e;
             }
@@ -423,6 +426,10 @@ namespace PhoneStub
                     check.IsChecked = !check.IsChecked;
                     return;
             }
+            // The tap lands on the topmost view: one laid later over the target's grid cell, when it takes taps.
+            if (target is View shown && shown.Parent is Grid grid && grid.Children.Skip(grid.Children.IndexOf(shown) + 1)
+                    .LastOrDefault(v => v.IsVisible && Covers(v, shown) && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is View over)
+                target = over;
             for (var element = target; element != null; element = element.Parent)
             {
                 var recognizers = element is Span span ? span.GestureRecognizers : (element as View)?.GestureRecognizers;
@@ -440,6 +447,10 @@ namespace PhoneStub
             }
             throw new ArgumentException("nothing happens on tapping " + target.GetType().Name);
         }
+
+        private static bool Covers(View over, View under) =>
+            Grid.GetRow(over) <= Grid.GetRow(under) && Grid.GetRow(under) < Grid.GetRow(over) + Grid.GetRowSpan(over)
+            && Grid.GetColumn(over) <= Grid.GetColumn(under) && Grid.GetColumn(under) < Grid.GetColumn(over) + Grid.GetColumnSpan(over);
 
         private static void SetFocused(VisualElement element, bool focused)
         {

@@ -198,6 +198,7 @@ namespace ServerStub
                 var (from, to) = Range(c);
                 var rows = Mine(c).Where(o => o.Time.Date >= from && o.Time.Date <= to && Wanted(c, o)).OrderByDescending(o => o.TranId).Select(o => new
                 {
+                    DateTime = o.Time.ToString("dd/MM/yyyy HH:mm:ss", State.Inv),
                     OrderDate = o.Time.ToString("dd/MM/yyyy", State.Inv), OrderTime = o.Time.ToString("HH:mm:ss", State.Inv), StockCode = o.Code, BuySell = o.Side,
                     Quantity = N(o.Qty), Price = PriceText(o), TradeQty = N(o.Traded), AvgPrice = State.F(o.AvgPrice), TakeprofitPrice = State.F(o.TakeProfit),
                     ConditionPrice = State.F(o.CondPrice), Spread = State.F(o.Slide), AdjustedPrice = State.F(o.Adjust), OrderType = o.PriceType, ConditionType = o.Cond,

@@ -426,6 +426,7 @@ namespace ServerStub
             c.TotalQty += qty;
             Mark(c, price);
             Log($"order {o.TranId} traded: {qty} {c.Code} at {F(price)}");
+            AddNotice(o.Client, "1", "Lệnh khớp", $"{(o.Side == "B" ? "Mua" : "Bán")} {qty} {c.Code} khớp giá {F(price)}");
             PushQuote(c);
         }
 
@@ -604,6 +605,7 @@ namespace ServerStub
                 t.Stt = 2;
                 Move(FindAccount(t.Client), t.Type, t.Amount, false);
                 Log($"transfer {t.TranId} done");
+                AddNotice(t.Client, t.Type is "1" or "2" ? "6000" : "6001", t.Type is "1" or "2" ? "Nộp tiền thành công" : "Rút tiền thành công", $"{t.Amount:N0} VND");
             }
         }
 

@@ -142,7 +142,7 @@ namespace ServerStub
         static object Row(Call c, Notice n, int number) => new
         {
             AID = n.Id, ACLIENTCODE = n.Client, ATYPE = n.Type, ATITLE = n.Title, ACONTENT = n.Content, ASUBCONTENT = n.Content, AIMAGE = "", ASILENT = "0",
-            AURL = n.Url ?? "", ACREATEDATE = n.Schedule.ToString(When, State.Inv), ASCHEDULEDATE = n.Schedule.ToString(When, State.Inv), ATARGETAPP = "GALRAVO", ASOURCE = "SYSTEM",
+            AURL = n.Url ?? "", ACREATEDATE = n.Schedule.ToString(When, State.Inv), ASCHEDULEDATE = n.Schedule.ToString(When, State.Inv), ATARGETAPP = n.Type is "2000" or "2001" or "8000" or "9400" ? "TRADING" : "FUTURES", ASOURCE = "SYSTEM",
             ASENTDATE = n.Schedule.ToString(When, State.Inv), ANOTIFICATIONID = n.Id.ToString(), ASTATUSCODE = "1", ASTATUSDETAIL = "",
             AREADSTATUS = c.St.IsRead(c.A.ClientCode, n.Id) ? "1" : "0", ADATA = "", ATITLE_EN = n.TitleEn, ACONTENT_EN = n.ContentEn, ASUBCONTENT_EN = n.ContentEn,
             RNUM = number.ToString()

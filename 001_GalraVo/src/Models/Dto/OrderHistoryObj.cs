@@ -9,6 +9,7 @@ namespace GalraVo.Models.Dto
     public class OrderHistoryObj
     {
         public string DateTime { get; set; }
+        [Newtonsoft.Json.JsonProperty("StockCode")]
         public string Symbol { get; set; }
         public string OrderType { get; set; }
         public string ConditionType { get; set; }

@@ -5,6 +5,7 @@ namespace GalraVo.Models.Dto
     /// </summary>
     public class TodayOrdersDto
     {
+        [Newtonsoft.Json.JsonProperty("StockCode")]
         public string Symbol { get; set; }
         public string Price { get; set; }
         public string BuySell { get; set; }

@@ -9,6 +9,7 @@ namespace GalraVo.Models.Dto
     public class TradedResultHistory
     {
         public string TradeDate { get; set; }
+        [Newtonsoft.Json.JsonProperty("StockCode")]
         public string Symbol { get; set; }
         public string BuySell { get; set; }
         public string Quantity { get; set; }
