@@ -255,6 +255,8 @@ namespace ServerStub
 
         public Gateway(WebApplication app, State st, string prefix) => (_app, _st, _prefix) = (app, st, prefix);
 
+        static readonly string[] FirstLoginPaths = { "check_login_first", "ChangePassword1st", "logout", "device/update" };
+
         public void Map(string method, string path, Func<Call, IResult> handler, bool auth = true, bool maintenance = true) =>
             _app.MapMethods(_prefix + "/" + path, new[] { method }, async (HttpContext ctx) =>
             {
@@ -269,6 +271,9 @@ namespace ServerStub
                         call.S = _st.SessionOf(ctx.Request.Headers.Authorization.ToString());
                         if (call.S == null)
                             return Http.Json(new { Code = -123456, Message = "ACCESS_DENIED" }, StatusCodes.Status401Unauthorized);
+                        // An account that must change its first password may do only that (or leave).
+                        if (call.S.Account.FirstLogin && !FirstLoginPaths.Any(path.EndsWith))
+                            return Http.Json(new { Code = -1234567, Message = "CHANGE_PASSWORD_FIRST" }, StatusCodes.Status401Unauthorized);
                     }
                     return handler(call);
                 }

@@ -12,7 +12,7 @@ namespace GalraVo.Tests
         {
             using var phone = new TestDevice("version?type=MA_FA&version=2.0.0", "version?type=MA_FI&version=2.0.0");
 
-            var screen = phone.Screen();
+            var screen = phone.Phone.Wait(1);
             Assert.Contains("(UpdateAppPage)", screen);
             Assert.DoesNotContain("UserEntry", screen);
             phone.Phone.Tap("Cập nhật");

@@ -119,16 +119,20 @@ namespace GalraVo.Tests
         [Fact]
         public void J12_the_account_provider_serves_the_login_and_the_heartbeat_to_another_app()
         {
-            using var phone = new TestPhone();
+            using var phone = new TestDevice();
             phone.LogIn();
             phone.Phone.Wait(4.5);
 
-            string Read(string key) => phone.Phone.Call(() =>
+            // Another app on the phone asks the provider, which answers from the app's own database.
+            System.Environment.SetEnvironmentVariable("GALRAVO_PHONE_DIR", phone.Folder);
+            new com.fennevo.welvivel.AccountProvider().AttachInfo(Android.App.Application.Context,
+                new Android.Content.PM.ProviderInfo { Authority = com.fennevo.welvivel.AccountProvider.AUTHORITY });
+            string Read(string key)
             {
                 using var cursor = Android.App.Application.Context.ContentResolver.Query(
                     Android.Net.Uri.Parse("content://com.fennevo.welvivel.AccountProvider/accounts/" + key), null, null, null, null);
                 return cursor.MoveToFirst() ? cursor.GetString(0) : null;
-            });
+            }
             Assert.Equal(TestBackend.User, Read("ClientCode"));
             Assert.True(long.TryParse(Read("StatusFu"), out _));
         }

@@ -53,6 +53,19 @@ namespace GalraVo.Tests
         }
 
         [Fact]
+        public void A_call_while_the_first_password_is_unchanged_shows_the_alert_and_then_the_change_page()
+        {
+            using var phone = new TestPhone();
+            phone.LogIn(TestBackend.FirstLoginUser, TestBackend.FirstLoginPassword);
+
+            phone.Phone.Run(() => _ = phone.Resolve<INotificationService>().GetCountNoti());
+
+            Assert.Contains("!! alert", phone.Screen());
+            phone.Phone.Tap("OK");
+            Assert.Contains("(ChangePassFirstPage2)", phone.Screen());
+        }
+
+        [Fact]
         public void A_pushed_index_change_updates_the_shared_index_row()
         {
             using var phone = new TestPhone();
