@@ -120,6 +120,25 @@ namespace PhoneStub
             Activate(target);
         });
 
+        /// <summary>Pulls the list with that name: down to refresh it, or, for a collection, up to the end for more.</summary>
+        public void Pull(string name) => Run(() =>
+        {
+            switch (Find(name, byText: false))
+            {
+                case ListView list:
+                    list.BeginRefresh();
+                    break;
+                case RefreshView refresh:
+                    refresh.IsRefreshing = true;
+                    break;
+                case ItemsView items:
+                    items.SendRemainingItemsThresholdReached();
+                    break;
+                default:
+                    throw new ArgumentException("no list to pull: " + name);
+            }
+        });
+
         /// <summary>Closes the app, as swiping it away does.</summary>
         public void Close() => Run(Platform.Close);
 

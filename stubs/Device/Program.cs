@@ -1,4 +1,4 @@
-// The stand-in phone's console: starts the app and reads one command a line (show, type, tap, swipe, drag, back, network, wait, quit).
+// The stand-in phone's console: starts the app and reads one command a line (show, type, tap, swipe, drag, pull, back, network, wait, quit).
 using System;
 using System.Globalization;
 
@@ -37,6 +37,9 @@ namespace PhoneStub
                         case "drag" when words.Length > 2:
                             phone.Drag(line.Trim().Substring(5, line.Trim().LastIndexOf(' ') - 5).Trim(), int.Parse(line.Trim().Substring(line.Trim().LastIndexOf(' ') + 1)));
                             break;
+                        case "pull" when words.Length > 1:
+                            phone.Pull(words[1]);
+                            break;
                         case "back":
                             phone.Back();
                             break;
@@ -47,7 +50,7 @@ namespace PhoneStub
                             phone.Wait(double.Parse(words[1], CultureInfo.InvariantCulture));
                             break;
                         default:
-                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | swipe NAME|TEXT | drag NAME|TEXT INDEX | back | network off|on | wait SECONDS | quit\n");
+                            Console.WriteLine("commands: show | type NAME TEXT | tap NAME|TEXT | swipe NAME|TEXT | drag NAME|TEXT INDEX | pull NAME | back | network off|on | wait SECONDS | quit\n");
                             continue;
                     }
                     Console.WriteLine(phone.Screen());
