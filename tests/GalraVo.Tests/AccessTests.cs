@@ -72,7 +72,7 @@ namespace GalraVo.Tests
         {
             using var phone = new TestDevice();
             phone.LogIn();
-            LogInElsewhere(phone);
+            phone.LogInElsewhere();
 
             var screen = phone.Phone.Tap("Tài sản");
             Assert.Contains("!! alert \"Hết phiên đăng nhập\"", screen);
@@ -100,12 +100,6 @@ namespace GalraVo.Tests
             Assert.Equal(System.Net.HttpStatusCode.Unauthorized, answer.StatusCode);
         }
 
-        private static void LogInElsewhere(TestBackend phone)
-        {
-            using var http = new System.Net.Http.HttpClient();
-            var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { { "LoginName", TestBackend.User }, { "Password", TestBackend.Password } });
-            http.PostAsync(phone.Address + "/stock-gateway.example/sg/api/gateway/v1/account/login", form).GetAwaiter().GetResult().EnsureSuccessStatusCode();
-        }
 
         [Fact]
         public void J9_the_flag_switches_the_language_and_the_choice_holds_on_the_next_start()

@@ -42,7 +42,7 @@ namespace GalraVo.Tests
         {
             using var phone = new TestPhone();
             phone.LogIn();
-            LogInElsewhere(phone);
+            phone.LogInElsewhere();
 
             phone.Phone.Run(() => _ = phone.Resolve<INotificationService>().GetCountNoti());
 
@@ -121,12 +121,5 @@ namespace GalraVo.Tests
             return task.GetAwaiter().GetResult();
         }
 
-        private static void LogInElsewhere(TestPhone phone)
-        {
-            using var http = new HttpClient();
-            var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "LoginName", TestBackend.User }, { "Password", TestBackend.Password } });
-            var url = phone.Address + "/stock-gateway.example/sg/api/gateway/v1/account/login";
-            http.PostAsync(url, form).GetAwaiter().GetResult().EnsureSuccessStatusCode();
-        }
     }
 }

@@ -40,6 +40,14 @@ namespace GalraVo.Tests
             http.PostAsync(Address + "/_admin/" + call, null).GetAwaiter().GetResult().EnsureSuccessStatusCode();
         }
 
+        /// <summary>The same user logs in on another device, so the server drops this phone's session.</summary>
+        public void LogInElsewhere()
+        {
+            using var http = new HttpClient();
+            var form = new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { { "LoginName", User }, { "Password", Password } });
+            http.PostAsync(Address + "/stock-gateway.example/sg/api/gateway/v1/account/login", form).GetAwaiter().GetResult().EnsureSuccessStatusCode();
+        }
+
         public virtual void Dispose()
         {
             _server.DisposeAsync().AsTask().GetAwaiter().GetResult();
