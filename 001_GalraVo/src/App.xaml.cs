@@ -58,7 +58,8 @@ namespace GalraVo
         /// <summary>The payload of a tapped push notification, opened once the Overview shows.</summary>
         public static object DataNotification;
         public static CookieCollection CookieCollection;
-        public static string AppVersion = "1.0.0";
+        /// <summary>The installed version, read from the platform when the app starts.</summary>
+        public static string AppVersion;
         /// <summary>The push service's id of this device.</summary>
         public static string DeviceIdPlayer;
 
@@ -93,6 +94,7 @@ namespace GalraVo
             var languageId = properties.Exists("Language") ? properties.GetValueAsync<int>("Language") : AppSettings.LanguageVI.Id;
             var language = AppSettings.LanguageList.FirstOrDefault(l => l.Id == languageId) ?? AppSettings.LanguageVI;
             LocalizationResourceHelper.SetCulture(new CultureInfo(language.CultureName));
+            AppVersion = DependencyService.Get<DependencyServices.IHandleLastestVersion>().GetInstalledVersionNumber();
             TimeRunHelpers.UpdateTimeRun();
             Xamarin.Essentials.Connectivity.ConnectivityChanged += OnConnectivityChanged;
 

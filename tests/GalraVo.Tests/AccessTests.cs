@@ -54,11 +54,15 @@ namespace GalraVo.Tests
             using var phone = new TestDevice();
             phone.LogIn(TestBackend.FirstLoginUser, TestBackend.FirstLoginPassword);
             Assert.Contains("(ChangePassFirstPage2)", phone.Screen());
-            foreach (var (field, text) in new[] { ("CurrentLoginPass", TestBackend.FirstLoginPassword), ("NewLoginPass", "new999"), ("ConfirmNewLoginPass", "new999"),
+            foreach (var (field, text) in new[] { ("CurrentLoginPass", "wrong1"), ("NewLoginPass", "new999"), ("ConfirmNewLoginPass", "new999"),
                 ("CurrentTradePass", "111111"), ("NewTradePass", "222222"), ("ConfirmNewTradePass", "222222") })
                 phone.Phone.Type(field, text);
+            // A new phone has no stored language: the server answers in the screens' Vietnamese.
+            Assert.Contains("Mật khẩu cũ không đúng", phone.Phone.Tap("ExecuteButton"));
+            phone.Phone.Tap("OK");
+            phone.Phone.Type("CurrentLoginPass", TestBackend.FirstLoginPassword);
 
-            phone.Phone.Tap("ExecuteButton");
+            Assert.Contains("Đổi mật khẩu thành công", phone.Phone.Tap("ExecuteButton"));
             phone.Phone.Tap("OK");
 
             Assert.Contains("(LoginPage)", phone.Screen());

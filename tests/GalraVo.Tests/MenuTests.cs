@@ -81,7 +81,8 @@ namespace GalraVo.Tests
         public void J10_settings_show_the_version_rate_the_app_and_open_notification_settings()
         {
             using var phone = LoggedInWithMenu();
-            Assert.Contains("[Label AppVersion] \"" + App.AppVersion + "\"", phone.Phone.Tap("Cài đặt"));
+            var headVersion = typeof(GalraVo.Droid.MainActivity).Assembly.GetName().Version.ToString(3);
+            Assert.Contains("[Label AppVersion] \"" + headVersion + "\"", phone.Phone.Tap("Cài đặt"));
 
             phone.Phone.Tap("RateApp");
             Assert.Contains(phone.Phone.Opened, l => l.Contains("store: com.fennevo.welvivel"));
@@ -92,8 +93,10 @@ namespace GalraVo.Tests
         public void J11_starred_items_head_the_menu_and_stay_after_a_restart()
         {
             using var phone = LoggedInWithMenu();
-            phone.Phone.Tap("icon_menu_setting.svg");
-            phone.Phone.Tap("Biểu đồ");
+            Assert.DoesNotContain("icon_star_green.svg", phone.Phone.Tap("icon_menu_setting.svg"));
+            var screen = phone.Phone.Tap("Biểu đồ");
+            Assert.Single(Regex.Matches(screen, "icon_star_green.svg"));
+            Assert.Matches("\"Biểu đồ\"\\s+\\[SvgCachedImage\\] image icon_star_green.svg", screen);
             phone.Phone.Tap("Liên hệ");
             phone.Phone.Tap("icon_check_menu.svg");
 
@@ -188,6 +191,16 @@ namespace GalraVo.Tests
 
             Assert.Contains("(UpdateSystemPopupPage)", screen);
             Assert.Contains("\"Bảo trì hệ thống giao dịch\"", screen);
+
+            // Over: the notice goes. Closed with back, it shows again at the next call.
+            phone.Admin("maintenance?on=0");
+            Assert.DoesNotContain("(UpdateSystemPopupPage)", phone.Phone.Wait(7));
+            phone.Admin("maintenance?on=1");
+            phone.Phone.Tap("menu");
+            Assert.Contains("(UpdateSystemPopupPage)", phone.Phone.Tap("Góp ý"));
+            phone.Phone.Back();
+            phone.Phone.Tap("menu");
+            Assert.Contains("(UpdateSystemPopupPage)", phone.Phone.Tap("Góp ý"));
         }
 
         [Fact]

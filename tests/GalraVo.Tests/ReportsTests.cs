@@ -213,6 +213,23 @@ namespace GalraVo.Tests
                     Assert.Contains(expected, screen);
                 phone.Restart();
             }
+
+            // A matched order of an earlier day opens the order history on that day.
+            var day = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, 28).AddMonths(-1);
+            lock (phone.Server.Gate)
+            {
+                phone.Server.Data.Notifications.Clear();
+                phone.Server.AddNotice(TestBackend.User, "1", "Lệnh khớp", "Mua 1 VN30F2612").Schedule = day.AddHours(12);
+            }
+            phone.LogIn();
+            phone.Phone.Wait(3);
+            phone.Phone.Tap("menu");
+            phone.Phone.Tap("Thông báo");
+            phone.Phone.Wait(2);
+            phone.Phone.Tap("icon_right_arrow_fu.svg");
+            var history = phone.Phone.Wait(2);
+            Assert.Contains("(OrderHistoryPage)", history);
+            Assert.Contains("\"" + day.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "\"", history);
         }
     }
 }

@@ -4,7 +4,9 @@ using static GalraVo.Configurations.AppConstants;
 using GalraVo.Core;
 using GalraVo.Helpers;
 using GalraVo.Models;
+using GalraVo.Services.UpdateSystem;
 using Prism.Navigation;
+using Xamarin.Forms;
 
 namespace GalraVo.ViewModels.Global
 {
@@ -13,19 +15,50 @@ namespace GalraVo.ViewModels.Global
         private IPropertyService _propertyService;
         private UpdateSystemModel _updateSystem;
         private int _currentLanguageId;
+        private readonly ICacheUpdateSystemService _cacheUpdateSystemService;
+        private readonly Infrastructure.Timer _timer;
         public UpdateSystemModel UpdateSystem
         {
             get => _updateSystem;
             set => SetProperty(ref _updateSystem, value);
         }
-        public UpdateSystemPopupPageViewModel(INavigationService navigationService, IPropertyService propertyService) : base(navigationService)
+        public UpdateSystemPopupPageViewModel(INavigationService navigationService, IPropertyService propertyService, ICacheUpdateSystemService cacheUpdateSystemService) : base(navigationService)
         {
             _propertyService = propertyService;
+            _cacheUpdateSystemService = cacheUpdateSystemService;
+            // While the notice shows, the gateway's shovel/get is asked whether the maintenance is over.
+            _timer = new Infrastructure.Timer(TimeSpan.FromSeconds(5), CheckShovel);
         }
 
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
+            _timer.Start();
+        }
+
+        /// <summary>The notice closed (back, or the maintenance is over): a later one may show again.</summary>
+        public override void OnNavigatedFrom(INavigationParameters parameters)
+        {
+            base.OnNavigatedFrom(parameters);
+            _timer.Stop();
+            ShovelHelper.IsShowPopupShovel = false;
+        }
+
+        private async void CheckShovel()
+        {
+            try
+            {
+                var shovel = await _cacheUpdateSystemService.GetCacheShovel();
+                if (shovel != null && shovel.FUStatus != UpdateSystemStatus.Update)
+                {
+                    _timer.Stop();
+                    Device.BeginInvokeOnMainThread(() => ShovelHelper.HideDisplayPopupShovel(NavigationService));
+                }
+            }
+            catch (Exception ex)
+            {
+                CrashesHelper.TrackError(ex);
+            }
         }
 
         public override void OnNavigatingTo(INavigationParameters parameters)

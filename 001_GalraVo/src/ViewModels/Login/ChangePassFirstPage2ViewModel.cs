@@ -171,8 +171,8 @@ namespace GalraVo.ViewModels.Login
 
 
             _clientCode = _propertyService.GetValueAsync<string>(AppConstants.AccountConstants.ClientCode);
-            // Any language id other than the Vietnamese one is sent as "en-US".
-            CurrentLanguage = _propertyService.GetValueAsync<int>(AppConstants.AccountConstants.Language) == AppSettings.LanguageVI.Id ? "vi-VN" : "en-US";
+            // Any language id other than the Vietnamese one is sent as "en-US"; no stored language is Vietnamese.
+            CurrentLanguage = !_propertyService.Exists(AppConstants.AccountConstants.Language) || _propertyService.GetValueAsync<int>(AppConstants.AccountConstants.Language) == AppSettings.LanguageVI.Id ? "vi-VN" : "en-US";
 
 
             _sessionToken = await SecureStorage.GetAsync(AppConstants.AccountConstants.SessionToken);

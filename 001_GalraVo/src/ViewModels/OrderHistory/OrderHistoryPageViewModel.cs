@@ -169,9 +169,9 @@ namespace GalraVo.ViewModels.OrderHistory
                 if (parameters[TradingConstants.NotificationParameter] is string tradeDateOld)
                 {
                     // A notification searches a single day: start and end both become the trade
-                    // date. The date is parsed with the device culture and rewritten as dd/MM/yyyy
-                    // to match ValidateDate.
-                    EndDateTradeHis = StartDateTradeHis = DateTime.Parse(tradeDateOld).ToString("dd/MM/yyyy");
+                    // date. The date comes as dd/MM/yyyy, as the notification page writes it, and
+                    // is rewritten as dd/MM/yyyy to match ValidateDate.
+                    EndDateTradeHis = StartDateTradeHis = DateTime.ParseExact(tradeDateOld, "dd/MM/yyyy", null).ToString("dd/MM/yyyy");
                     ClickSearchTabTradeHistory();
                 }
             }

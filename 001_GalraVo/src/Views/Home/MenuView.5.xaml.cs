@@ -64,12 +64,12 @@ namespace GalraVo.Views.Home
                     Margin = new Thickness(0, 0, 17, 5),
                     HeightRequest = 15,
                     HorizontalOptions = LayoutOptions.EndAndExpand,
-                    // The star named another app's resource (LorbeTiaTrading.Portable); it is this app's.
-                    Source = new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://GalraVo.Resources.Svg.icon_star_green.svg") as ImageSource,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     WidthRequest = 15
                 };
 
+                // Green when the row is a favourite, else gray.
+                imgIconFavorite.SetBinding(SvgCachedImage.SourceProperty, "FavoriteIcon");
                 slFavorite.Children.Add(imgIconFavorite);
                 header.Children.Add(slFavorite);
 
