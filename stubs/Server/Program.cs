@@ -7,7 +7,7 @@
 //              string url = StandInServer.Address(app);  State state = StandInServer.StateOf(app);
 //
 // Admin endpoints (no token), for tests and people; each answers what it changed, as JSON:
-//   POST /_admin/price?code=VN30F2612&price=1290.5[&qty=3]   move a contract (within ceiling/floor); pushes HubHNX2DS, may fire conditional orders
+//   POST /_admin/price?code=VN30F2612&price=1290.5[&qty=3]   move a contract (within ceiling/floor); pushes HubHNX2DS, may fire conditional orders and trade limit orders
 //   POST /_admin/index?code=VN30&value=1300                  move an index; pushes HubHSX2 or HubHNX2
 //   POST /_admin/market?status=O                             the market status (STAT_ControlCode): P = ATO, O = continuous, A = ATC,
 //                                                            I/K/Z = closed (K also expires the open orders); pushes HubHSX2 and every quote

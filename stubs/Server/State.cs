@@ -279,7 +279,8 @@ namespace ServerStub
             }
             var opening = Math.Max(0, qty - Closable(a, c.Code, side));
             var need = opening * MarginOf(c, type == "LO" ? price : c.Price);
-            return need > MarginFree(a, except) + 1e-6 ? 109 : 0;
+            // an order that opens nothing (it only closes) is never refused for margin
+            return opening > 0 && need > MarginFree(a, except) + 1e-6 ? 109 : 0;
         }
 
         static string Side(string s) => s?.Trim().ToUpperInvariant() switch { "BUY" or "B" => "B", "SELL" or "S" => "S", _ => null };
@@ -304,7 +305,7 @@ namespace ServerStub
             };
             Orders.Add(o);
             Log($"order {o.TranId} {a.ClientCode} {side} {qty} {c.Code} {type} {F(o.Price)}");
-            if (type is "MTL" or "MOK" or "MAK") Fill(o, c.Price);
+            Match(o, c);
             Changed(a.ClientCode);
             return (0, o);
         }
@@ -343,7 +344,7 @@ namespace ServerStub
             return 0;
         }
 
-        /// <summary>Stored as PENDING; UP fires when the price reaches PriceCondition from below, DOWN from above; other kinds wait.</summary>
+        /// <summary>Stored as PENDING until the price meets its condition (Fires); then it becomes an order.</summary>
         public (int Code, Order Order) PlaceConditional(Account a, string buySell, string code, string qtyText, double price, double condPrice,
             string priceType, string condType, double slide, double adjust, double stopLoss, double takeProfit)
         {
@@ -371,7 +372,7 @@ namespace ServerStub
         {
             foreach (var o in Orders.Where(o => o.Status == "PENDING" && o.Code == c.Code).ToList())
             {
-                if (!(o.Cond == "UP" && c.Price >= o.CondPrice || o.Cond == "DOWN" && c.Price <= o.CondPrice)) continue;
+                if (!Fires(o, c.Price)) continue;
                 var a = FindAccount(o.Client);
                 var err = Check(a, c, o.Side, o.Remaining, o.Price, o.PriceType);
                 o.OrderId = NextId();
@@ -379,11 +380,43 @@ namespace ServerStub
                 else
                 {
                     o.Status = "ACCEPTED";
-                    if (o.PriceType is "MTL" or "MOK" or "MAK") Fill(o, c.Price);
+                    Match(o, c);
                 }
                 Log($"conditional order {o.TranId} fired at {F(c.Price)}: {o.Status}");
                 Changed(o.Client);
             }
+        }
+
+        /// <summary>Whether a pending conditional order fires at the price (PriceCondition is its trigger; Slide, Stoploss and takeprofit as the form sends them).</summary>
+        static bool Fires(Order o, double price)
+        {
+            bool Rises(double p) => price >= p - 1e-9;
+            bool Falls(double p) => price <= p + 1e-9;
+            var buy = o.Side == "B";
+            // TS: a sell's trigger follows the highest price less the spread, a buy's the lowest price plus the spread
+            if (o.Cond == "TS") o.CondPrice = buy ? Math.Min(o.CondPrice, price + o.Slide) : Math.Max(o.CondPrice, price - o.Slide);
+            return o.Cond switch
+            {
+                // UP: the price rises to the trigger; DOWN: the price falls to it
+                "UP" => Rises(o.CondPrice),
+                "DOWN" => Falls(o.CondPrice),
+                // SL and TS: a sell when the price falls to the trigger, a buy when it rises to it
+                "SL" or "TS" => buy ? Rises(o.CondPrice) : Falls(o.CondPrice),
+                // MIT and LIT: a buy when the price falls to the trigger, a sell when it rises to it (MIT comes as a market order, LIT as a LO)
+                "MIT" or "LIT" => buy ? Falls(o.CondPrice) : Rises(o.CondPrice),
+                // OCO and B&B: whichever comes first of the profit price (a sell's trigger + profit step, a buy's trigger - profit step) and the loss price (a sell's trigger - loss step, a buy's + loss step)
+                "OCO" or "B&B" => buy ? Falls(o.CondPrice - o.TakeProfit) || Rises(o.CondPrice + o.StopLoss) : Rises(o.CondPrice + o.TakeProfit) || Falls(o.CondPrice - o.StopLoss),
+                _ => false
+            };
+        }
+
+        /// <summary>What an order placed (or a conditional order fired) trades at once.</summary>
+        void Match(Order o, Contract c)
+        {
+            // a market order fills at the contract's price
+            if (o.PriceType is "MTL" or "MOK" or "MAK") Fill(o, c.Price);
+            // in the continuous session a LO that reaches the best opposite price (a buy the best ask, a sell the best bid) fills at that price
+            else if (o.PriceType == "LO" && Phase == "CMS" && (o.Side == "B" ? c.Asks : c.Bids) is [var best, ..] && (o.Side == "B" ? o.Price >= best[0] : o.Price <= best[0])) Fill(o, best[0]);
         }
 
         /// <summary>Fills what is left of the order at the price: a trade, the position, the cash, the contract's volume.</summary>
@@ -481,7 +514,7 @@ namespace ServerStub
         void PushQuote(Contract c) => Pushed?.Invoke("HubHNX2DS", new { Change = new[] { new { StockCode = c.Code, Info = Info(c) } } });
         void PushIndex(IndexRow ix) => Pushed?.Invoke(ix.Feed == "hsx" ? "HubHSX2" : "HubHNX2", new { Channel = "S5G_IG_SIGNALR_INDEX", Change = Pairs(ix) });
 
-        /// <summary>Moves a contract to a price within its ceiling and floor; the book follows; conditional orders may fire.</summary>
+        /// <summary>Moves a contract to a price within its ceiling and floor; the book follows; conditional orders may fire and limit orders trade.</summary>
         public string SetPrice(string code, double price, long tradedQty = 0)
         {
             var c = Contract(code);
@@ -501,6 +534,12 @@ namespace ServerStub
             Mark(c, price);
             PushQuote(c);
             Trigger(c);
+            // a working LO (a conditional one that fired too) trades at its price once the price moves through it: a buy's below it, a sell's above it
+            foreach (var o in Orders.Where(o => Working(o) && o.PriceType == "LO" && o.Code == c.Code && (o.Side == "B" ? price < o.Price : price > o.Price)).ToList())
+            {
+                Fill(o, o.Price);
+                Changed(o.Client);
+            }
             return null;
         }
 

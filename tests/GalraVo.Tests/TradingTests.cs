@@ -27,26 +27,43 @@ namespace GalraVo.Tests
         }
 
         [Fact]
-        public void J23_place_a_limit_order_lists_it_as_pending()
+        public void J23_place_a_limit_order_it_trades_when_it_crosses_or_waits_as_pending_until_the_price_moves_through_it()
         {
             using var phone = LoggedIn();
+            PlaceLimitOrder(phone, "1283");
+            var crossing = Assert.Single(phone.Server.Orders);
+            Assert.Equal(("TRADED", 1282.5), (crossing.Status, crossing.AvgPrice)); // the best ask
             PlaceLimitOrder(phone, "1277.7", "2");
 
-            var order = Assert.Single(phone.Server.Orders);
+            var order = phone.Server.Orders.Last();
             Assert.Equal(("B", 2L, 1277.7, "LO", "ACCEPTED"), (order.Side, order.Qty, order.Price, order.PriceType, order.Status));
             phone.Phone.Tap("Sửa/Hủy lệnh");
             phone.Phone.Wait(1);
             Assert.Contains("\"1,277.7\"", phone.Screen());
+
+            phone.Admin("price?code=VN30F2612&price=1277.6");
+            Assert.Equal(("TRADED", 1277.7), (order.Status, order.AvgPrice));
+            phone.Phone.Tap("Tài sản");
+            var screen = phone.Phone.Wait(2);
+            Assert.Contains("\"5\"", screen[screen.IndexOf("listPositions")..screen.IndexOf("\"Đóng\"")]);
+            phone.Phone.Tap("menu");
+            phone.Phone.Tap("Báo cáo giao dịch");
+            phone.Phone.Tap("Lệnh trong ngày");
+            phone.Phone.Tap("Lệnh khớp");
+            screen = phone.Phone.Wait(2);
+            Assert.Contains("\"128,250,000\"", screen);
+            Assert.Contains("\"255,540,000\"", screen);
         }
 
         [Fact]
-        public void J24_a_stop_loss_order_is_stored_and_listed_as_pending_with_its_condition()
+        public void J24_a_stop_loss_order_is_listed_as_pending_with_its_condition_and_fires_when_the_price_falls_to_its_trigger()
         {
             using var phone = LoggedIn();
             phone.Phone.Tap("Đặt lệnh");
             phone.Phone.Wait(1);
             phone.Phone.Tap("ConditionOrderButton");
             phone.Phone.Type("ConditionTypeCombobox", "Cắt lỗ");
+            phone.Phone.Tap("StackSell");
             phone.Phone.Type("ActivateTriggerPriceEntry", "1270");
             phone.Phone.Type("PriceEntry", "1269");
             phone.Phone.Type("QuantityEntry", "1");
@@ -55,11 +72,15 @@ namespace GalraVo.Tests
             phone.Phone.Tap("OK");
 
             var order = Assert.Single(phone.Server.Orders);
-            Assert.Equal(("SL", "PENDING", 1270.0, 1269.0), (order.Cond, order.Status, order.CondPrice, order.Price));
+            Assert.Equal(("S", "SL", "PENDING", 1270.0, 1269.0), (order.Side, order.Cond, order.Status, order.CondPrice, order.Price));
             phone.Phone.Tap("Sửa/Hủy lệnh");
             phone.Phone.Wait(1);
             phone.Phone.Tap("VN30F2612");
             Assert.Contains("[Label OrderTypeLabel] \"Lệnh điều kiện SL\"", phone.Screen());
+
+            phone.Admin("price?code=VN30F2612&price=1270");
+            Assert.Equal(("TRADED", 1269.9), (order.Status, order.AvgPrice)); // the sell LO at 1269 meets the best bid
+            Assert.Equal(1, phone.Server.Pos(phone.Server.FindAccount(TestBackend.User), "VN30F2612").Net);
         }
 
         [Fact]
@@ -176,9 +197,15 @@ namespace GalraVo.Tests
         }
 
         [Fact]
-        public void J31_close_a_position_with_the_trading_password_closes_it()
+        public void J31_close_a_position_with_the_trading_password_closes_it_even_in_a_margin_call()
         {
-            using var phone = LoggedIn();
+            using var phone = new TestDevice();
+            var account = phone.Server.FindAccount(TestBackend.User);
+            lock (phone.Server.Gate)
+                account.Positions.Add(new ServerStub.Position { Code = "VN30F2701", Net = 10, AvgPrice = 1283 });
+            phone.Admin("price?code=VN30F2701&price=1200"); // far against the long VN30F2701: no margin is free
+            Assert.True(phone.Server.MarginFree(account) < 0);
+            phone.LogIn();
             phone.Phone.Tap("Tài sản");
             phone.Phone.Wait(1);
 
@@ -189,7 +216,7 @@ namespace GalraVo.Tests
             phone.Phone.Wait(1);
 
             Assert.Contains("Thành công", phone.Screen());
-            Assert.Empty(phone.Server.FindAccount(TestBackend.User).Positions);
+            Assert.Equal("VN30F2701", Assert.Single(account.Positions).Code);
             Assert.Equal(("S", 2L, "TRADED"), (phone.Server.Orders.Single().Side, phone.Server.Orders.Single().Qty, phone.Server.Orders.Single().Status));
         }
 
