@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using Xunit;
 
 namespace GalraVo.Tests
@@ -7,10 +8,10 @@ namespace GalraVo.Tests
     [Collection("phone")]
     public class MarketTests
     {
-        // Logs in and waits for the Overview tab with its rows.
-        private static TestDevice LoggedIn()
+        // Logs in (on a new phone unless one is given) and waits for the Overview tab with its rows.
+        private static TestDevice LoggedIn(TestDevice phone = null)
         {
-            var phone = new TestDevice();
+            phone ??= new TestDevice();
             phone.LogIn();
             for (var i = 0; i < 20 && !phone.Screen().Contains("\"VN30F2612\""); i++)
                 phone.Phone.Wait(0.5);
@@ -21,8 +22,22 @@ namespace GalraVo.Tests
         [Fact]
         public void J16_overview_shows_indexes_and_the_series_and_a_pushed_price_arrives()
         {
-            using var phone = LoggedIn();
-            var screen = phone.Phone.Wait(1);
+            const string reload = "Mất kết nối dữ liệu. Nhấn để tải lại.";
+            using var phone = new TestDevice();
+            var indexes = phone.Server.Data.Indexes.ToList();
+            lock (phone.Server.Gate)
+                phone.Server.Data.Indexes.Clear(); // the index feeds answer nothing
+            LoggedIn(phone);
+            Assert.Contains(reload, phone.Phone.Wait(1));
+            phone.Phone.Tap(reload);
+            Assert.Contains(reload, phone.Phone.Wait(2)); // the reload failed too: the prompt stays
+
+            lock (phone.Server.Gate)
+                phone.Server.Data.Indexes.AddRange(indexes);
+            phone.Phone.Tap(reload);
+            var screen = phone.Phone.Wait(2);
+            Assert.DoesNotContain(reload, screen);
+            Assert.Contains("\"1256.32\"", screen); // VNINDEX
             Assert.Contains("\"VNINDEX\"", screen);
             Assert.Contains("\"VN30F2612\"", screen);
             Assert.DoesNotContain("\"1,290.5\"", screen);
@@ -142,6 +157,13 @@ namespace GalraVo.Tests
             Assert.Contains("[MoneyBarView MoneyBar]", screen);
             Assert.Contains("\"" + cash.Vsd.ToString("N0", CultureInfo.GetCultureInfo("en-US")) + "\"", screen);
             Assert.Contains("\"" + cash.Deriv.ToString("N0", CultureInfo.GetCultureInfo("en-US")) + "\"", screen);
+            Assert.Contains("\"1,500,000\"", screen); // (1282.5 - 1275) x 2 x 100,000
+
+            // The open bar refreshes within one period of its 45-second timer.
+            phone.Admin("price?code=VN30F2612&price=1290");
+            for (var i = 0; i < 60 && !phone.Screen().Contains("\"3,000,000\""); i++)
+                phone.Phone.Wait(1);
+            Assert.Contains("\"3,000,000\"", phone.Screen());
 
             phone.Phone.Tap("icon_transfer.svg");
             Assert.Contains("<Nộp/Rút tiền>", phone.Phone.Wait(1));

@@ -81,6 +81,13 @@ namespace GalraVo.Tests
 
             phone.Phone.Drag("1,275", 0);
             Assert.Equal(new[] { "1275", "1280" }, phone.Server.FindAccount(TestBackend.User).Templates.Select(t => t.Price));
+            var screen = phone.Screen();
+            Assert.True(screen.IndexOf("\"1,275\"") < screen.IndexOf("\"1,280\""), "the list shows the order saved");
+
+            phone.Phone.Drag("1,280", 0); // indexed from the screen
+            Assert.Equal(new[] { "1280", "1275" }, phone.Server.FindAccount(TestBackend.User).Templates.Select(t => t.Price));
+            screen = phone.Screen();
+            Assert.True(screen.IndexOf("\"1,280\"") < screen.IndexOf("\"1,275\""), "the list shows the order saved");
 
             phone.Phone.Swipe("1,280");
             phone.Phone.Tap("Xóa");
@@ -173,6 +180,14 @@ namespace GalraVo.Tests
             screen = phone.Screen();
             Assert.Contains("[Label CashAtBroker] \"200,000,000\"", screen);
             Assert.Contains("[Label PositionProfitLoss] \"1,500,000\"", screen);
+            Assert.Contains("[Label MarginState] \"AN TOÀN\"", screen);
+
+            // A margin call: the positions now need more than the account holds at VSD.
+            lock (phone.Server.Gate)
+                phone.Server.FindAccount(TestBackend.User).Cash.Vsd = 40_000_000;
+            phone.Phone.Network("off");
+            phone.Phone.Network("on"); // the tab refreshes as the network notice closes
+            Assert.Contains("[Label MarginState] \"ĐÓNG VỊ THẾ BẮT BUỘC\"", phone.Phone.Wait(1));
         }
 
         [Fact]
@@ -199,6 +214,11 @@ namespace GalraVo.Tests
             using var phone = LoggedIn();
             PlaceLimitOrder(phone, "1277.7");
 
+            // The panel follows the server within its 30-second refresh, before any tap on its refresh icon.
+            for (var i = 0; i < 45 && !phone.Screen().Contains("\"1,277.7\""); i++)
+                phone.Phone.Wait(1);
+            Assert.Contains("\"1,277.7\"", phone.Phone.LastScreen);
+
             phone.Phone.Tap("icon_change_password_blue.svg");
             phone.Phone.Wait(1);
             var screen = phone.Screen();
@@ -212,6 +232,21 @@ namespace GalraVo.Tests
             phone.Phone.Wait(1);
 
             Assert.Equal("CANCELLED", phone.Server.Orders.Single().Status);
+
+            // Close the position from the panel (the template list hides the order form's own "Gửi lệnh").
+            phone.Phone.Tap("icon_delete.svg");
+            phone.Phone.Tap("Bán");
+            phone.Phone.Tap("TemplateOrderButton");
+            phone.Phone.Type("entryPassword", TestBackend.TradingPassword);
+            phone.Phone.Tap("Gửi lệnh");
+            phone.Phone.Wait(1);
+            Assert.Empty(phone.Server.FindAccount(TestBackend.User).Positions);
+
+            screen = phone.Phone.Tap("icon_delete.svg");
+            var positions = screen.Substring(screen.IndexOf("[ClosePositionView Page]"));
+            Assert.DoesNotContain("\"VN30F2612\"", positions.Substring(0, positions.IndexOf("[PendingOrderView Page]")));
+            Assert.Contains("Không có dữ liệu", phone.Phone.Tap("Đóng tất cả")); // close all sends nothing
+            Assert.Equal(2, phone.Server.Orders.Count);
         }
     }
 }

@@ -321,6 +321,9 @@ namespace GalraVo.ViewModels.AccountManagement
                                     }
 
                             }
+                            // MarginDto raises no change of its own: the status is read again
+                            // once State holds the app's text.
+                            RaisePropertyChanged(nameof(MarginView));
                         }
                     }
                 }

@@ -74,7 +74,7 @@ namespace GalraVo.ViewModels.Info
 
         private readonly IReportService _reportService;
 
-        private bool _moneyBarVisible = true;
+        private bool _moneyBarVisible = false;
 
         private readonly INavigationService _navigationService;
 
@@ -291,7 +291,7 @@ namespace GalraVo.ViewModels.Info
                 }
                 _isVisibleData = true;
                 //reload Index
-                IndexPriceHelper.Instance().RefreshData();
+                IndexPriceHelper.Instance().ResetData();
                 // reload Stock
                 await InitMarketWatchlist5G();
                 await InitIndexWatchListAsync();

@@ -394,7 +394,7 @@ namespace GalraVo.ViewModels.Order
                     }
                 }
                 await GetAccountInfo();
-                await ShortCutVM.GetDataShortCut();
+                await ShortCutVM.RefreshDataShortCut();
                 if (_moneyBarVisible)
                 {
                     MoneyBarVM?.StartTimer();
@@ -403,6 +403,7 @@ namespace GalraVo.ViewModels.Order
             else
             {
                 MoneyBarVM?.StopTimer();
+                ShortCutVM.StopRefresh();
                 IsShowListStock = false;
                 IsShowMenuLayout = false;
             }

@@ -296,12 +296,15 @@ namespace GalraVo.ViewModels.Order
         public async void MoveTo(int oldTemplate, int newTemplate)
         {
             // The move is applied to a copy, and that copy is what UpdateListTemplate saves (the
-            // unmoved OrderTemplateListExtend was saved before, so a drag changed nothing).
+            // unmoved OrderTemplateListExtend was saved before, so a drag changed nothing). The
+            // copy then becomes the list, in the order the list control shows, so the reload below
+            // copies the server's rows into the rows they belong to.
             _cacheListUpdate = new ObservableCollection<OrderTemplateModelExtend>(OrderTemplateListExtend.ToList());
             if (_cacheListUpdate != null && _cacheListUpdate.Any())
             {
                 Syncfusion.Data.Extensions.FunctionalExtensions.MoveTo(_cacheListUpdate, oldTemplate, newTemplate);
             }
+            OrderTemplateListExtend = _cacheListUpdate;
 
             await UpdateListTemplate(_cacheListUpdate);
             await GetListOrderTemplate(true);

@@ -273,9 +273,9 @@ namespace GalraVo.ViewModels.Sliders
 
 
     /// <summary>
-    /// Used by the back command. It clears pending-order state and reloads it with mode "1" before
-    /// hiding the detail views, so the carousel comes back with fresh data. Modify and cancel are
-    /// forced off, while the carousel flag is toggled.
+    /// Used by the back command. It clears pending-order state and reloads it with mode "1", and
+    /// reloads the positions, before hiding the detail views, so the carousel comes back with fresh
+    /// data. Modify and cancel are forced off, while the carousel flag is toggled.
     /// </summary>
     private async void ShowCarouselView()
     {
@@ -287,6 +287,8 @@ namespace GalraVo.ViewModels.Sliders
       IsLoading = true;
       PendingOrderVM.ResetData();
       await PendingOrderVM.GetAutoListPendingOrder("1");
+      await ClosePositionVM.GetPositionAsync();
+      await GetOpenPositions();
       IsShowModifyOrder = false;
       IsShowCancelOrder = false;
       IsShowClosePosition = false;
