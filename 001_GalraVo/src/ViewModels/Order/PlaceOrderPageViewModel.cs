@@ -395,6 +395,7 @@ namespace GalraVo.ViewModels.Order
                 }
                 await GetAccountInfo();
                 await ShortCutVM.RefreshDataShortCut();
+                await ShortCutVM.RefreshDataPosition();
                 if (_moneyBarVisible)
                 {
                     MoneyBarVM?.StartTimer();
@@ -404,6 +405,7 @@ namespace GalraVo.ViewModels.Order
             {
                 MoneyBarVM?.StopTimer();
                 ShortCutVM.StopRefresh();
+                ShortCutVM.StopDataPosition();
                 IsShowListStock = false;
                 IsShowMenuLayout = false;
             }
