@@ -197,16 +197,21 @@ namespace GalraVo.Tests
                 ("type=6000", "(AccountManagementPage)"),
                 ("type=2000", "[phone] opens"),
             };
-            foreach (var (notice, expected) in cases)
+            // Logs in, opens the notifications and taps the newest one's arrow.
+            string OpenNewestNotice()
             {
-                phone.Admin("notify?title=Test&content=Test&" + notice);
                 phone.LogIn();
                 phone.Phone.Wait(3);
                 phone.Phone.Tap("menu");
                 phone.Phone.Tap("Thông báo");
                 phone.Phone.Wait(2);
                 phone.Phone.Tap("icon_right_arrow_fu.svg");
-                var screen = phone.Phone.Wait(2);
+                return phone.Phone.Wait(2);
+            }
+            foreach (var (notice, expected) in cases)
+            {
+                phone.Admin("notify?title=Test&content=Test&" + notice);
+                var screen = OpenNewestNotice();
                 if (expected.StartsWith("[phone]"))
                     Assert.Contains(phone.Phone.Opened, line => line.StartsWith(expected));
                 else
@@ -221,13 +226,7 @@ namespace GalraVo.Tests
                 phone.Server.Data.Notifications.Clear();
                 phone.Server.AddNotice(TestBackend.User, "1", "Lệnh khớp", "Mua 1 VN30F2612").Schedule = day.AddHours(12);
             }
-            phone.LogIn();
-            phone.Phone.Wait(3);
-            phone.Phone.Tap("menu");
-            phone.Phone.Tap("Thông báo");
-            phone.Phone.Wait(2);
-            phone.Phone.Tap("icon_right_arrow_fu.svg");
-            var history = phone.Phone.Wait(2);
+            var history = OpenNewestNotice();
             Assert.Contains("(OrderHistoryPage)", history);
             Assert.Contains("\"" + day.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "\"", history);
         }

@@ -119,6 +119,8 @@ namespace GalraVo.Tests
 
         public override void Dispose()
         {
+            // Its popups close as when the app's process ends, so no popup's timer outlives this app.
+            Phone.Run(async () => await Prism.Navigation.PopupExtensions.ClearPopupStackAsync(((App)Xamarin.Forms.Application.Current).NavigationNoti));
             Phone.Close();
             base.Dispose();
         }
