@@ -44,7 +44,7 @@ namespace GalraVo.Tests
 
             Assert.Contains(phone.Phone.Opened, l => l.Contains("browser: https://accounts.broker.example/forgotpassword"));
             Assert.Contains(phone.Phone.Opened, l => l.Contains("browser: http://www.broker.example/ho-tro-khach-hang/"));
-            Assert.Contains(phone.Phone.Opened, l => l.Contains("browser: http://open.broker.example"));
+            Assert.Contains(phone.Phone.Opened, l => l.Contains("browser: https://open.broker.example"));
         }
 
         [Fact]

@@ -96,7 +96,7 @@ namespace GalraVo.Configurations
 
         internal const string ForgotPasswordUrl = "https://accounts.broker.example/forgotpassword";
         public const string HelpUrl = "http://www.broker.example/ho-tro-khach-hang/giao-dich-chung-khoan-phai-sinh/huong-dan-su-dung-dich-vu/galravo/";
-        internal const string RegisterUrl = "http://open.broker.example";
+        internal const string RegisterUrl = "https://open.broker.example";
         public const string FeedbackUrl = "https://accounts.broker.example/Account/Comment?d=mobile";
         public const string AccountInfoUrl = "https://accounts.broker.example";
         /// <summary>
