@@ -205,6 +205,9 @@ namespace GalraVo.Helpers
             catch (Exception ex)
             {
                 CrashesHelper.TrackError(ex);
+                _isLoadingHose = false;
+                _isLoadingHnx = false;
+                _isLoadingData = false;
             }
 
             IsLossDataIndex = !_isLoadingData;
@@ -244,9 +247,10 @@ namespace GalraVo.Helpers
             }
 
             _numReloadDataHnx = 0;
-            _listIndexHnx = dataHnx;
+            var isUpdatedHnx = await UpdateIndePrice(dataHnx);
+            _listIndexHnx = dataHnx.Select(x => _listIndexAll[_indexDictionary[x.IndexCode]]).ToList();
 
-            return await UpdateIndePrice(dataHnx);
+            return isUpdatedHnx;
         }
 
         /// <summary>
@@ -277,9 +281,10 @@ namespace GalraVo.Helpers
             }
 
             _numReloadDataHsx = 0;
-            _listIndexHsx = dataHsx;
+            var isUpdatedHsx = await UpdateIndePrice(dataHsx);
+            _listIndexHsx = dataHsx.Select(x => _listIndexAll[_indexDictionary[x.IndexCode]]).ToList();
 
-            return await UpdateIndePrice(dataHsx);
+            return isUpdatedHsx;
         }
 
         private string _dataHose;
