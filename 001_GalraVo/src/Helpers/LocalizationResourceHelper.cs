@@ -18,12 +18,12 @@ namespace GalraVo.Helpers
         }
 
         /// <summary>
-        /// Reads with CurrentCulture, not the UI culture set by SetCulture, so the two can differ.
+        /// Reads with the culture chosen by SetCulture.
         /// </summary>
         public static string GetValue(string text, string ResourceId)
         {
             var temp = new ResourceManager(ResourceId, typeof(TranslateExtension).GetTypeInfo().Assembly);
-            return temp.GetString(text, System.Globalization.CultureInfo.CurrentCulture);
+            return temp.GetString(text, CurrentCulture);
         }
 
         /// <summary>
