@@ -194,7 +194,7 @@ namespace GalraVo.Helpers
                         //chữ số hàng trăm và chữ số hàng chục không có
                         if (num[i] == 0)
                         {
-                            if ((i + 2 <= nhay - 1) && num[i + 2] == 0 && num[i + 1] == 0)
+                            if ((i + 2 <= nhay - 1) && num[i + 2] == 0 && num[i + 1] == 0 && i != 9)
                                 continue;
 
                             word = word + " " + ((i % 3 == 0) ? level[i] : level[i % 3]);
@@ -475,8 +475,8 @@ namespace GalraVo.Helpers
 
             try
             {
-                var convertDou = num;
-                int countOfConvert = (convertDou.ToString() ?? "").Length;
+                var convertDou = Math.Truncate(num);
+                int countOfConvert = (convertDou.ToString("F0", CultureInfo.InvariantCulture) ?? "").Length;
                 if (countOfConvert < 10) return number;
 
                 var langConvert = propertyService.Exists("Language") ? propertyService.GetValueAsync<int>("Language") : AppSettings.LanguageEN.Id;
@@ -484,11 +484,11 @@ namespace GalraVo.Helpers
                 // Drops the last nine characters by Replace, e.g. 12345678901 leaves 12 and gives
                 // "12 bil". Replace removes every matching occurrence, not only the tail.
                 if (countOfConvert < 19) //biilion
-                    return ConvertToDouble((convertDou.ToString() ?? "").Replace((convertDou.ToString() ?? "").Substring(countOfConvert - 9), ""))
+                    return ConvertToDouble((convertDou.ToString("F0", CultureInfo.InvariantCulture) ?? "").Replace((convertDou.ToString("F0", CultureInfo.InvariantCulture) ?? "").Substring(countOfConvert - 9), ""))
                                .ToString("N", AppSettings.EnglishCultureInfo)
                                .Replace(".00", "") + langToString;
 
-                return ConvertToDouble((convertDou.ToString() ?? "").Replace((convertDou.ToString() ?? "").Substring(countOfConvert - 18), "")) //trillion
+                return ConvertToDouble((convertDou.ToString("F0", CultureInfo.InvariantCulture) ?? "").Replace((convertDou.ToString("F0", CultureInfo.InvariantCulture) ?? "").Substring(countOfConvert - 18), "")) //trillion
                            .ToString("N", AppSettings.EnglishCultureInfo)
                            .Replace(".00", "") + langToString;
             }
