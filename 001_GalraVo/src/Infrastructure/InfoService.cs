@@ -45,7 +45,7 @@ namespace GalraVo.Infrastructure
                     new RequestParameter("language", language)
                     
                 };
-                return await RequestServiceAsync<IndexDto>(_param);
+                return await RequestServiceAsync<IndexDto>(_param) ?? new List<IndexDto>();
 
             }
             catch (Exception ex)
