@@ -62,10 +62,14 @@ namespace GalraVo.Models
             if (reader.TokenType == JsonToken.Null)
                 return null;
 
-            // Passing objectType back to the serializer is intended for array input only; any
+            // Array input is read as a plain list of IndexModel; any
             // other token falls through to the dictionary path.
             if (reader.TokenType == JsonToken.StartArray)
-                return serializer.Deserialize(reader, objectType);
+            {
+                var list = new IndexModelExtend();
+                list.AddRange(serializer.Deserialize<List<IndexModel>>(reader));
+                return list;
+            }
             try
             {
                 var data = serializer.Deserialize(reader, typeof(Dictionary<string, string>));
