@@ -172,6 +172,9 @@ namespace GalraVo.Models
                 {
                     RaisePropertyChanged("ChangeColor");
                     RaisePropertyChanged("RefPriceValueStr");
+                    RaisePropertyChanged("HighestColor");
+                    RaisePropertyChanged("LowestColor");
+                    RaisePropertyChanged("OpenColor");
                 }
             }
         }
@@ -185,6 +188,9 @@ namespace GalraVo.Models
                 {
                     RaisePropertyChanged("ChangeColor");
                     RaisePropertyChanged("CeilingPriceValueStr");
+                    RaisePropertyChanged("HighestColor");
+                    RaisePropertyChanged("LowestColor");
+                    RaisePropertyChanged("OpenColor");
                 }
             }
         }
@@ -198,6 +204,9 @@ namespace GalraVo.Models
                 {
                     RaisePropertyChanged("ChangeColor");
                     RaisePropertyChanged("FloorPriceValueStr");
+                    RaisePropertyChanged("HighestColor");
+                    RaisePropertyChanged("LowestColor");
+                    RaisePropertyChanged("OpenColor");
                 }
             }
         }
@@ -507,7 +516,11 @@ namespace GalraVo.Models
             }
             set
             {
-                SetProperty(ref _marketStatus, value);
+                if (SetProperty(ref _marketStatus, value))
+                {
+                    RaisePropertyChanged("BuyPrice1ValueStr");
+                    RaisePropertyChanged("SellPrice1ValueStr");
+                }
             }
         }
 
