@@ -34,10 +34,12 @@ namespace GalraVo.Services.Index
                 var indexAll = new IndexModelExtend();
 
                 //hose
-                indexAll.AddRange(await GetIndexHsx());
+                var hsx = await GetIndexHsx();
+                if (hsx != null) indexAll.AddRange(hsx);
 
                 //hnx
-                indexAll.AddRange(await GetIndexHnx());
+                var hnx = await GetIndexHnx();
+                if (hnx != null) indexAll.AddRange(hnx);
 
                 return indexAll;
             }
