@@ -63,8 +63,15 @@ namespace GalraVo.Services.Price
                     {
                         // The old connection is stopped before a new one is started, so two
                         // connections are not left open at once.
-                        _quoteService.StopConnection();
-                        await _quoteService.StartConnection();
+                        try
+                        {
+                            _quoteService.StopConnection();
+                            await _quoteService.StartConnection();
+                        }
+                        catch (System.Exception ex)
+                        {
+                            CrashesHelper.TrackError(ex);
+                        }
                     }
 
                     break;
@@ -87,7 +94,7 @@ namespace GalraVo.Services.Price
             if (StockPriceWatchlist == null || StockPriceWatchlist.StockCode == null)
             {
                 AllStockWatchList.Add(new StockPriceWatchlist { StockCode = stockCode });
-                StockListDictionary.Add(stockCode, StockListDictionary.Count + 1);
+                StockListDictionary.Add(stockCode, AllStockWatchList.Count - 1);
                 _templateCodeLists.CodeList = _templateCodeLists.CodeList + stockCode + ",";
                 GetDataStock(stockCode);
                 // The row is read again after the add so the caller receives the new instance. Its
@@ -101,7 +108,14 @@ namespace GalraVo.Services.Price
         /// </summary>
         private async void GetDataStock(string stockCode)
         {
-            UpdateStockDataToWatchlist_PushData(await _iPriceService.GetRealtimePrice(stockCode));
+            try
+            {
+                UpdateStockDataToWatchlist_PushData(await _iPriceService.GetRealtimePrice(stockCode));
+            }
+            catch (System.Exception ex)
+            {
+                CrashesHelper.TrackError(ex);
+            }
         }
 
         /// <summary>
@@ -239,12 +253,14 @@ namespace GalraVo.Services.Price
                         _isGetRealtimePrice = true;
                     }
                 }
-
-                _isGettingStockData = false;
             }
             catch (System.Exception ex)
             {
                 CrashesHelper.TrackError(ex);
+            }
+            finally
+            {
+                _isGettingStockData = false;
             }
         }
 
