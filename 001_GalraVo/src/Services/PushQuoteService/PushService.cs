@@ -147,7 +147,14 @@ namespace GalraVo.Services.PushQuoteService
             // HTTP.
             if (obj.NewState == ConnectionState.Connected)
             {
-                await CheckMarketStatus();
+                try
+                {
+                    await CheckMarketStatus();
+                }
+                catch (Exception e)
+                {
+                    CrashesHelper.TrackError(e);
+                }
             }
 
             if (obj.NewState == ConnectionState.Disconnected && _isStartConnect)
