@@ -46,8 +46,18 @@ namespace GalraVo.Services.PushQuoteService
                 // run on each push.
                 _stockTickerHubProxy.On<JToken>(_receiveEvent, (data) =>
                 {
-                    var changes = JsonConvert.DeserializeObject<Models.Dto.IndexPriceDto>(data.SelectToken("Change").ToString());
-                    action(changes);
+                    try
+                    {
+                        var dataType = data.SelectToken("Channel").ToString();
+                        if (dataType == "S5G_IG_SIGNALR_INDEX" || dataType == "S5G_GROUP_INDEX_66" || dataType == "S5G_GROUP_INDEX_66_UDP")
+                        {
+                            var changes = JsonConvert.DeserializeObject<Models.Dto.IndexPriceDto>(data.SelectToken("Change").ToString());
+                            action(changes);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                    }
                 });
                 await _hubConnect.Start();
             }
