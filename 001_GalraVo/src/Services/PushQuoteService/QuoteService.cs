@@ -109,9 +109,8 @@ namespace GalraVo.Services.PushQuoteService
                 var changes =
                     JsonConvert.DeserializeObject<IEnumerable<FuturesPricePush>>(data.SelectToken("Change")
                         .ToString());
-                // No null check: a push that arrives before ReceiveEventAction is set throws
-                // inside the SignalR callback.
-                action(changes);
+                // A push that arrives before ReceiveEventAction is set is skipped here.
+                action?.Invoke(changes);
             });
         }
     }
