@@ -35,17 +35,12 @@ namespace GalraVo.Services.RequestProvider
             _restClient = CreateRestClient();
         }
 
-        /// <summary>
-        /// Shared across calls: each method overwrites it before executing, so overlapping calls on
-        /// one instance race on this field.
-        /// </summary>
-        private IRestRequest _restRequest;
         public async Task<ResponseModel<TResult>> GetAsync<TResult>(string uri, IReadOnlyCollection<RequestParameter> parameters = null)
         {
             // Reads the token per call rather than caching it; a null result from storage means no
             // Authorization header is sent.
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
-            _restRequest = CreateRestRequest(uri, Method.GET, stockToken: Token);
+            var restRequest = CreateRestRequest(uri, Method.GET, stockToken: Token);
 
             //Add parameters
             if (parameters != null && parameters.Any())
@@ -54,11 +49,11 @@ namespace GalraVo.Services.RequestProvider
                 {
                     // Value.ToString() is called on each parameter, so a null Value throws here
                     // before any request is sent.
-                    _restRequest.AddQueryParameter(parameter.Name, parameter.Value.ToString());
+                    restRequest.AddQueryParameter(parameter.Name, parameter.Value is double || parameter.Value is decimal ? Convert.ToDouble(parameter.Value).ToString(AppSettings.EnglishCultureInfo) : parameter.Value.ToString());
                 }
             }
 
-            var response = await _restClient.ExecuteGetAsync(_restRequest);
+            var response = await _restClient.ExecuteGetAsync(restRequest);
             // A failed response yields a null result, and callers must treat null as "no data"
             // rather than as an empty list.
             var result = response.IsSuccessful ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content) : null;
@@ -72,7 +67,7 @@ namespace GalraVo.Services.RequestProvider
         public async Task<ResponseModel<TResult>> PostAsync<TResult>(string uri, IReadOnlyCollection<RequestParameter> parameters)
         {
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
-            _restRequest = CreateRestRequest(uri, Method.POST, stockToken: Token);
+            var restRequest = CreateRestRequest(uri, Method.POST, stockToken: Token);
 
             //Add parameters
             if (parameters != null && parameters.Any())
@@ -87,16 +82,16 @@ namespace GalraVo.Services.RequestProvider
                         // Decimals go through double, so values beyond double precision are
                         // rounded before sending.
                         var doubleAsText = Convert.ToDouble(parameter.Value).ToString(AppSettings.EnglishCultureInfo);
-                        _restRequest.AddParameter(parameter.Name, doubleAsText);
+                        restRequest.AddParameter(parameter.Name, doubleAsText);
                     }
                     else
                     {
-                        _restRequest.AddParameter(parameter.Name, parameter.Value);
+                        restRequest.AddParameter(parameter.Name, parameter.Value);
                     }
                 }
             }
 
-            var response = await _restClient.ExecutePostAsync(_restRequest);
+            var response = await _restClient.ExecutePostAsync(restRequest);
             var result = response.IsSuccessful ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content) : null;
             HandleError<TResult>(response);
             return result;
@@ -105,7 +100,7 @@ namespace GalraVo.Services.RequestProvider
         public async Task<ResponseModel<TResult>> PutAsync<TResult>(string uri, IReadOnlyCollection<RequestParameter> parameters)
         {
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
-            _restRequest = CreateRestRequest(uri, Method.PUT, stockToken: Token);
+            var restRequest = CreateRestRequest(uri, Method.PUT, stockToken: Token);
 
             //Add parameters
             if (parameters != null && parameters.Any())
@@ -115,16 +110,16 @@ namespace GalraVo.Services.RequestProvider
                     if (parameter.Value is double || parameter.Value is decimal)
                     {
                         var doubleAsText = Convert.ToDouble(parameter.Value).ToString(AppSettings.EnglishCultureInfo);
-                        _restRequest.AddParameter(parameter.Name, doubleAsText);
+                        restRequest.AddParameter(parameter.Name, doubleAsText);
                     }
                     else
                     {
-                        _restRequest.AddParameter(parameter.Name, parameter.Value);
+                        restRequest.AddParameter(parameter.Name, parameter.Value);
                     }
                 }
             }
 
-            var response = await _restClient.ExecuteAsync(_restRequest);
+            var response = await _restClient.ExecuteAsync(restRequest);
             var result = response.IsSuccessful ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content) : null;
             HandleError<TResult>(response);
             return result;
@@ -135,13 +130,13 @@ namespace GalraVo.Services.RequestProvider
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
             // Sends a JSON body instead of form fields, so it skips CreateRestRequest and sets the
             // Authorization header itself, even when the token is empty.
-            _restRequest = new RestRequest(uri, Method.PUT, DataFormat.Json);
-            _restRequest.AddParameter("application/json", rawJson, "application/json", ParameterType.RequestBody);
-            _restRequest.AddHeader("Authorization", Token);
+            IRestRequest restRequest = new RestRequest(uri, Method.PUT, DataFormat.Json);
+            restRequest.AddParameter("application/json", rawJson, "application/json", ParameterType.RequestBody);
+            restRequest.AddHeader("Authorization", Token);
 
-            // A synchronous Put blocks the calling thread until the response or the client timeout
-            // arrives.
-            var response = _restClient.Put(_restRequest);
+            // The call is awaited, so the calling thread is not blocked until the response or the
+            // client timeout arrives.
+            var response = await _restClient.ExecuteAsync(restRequest);
             var result = response.IsSuccessful ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content) : null;
             HandleError<TResult>(response);
             return result;
@@ -150,7 +145,7 @@ namespace GalraVo.Services.RequestProvider
         public async Task<ResponseModel<TResult>> DeleteAsync<TResult>(string uri, IReadOnlyCollection<RequestParameter> parameters)
         {
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
-            _restRequest = CreateRestRequest(uri, Method.DELETE, stockToken: Token);
+            var restRequest = CreateRestRequest(uri, Method.DELETE, stockToken: Token);
 
             //Add parameters
             if (parameters != null && parameters.Any())
@@ -161,10 +156,10 @@ namespace GalraVo.Services.RequestProvider
                 // Drops the trailing '&'; the surrounding check guarantees at least one pair, so
                 // Length - 1 is never negative.
                 content = content.Substring(0, content.Length - 1);
-                _restRequest.AddParameter("application/x-www-form-urlencoded", content ?? "", ParameterType.RequestBody);
+                restRequest.AddParameter("application/x-www-form-urlencoded", content ?? "", ParameterType.RequestBody);
             }
 
-            var response = await _restClient.ExecuteAsync(_restRequest);
+            var response = await _restClient.ExecuteAsync(restRequest);
             var result = response.IsSuccessful ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content) : null;
             HandleError<TResult>(response);
             return result;
