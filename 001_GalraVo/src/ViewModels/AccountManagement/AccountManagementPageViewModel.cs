@@ -167,9 +167,9 @@ namespace GalraVo.ViewModels.AccountManagement
             {
                 _timerRefesh.Start();
             }
-            // Because of ConfigureAwait(false), GetPositionsMargin below may begin on a
-            // thread-pool thread rather than the UI thread.
-            await ClosePositionVM.GetPositionAsync().ConfigureAwait(false);
+            // The await resumes on the caller's context, so GetPositionsMargin below begins on
+            // the same thread that called RefreshData.
+            await ClosePositionVM.GetPositionAsync();
             GetPositionsMargin();
         }
 
