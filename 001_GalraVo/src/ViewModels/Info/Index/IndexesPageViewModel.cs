@@ -258,9 +258,8 @@ namespace GalraVo.ViewModels.Info.Index
                 // New items take the current toggle states so a reload keeps what the user picked.
                 model.IsVisibleQuantity = QuantityHNXIsVisible;
                 model.IsVisibleChange = ChangeHNXIsVisible;
-                // Plain substring test: a code contained in another saved code, such as "HNX" in
-                // ",HNXINDEX,", also shows as starred.
-                if (_indexNameList.Contains(model.IndexCode.ToUpper()))
+                // Matches whole comma-delimited codes, so "HNX" in ",HNXINDEX," does not count.
+                if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
                 {
                     model.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_green.svg");
                     model.IsSaveModelIndex = true;
@@ -282,7 +281,7 @@ namespace GalraVo.ViewModels.Info.Index
             {
                 model.IsVisibleQuantity = QuantityHSXIsVisible;
                 model.IsVisibleChange = ChangeHSXIsVisible;
-                if (_indexNameList.Contains(model.IndexCode.ToUpper()))
+                if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
                 {
                     model.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_green.svg");
                     model.IsSaveModelIndex = true;
@@ -302,8 +301,8 @@ namespace GalraVo.ViewModels.Info.Index
         /// </summary>
         void ChangeHNXTabClick()
         {
-            // Throws if called before the first successful load, since HnxData is still null.
-            if (!HnxData.Any())
+            // Does nothing before the first successful load, since HnxData is still null.
+            if (HnxData == null || !HnxData.Any())
             {
                 return;
             }
@@ -320,7 +319,7 @@ namespace GalraVo.ViewModels.Info.Index
 
         void ChangeHSXTabClick()
         {
-            if (!HsxData.Any())
+            if (HsxData == null || !HsxData.Any())
             {
                 return;
             }
@@ -335,7 +334,7 @@ namespace GalraVo.ViewModels.Info.Index
 
         private void QuantityHNXTabClick()
         {
-            if (!HnxData.Any())
+            if (HnxData == null || !HnxData.Any())
             {
                 return;
             }
@@ -350,7 +349,7 @@ namespace GalraVo.ViewModels.Info.Index
 
         private void QuantityHSXTabClick()
         {
-            if (!HsxData.Any())
+            if (HsxData == null || !HsxData.Any())
             {
                 return;
             }
@@ -405,7 +404,7 @@ namespace GalraVo.ViewModels.Info.Index
         {
             var model = (IndexDto) obj;
             if (obj == null || model == null) return;
-            if (!HnxData.Any())
+            if (HnxData == null || !HnxData.Any())
             {
                 return;
             }
@@ -414,9 +413,8 @@ namespace GalraVo.ViewModels.Info.Index
             {
                 if (model.IndexCode.ToUpper().Equals(indexModel.IndexCode.ToUpper()))
                 {
-                    // Checks for "CODE," so the trailing comma avoids matching a code that only
-                    // begins another code.
-                    if (_indexNameList.Contains(model.IndexCode.ToUpper() + ","))
+                    // Checks for ",CODE," so a code that only begins or ends another code does not match.
+                    if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
                     {
                         indexModel.IsSaveModelIndex = false;
                         indexModel.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_gray.svg");
@@ -452,7 +450,7 @@ namespace GalraVo.ViewModels.Info.Index
         {
             var model = (IndexDto) obj;
             if (obj == null || model == null) return;
-            if (!HsxData.Any())
+            if (HsxData == null || !HsxData.Any())
             {
                 return;
             }
@@ -461,13 +459,13 @@ namespace GalraVo.ViewModels.Info.Index
             {
                 if (model.IndexCode.ToUpper().Equals(indexModel.IndexCode.ToUpper()))
                 {
-                    if (_indexNameList.Contains(model.IndexCode.ToUpper() + ","))
+                    if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
                     {
                         indexModel.IsSaveModelIndex = false;
                         indexModel.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_gray.svg");
-                        // Unlike the HNX handler, this removes every occurrence of the code text,
-                        // including inside longer codes, then collapses ",,".
-                        _indexNameList              = _indexNameList.Replace(indexModel.IndexCode.ToUpper(), "").Replace(",,", ",");
+                        // Like the HNX handler, this removes ",CODE," as a unit, leaving longer
+                        // codes intact.
+                        _indexNameList              = _indexNameList.Replace("," + indexModel.IndexCode.ToUpper() + ",", ",");
                         _propertyService.SetValue("IndexesName", _indexNameList);
                         _propertyService.SavePropertiesAsync();
                     }
