@@ -49,6 +49,7 @@ namespace GalraVo.ViewModels.Notificaton
         private ObservableCollection<NotiModelExtension> _listNoti;
         IEnumerable<NotiModelExtension> _allNoti;
         int _countData;
+        bool _isListLoaded;
 
         bool _hasNavigationBar;
         public bool HasNavigationBar
@@ -228,21 +229,31 @@ namespace GalraVo.ViewModels.Notificaton
         }
         private async Task RefreshDataNoti()
         {
-            DateHelper.DateTimeNow = await _dateTimeService.VietNameDateTime();
-            if (await _databaseService.UpdateNotification())
+            try
             {
-                _allNoti = await _databaseService.GetAllNotifycation();
-                if (_allNoti != null && _allNoti.Any())
+                DateHelper.DateTimeNow = await _dateTimeService.VietNameDateTime();
+                if (await _databaseService.UpdateNotification())
                 {
-                    _countData = _allNoti.Count();
-                    // Resets the list to the first _numberLoadMore items. _numberLoadMore is not
-                    // reset, so after paging a refresh shows that many items again.
-                    ListNoti = new ObservableCollection<NotiModelExtension>(_allNoti.Take(_numberLoadMore));
+                    _allNoti = await _databaseService.GetAllNotifycation();
+                    if (_allNoti != null && _allNoti.Any())
+                    {
+                        _countData = _allNoti.Count();
+                        // Resets the list to the first _numberLoadMore items. _numberLoadMore is not
+                        // reset, so after paging a refresh shows that many items again.
+                        ListNoti = new ObservableCollection<NotiModelExtension>(_allNoti.Take(_numberLoadMore));
+                    }
                 }
             }
-            // Always cleared here so the pull-to-refresh spinner stops, even when the update fails
-            // or finds nothing.
-            IsRefreshNoti = false;
+            catch (Exception ex)
+            {
+                CrashesHelper.TrackError(ex);
+            }
+            finally
+            {
+                // Always cleared here so the pull-to-refresh spinner stops, even when the update fails
+                // or finds nothing.
+                IsRefreshNoti = false;
+            }
         }
 
         private Task ShowMaxLineLabel(NotiModelExtension noti)
@@ -296,11 +307,13 @@ namespace GalraVo.ViewModels.Notificaton
             {
                 IsLoadViewNoti = true;
             }
+            _isListLoaded = false;
 
             // Each received notification triggers an incremental fetch. It is unsubscribed in
             // OnNavigatedFrom, so pushes do not update a page that is not showing.
             MessagingCenter.Subscribe<App>(this, AppConstants.ParameterConstant.ReceivedNotification, async (sender) =>
             {
+                if (!_isListLoaded) return;
                 await UpDateNoti();
             });
         }
@@ -424,6 +437,7 @@ namespace GalraVo.ViewModels.Notificaton
             }
             finally
             {
+                _isListLoaded = true;
                 IsLoadViewNoti = false;
             }
         }
