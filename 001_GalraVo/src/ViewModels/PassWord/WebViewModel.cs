@@ -85,7 +85,15 @@ namespace GalraVo.ViewModels.PassWord
             // The ChangePassWordFirst cookie type is treated as alive without calling the server.
             if (cookieType != Configurations.AppSettings.WebCookies.ChangePassWordFirst)
             {
-                IsAliveSession = await _accountService.Check_Session(_token, string.Empty);
+                try
+                {
+                    IsAliveSession = await _accountService.Check_Session(_token, string.Empty);
+                }
+                catch (Exception ex)
+                {
+                    CrashesHelper.TrackError(ex);
+                    IsAliveSession = false;
+                }
             }
             else
             {
