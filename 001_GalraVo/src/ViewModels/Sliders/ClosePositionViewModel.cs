@@ -345,7 +345,7 @@ namespace GalraVo.ViewModels.Sliders
                     // but an exception ends the loop and the rows after it are not sent.
                     foreach (var item in ListPosition)
                     {
-                        await SendClosePosition(item).ConfigureAwait(false);
+                        await SendClosePosition(item);
                     }
                 }
                 catch (Exception ex)
@@ -534,6 +534,11 @@ namespace GalraVo.ViewModels.Sliders
         public async Task SendClosePosition(PositionExtend item)
         {
             var stockInfoDto = await _databaseService.GetItemStockInfoAsync(item.Symbol, false);
+            if (stockInfoDto == null)
+            {
+                item.Notification = AppResources._1179;
+                return;
+            }
 
             long _responseCode = await _orderService.PlaceOrder(item.IsBuy ? "BUY" : "SELL",
                    _clientCode,
