@@ -221,8 +221,8 @@ namespace GalraVo.ViewModels.TodayOrders
 
         private async Task GetDataTradingResult()
         {
-            // Runs on a worker thread, so DataTradeResult is assigned and the alert is requested
-            // off the UI thread.
+            // Runs on a worker thread; DataTradeResult is assigned and the alert is shown on the
+            // UI thread.
             await Task.Run(async () =>
             {
                 try
@@ -230,7 +230,7 @@ namespace GalraVo.ViewModels.TodayOrders
                     var tradingResults = await _reportService.GetTradeResultAsync();
                     if (tradingResults != null)
                     {
-                        DataTradeResult = new ObservableCollection<TradeResultModel>(tradingResults);
+                        Device.BeginInvokeOnMainThread(() => DataTradeResult = new ObservableCollection<TradeResultModel>(tradingResults));
                     }
                 }
                 catch (Exception exception)
@@ -238,7 +238,7 @@ namespace GalraVo.ViewModels.TodayOrders
                     exception.TrackError();
                     if (!ErrorCodeHelper.IsAppearingDialog && !LoginPageViewModel.IsAppearingLogin)
                     {
-                        await _pageDialogService.DisplayAlertAsync(_translateService.Translate("1001"), AppResources._1110, "OK");
+                        Device.BeginInvokeOnMainThread(async () => await _pageDialogService.DisplayAlertAsync(_translateService.Translate("1001"), AppResources._1110, "OK"));
                     }
                 }
             });
