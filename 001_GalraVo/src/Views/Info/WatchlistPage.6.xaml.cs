@@ -130,6 +130,7 @@ namespace GalraVo.Views.Info
             // The 43-unit height matches the code cell's HeightRequest, so the overlay and the
             // grid cover the same row height.
             AbsoluteLayout.SetLayoutBounds(content, new Rectangle(0, 0, 1, 43));
+            AbsoluteLayout.SetLayoutFlags(content, AbsoluteLayoutFlags.WidthProportional);
 
             Label label = new Label()
             {
