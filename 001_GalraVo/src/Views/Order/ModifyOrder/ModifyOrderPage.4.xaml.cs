@@ -11,7 +11,7 @@ namespace GalraVo.Views.Order.ModifyOrder
     /// </summary>
     [XamlFilePath("Views/Order/ModifyOrder/ModifyOrderPage.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public class ModifyOrderPage : ContentPage
+    public partial class ModifyOrderPage : ContentPage
     {
     }
 }
