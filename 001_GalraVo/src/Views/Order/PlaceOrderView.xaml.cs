@@ -30,9 +30,8 @@ namespace GalraVo.Views.Order
 
                 case Xamarin.Forms.GestureStatus.Running:
                     direction = (e.TotalY > 0) ? 1 : -1;
-                    // If dragging down would push past the max Y, the offset is subtracted
-                    // instead, so the candidate stays on the near side of the max bound.
-                    var total = layoutBoundsHeight + e.TotalY > layoutPropHeightMax ? layoutBoundsHeight - e.TotalY : layoutBoundsHeight + e.TotalY;
+                    // The candidate Y is the drag start plus the total offset.
+                    var total = layoutBoundsHeight + e.TotalY;
                     // Bounds are exclusive, so a drag that reaches either limit leaves the panel
                     // where it last was rather than clamping it.
                     if (total > layoutPropHeightMin && total < layoutPropHeightMax)
