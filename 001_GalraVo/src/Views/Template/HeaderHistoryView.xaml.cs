@@ -51,22 +51,22 @@ namespace GalraVo.Views.Template {
             if (tc != null){
                 // This is the only place the label text is written, so set the bindable property
                 // rather than the label directly.
-                tc.FromDate.Text = newValue.ToString();
+                tc.FromDate.Text = newValue?.ToString();
             }
         }
         public string TextFromDate {
-            get { return GetValue (TextFromDateProperty).ToString (); }
+            get { return GetValue (TextFromDateProperty)?.ToString (); }
             set { SetValue (TextFromDateProperty, value); }
         }    
         public static BindableProperty TextToDateProperty = BindableProperty.Create ("TextToDate", typeof (string), typeof (HeaderHistoryView), "", Xamarin.Forms.BindingMode.TwoWay, (BindableProperty.ValidateValueDelegate)null, TextToDatePropertyChanged, (BindableProperty.BindingPropertyChangingDelegate)null, (BindableProperty.CoerceValueDelegate)null, (BindableProperty.CreateDefaultValueDelegate)null);
         private static void TextToDatePropertyChanged(object control,object oldValue, object newValue) {
             var tc = (HeaderHistoryView)control;
             if (tc != null){
-                tc.ToDate.Text = newValue.ToString();
+                tc.ToDate.Text = newValue?.ToString();
             }
         }
         public string TextToDate {
-            get { return GetValue (TextToDateProperty).ToString (); }
+            get { return GetValue (TextToDateProperty)?.ToString (); }
             set { SetValue (TextToDateProperty, value); }
         }    
         /// <summary>
@@ -77,11 +77,11 @@ namespace GalraVo.Views.Template {
         private static void TextButtonSearchPropertyChanged(object control,object oldValue, object newValue) {
             var tc = (HeaderHistoryView)control;
             if (tc != null){
-                tc.btnSearch.Text = newValue.ToString();
+                tc.btnSearch.Text = newValue?.ToString();
             }
         }
         public string TextButtonSearch {
-            get { return GetValue (TextButtonSearchProperty).ToString (); }
+            get { return GetValue (TextButtonSearchProperty)?.ToString (); }
             set { SetValue (TextButtonSearchProperty, value); }
         }    
         public static readonly BindableProperty SearchCommandProperty =BindableProperty.Create(nameof(SearchCommand), typeof(System.Windows.Input.ICommand), typeof(HeaderHistoryView),default(System.Windows.Input.ICommand));
