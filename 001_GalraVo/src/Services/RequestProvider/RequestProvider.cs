@@ -25,7 +25,6 @@ namespace GalraVo.Services.RequestProvider
         readonly string _gatewayBaseUrl;
         readonly string _apiPrefix;
         readonly IRestClient _restClient;
-        IRestRequest _restRequest;
 
         public string Token { get; set; }
 
@@ -42,16 +41,16 @@ namespace GalraVo.Services.RequestProvider
             // without rebuilding the provider. A missing token means no Authorization header is
             // sent.
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
-            _restRequest = CreateRestRequest(uri, Method.GET, Token);
+            var restRequest = CreateRestRequest(uri, Method.GET, Token);
             if (parameters != null && parameters.Any())
             {
                 foreach (var parameter in parameters)
                 {
-                    _restRequest.AddQueryParameter(parameter.Name, parameter.Value.ToString());
+                    restRequest.AddQueryParameter(parameter.Name, parameter.Value.ToString());
                 }
             }
 
-            var response = await _restClient.ExecuteGetTaskAsync(_restRequest);
+            var response = await _restClient.ExecuteGetTaskAsync(restRequest);
             // The result is taken before HandleError runs, so callers still get null on a failed
             // status even when HandleError navigates away.
             ResponseModel<TResult> result = response.IsSuccessful
@@ -69,7 +68,7 @@ namespace GalraVo.Services.RequestProvider
         {
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
 
-            _restRequest = CreateRestRequest(uri, Method.POST, Token);
+            var restRequest = CreateRestRequest(uri, Method.POST, Token);
             if (parameters != null && parameters.Any())
             {
                 foreach (var parameter in parameters)
@@ -80,16 +79,16 @@ namespace GalraVo.Services.RequestProvider
                     if (parameter.Value is double || parameter.Value is decimal)
                     {
                         var _value = Convert.ToDouble(parameter.Value).ToString(AppSettings.EnglishCultureInfo);
-                        _restRequest.AddParameter(parameter.Name, _value);
+                        restRequest.AddParameter(parameter.Name, _value);
                     }
                     else
                     {
-                        _restRequest.AddParameter(parameter.Name, parameter.Value);
+                        restRequest.AddParameter(parameter.Name, parameter.Value);
                     }
                 }
             }
 
-            var response = await _restClient.ExecutePostTaskAsync(_restRequest);
+            var response = await _restClient.ExecutePostTaskAsync(restRequest);
             ResponseModel<TResult> result = response.IsSuccessful
                 ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content)
                 : null;
@@ -103,16 +102,16 @@ namespace GalraVo.Services.RequestProvider
         {
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
 
-            _restRequest = CreateRestRequest(uri, Method.PUT, Token);
+            var restRequest = CreateRestRequest(uri, Method.PUT, Token);
             if (parameters != null && parameters.Any())
             {
                 foreach (var parameter in parameters)
                 {
-                    _restRequest.AddParameter(parameter.Name, parameter.Value);
+                    restRequest.AddParameter(parameter.Name, parameter.Value);
                 }
             }
 
-            var response = await _restClient.ExecuteTaskAsync(_restRequest);
+            var response = await _restClient.ExecuteTaskAsync(restRequest);
             ResponseModel<TResult> result = response.IsSuccessful
                 ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content)
                 : null;
@@ -126,7 +125,7 @@ namespace GalraVo.Services.RequestProvider
         {
             Token = await SecureStorage.GetAsync(AccountConstants.Token);
 
-            _restRequest = CreateRestRequest(uri, Method.DELETE, Token);
+            var restRequest = CreateRestRequest(uri, Method.DELETE, Token);
             if (parameters != null && parameters.Any())
             {
                 // Builds "name=value&..." by hand. For example, TranID=5 and Type=1 give
@@ -138,13 +137,13 @@ namespace GalraVo.Services.RequestProvider
                                  parameter.Name,
                                  parameter.Value));
                 mBody = mBody.Substring(0, mBody.Length - 1);
-                _restRequest.AddParameter(
+                restRequest.AddParameter(
                     "application/x-www-form-urlencoded",
                     mBody ?? "",
                      ParameterType.RequestBody);
             }
 
-            var response = await _restClient.ExecuteTaskAsync(_restRequest);
+            var response = await _restClient.ExecuteTaskAsync(restRequest);
             ResponseModel<TResult> result = response.IsSuccessful
                 ? JsonConvert.DeserializeObject<ResponseModel<TResult>>(response.Content)
                 : null;
