@@ -51,6 +51,12 @@ namespace GalraVo.Tests
             Assert.Contains("[Label lbTitle] \"Danh mục theo dõi GB05\"", screen);
             Assert.Contains("\"GB05F2703\"", screen);
             Assert.DoesNotContain("\"VN30F2612\"", screen);
+
+            // The index list shows the rows that the pushes update, also for the strip's indexes that the reload loaded.
+            phone.Phone.Tap("icon_arrow_right_gray.svg");
+            Assert.Contains("(IndexesPage)", phone.Phone.Wait(1));
+            phone.Admin("index?code=VN30&value=1300.5");
+            Assert.Contains("\"1300.5\"", phone.Phone.Wait(1));
         }
 
         [Fact]
