@@ -6,7 +6,7 @@ namespace Syncfusion.ListView.XForms.Control
     }
 }
 
-// An assembly name written as a namespace (Views/Info/OverviewPage.2.xaml.cs).
+// An assembly name written as a namespace (Views/Info/OverviewPage.MoneyBarTemplate.xaml.cs).
 namespace Syncfusion.SfListView.XForms
 {
     internal static class NamespaceOnly
