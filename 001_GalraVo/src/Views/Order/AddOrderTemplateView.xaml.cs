@@ -12,7 +12,7 @@ namespace GalraVo.Views.Order
         public AddOrderTemplateView()
         {
             InitializeComponent();
-            // The price suggestions' rows come from CreateItemTemplate (AddOrderTemplateView.2).
+            // The price suggestions' rows come from CreateItemTemplate (AddOrderTemplateView.ItemTemplate).
             PriceSuggestionListView.ItemTemplate = CreateItemTemplate();
         }
 
