@@ -21,7 +21,7 @@ namespace Syncfusion.Data.Extensions.ComponentModel
     }
 }
 
-// No licence is registered or checked (Views/Order/TemplateOrderView.6.xaml.cs only imports the namespace).
+// No licence is registered or checked (Views/Order/TemplateOrderView.OrderTemplateItem.xaml.cs only imports the namespace).
 namespace Syncfusion.Licensing
 {
     internal static class NamespaceOnly
