@@ -7,7 +7,7 @@ namespace GalraVo.Views.AccountManagement
 {
     public partial class PositionsView : ContentView
     {
-        private sealed partial class dy
+        private sealed partial class AvailableHeaderTemplate
         {
             // The template's parents, nearest first, and the view (set by InitializeComponent).
             internal object[] parentValues;

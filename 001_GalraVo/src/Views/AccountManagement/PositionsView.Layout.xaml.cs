@@ -206,7 +206,7 @@ namespace GalraVo.Views.AccountManagement
             availableList.Resources = availableResources;
 
             var availableHeaderTemplate = new DataTemplate();
-            var availableHeaderLoader = new dy
+            var availableHeaderLoader = new AvailableHeaderTemplate
             {
                 parentValues = new object[] { availableHeaderTemplate, availableList, content, scroll, root, this },
                 root = this
