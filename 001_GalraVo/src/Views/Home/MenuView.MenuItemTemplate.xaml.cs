@@ -16,14 +16,15 @@ namespace GalraVo.Views.Home
         {
             InitializeComponent();
             // The XAML's row and popup templates are empty; their bodies are built in code
-            // (CreateMenuCell, MenuItemTemplate, LoadDataTemplate, ds and dt).
+            // (CreateMenuCell, MenuItemTemplate, LoadDataTemplate, PopupHeaderTemplate and
+            // PopupContentTemplate).
             var selector = (MenuDataTemplateSelector)Resources["DataTemplateSelector"];
             selector.FolderBasic = new DataTemplate(CreateMenuCell);
             selector.ItemBasic = MenuItemTemplate;
             selector.FolderFavorite = (DataTemplate)LoadDataTemplate();
             selector.ItemsFavorite = (DataTemplate)LoadDataTemplate();
-            popup.PopupView.HeaderTemplate = new DataTemplate(new ds { root = this, parentValues = new object[] { popup, Page, this } }.LoadDataTemplate);
-            popup.PopupView.ContentTemplate = new DataTemplate(new dt { root = this, parentValues = new object[] { popup, Page, this } }.LoadDataTemplate);
+            popup.PopupView.HeaderTemplate = new DataTemplate(new PopupHeaderTemplate { root = this, parentValues = new object[] { popup, Page, this } }.LoadDataTemplate);
+            popup.PopupView.ContentTemplate = new DataTemplate(new PopupContentTemplate { root = this, parentValues = new object[] { popup, Page, this } }.LoadDataTemplate);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace GalraVo.Views.Home
 {
     public partial class MenuView : ContentView
     {
-        private sealed partial class dt
+        private sealed partial class PopupContentTemplate
         {
             /// <summary>
             /// Builds the menu panel as a one-row white grid holding only the tappable contact

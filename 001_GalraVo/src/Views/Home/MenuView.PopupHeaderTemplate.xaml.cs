@@ -10,7 +10,7 @@ namespace GalraVo.Views.Home
 {
     public partial class MenuView : ContentView
     {
-        private sealed partial class ds
+        private sealed partial class PopupHeaderTemplate
         {
             /// <summary>
             /// Parent values are what FindResource searches, in array order.
@@ -117,7 +117,7 @@ namespace GalraVo.Views.Home
             }
         }
 
-        private sealed partial class dt
+        private sealed partial class PopupContentTemplate
         {
             /// <summary>
             /// Parent values are what FindResource searches, in array order.
@@ -125,7 +125,7 @@ namespace GalraVo.Views.Home
             internal object[] parentValues;
             internal MenuView root;
 
-            public dt()
+            public PopupContentTemplate()
             {
             }
         }
