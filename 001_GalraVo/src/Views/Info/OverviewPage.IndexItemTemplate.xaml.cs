@@ -5,7 +5,7 @@ namespace GalraVo.Views.Info {
 
     public partial class OverviewPage : Xamarin.Forms.ContentPage {
 
-        private sealed partial class co {
+        private sealed partial class IndexItemTemplate {
 
             /// <summary>
             /// The elements around the index list, whose name scopes and resources the row looks

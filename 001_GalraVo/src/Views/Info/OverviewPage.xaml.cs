@@ -264,7 +264,7 @@ namespace GalraVo.Views.Info
             Grid.SetRow(listViewIndexes, 1);
             listViewIndexes.SetBinding(ItemsView.ItemsSourceProperty, new Binding { Path = "IndexWatchList" });
             listViewIndexes.SetBinding(StructuredItemsView.FooterProperty, new Binding { Path = "." });
-            listViewIndexes.ItemTemplate = new DataTemplate(new co { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+            listViewIndexes.ItemTemplate = new DataTemplate(new IndexItemTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
             listViewIndexes.FooterTemplate = new DataTemplate(LoadIndexDetailTemplate);
             gridContent.Children.Add(listViewIndexes);
 
