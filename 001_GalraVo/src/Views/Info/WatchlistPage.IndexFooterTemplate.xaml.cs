@@ -7,12 +7,12 @@ namespace GalraVo.Views.Info
 {
     public partial class WatchlistPage : ContentPage
     {
-        private sealed class db
+        private sealed class IndexFooterTemplate
         {
             internal object[] parentValues;
             internal WatchlistPage root;
 
-            public db()
+            public IndexFooterTemplate()
             {
             }
 
@@ -61,12 +61,12 @@ namespace GalraVo.Views.Info
             }
         }
 
-        private sealed partial class dc
+        private sealed partial class UnusedTemplateLoader
         {
             internal object[] parentValues;
             internal WatchlistPage root;
 
-            public dc()
+            public UnusedTemplateLoader()
             {
             }
         }

@@ -30,7 +30,7 @@ namespace GalraVo.Views.Info
             InitializeComponent();
             // The page's row, footer and series-list templates are built in code.
             ListViewIndexes.ItemTemplate = new DataTemplate(CreateIndexItemCell);
-            ListViewIndexes.FooterTemplate = new DataTemplate(new db { root = this }.LoadDataTemplate);
+            ListViewIndexes.FooterTemplate = new DataTemplate(new IndexFooterTemplate { root = this }.LoadDataTemplate);
             ContentListView.ItemTemplate = new DataTemplate(PopupContent);
             CategoryPopup.PopupView.ContentTemplate = CreateCategoryListTemplate();
             CategoryPopupCustom.PopupView.ContentTemplate = CreateCategoryListTemplate();
