@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace GalraVo.Views.Order.ModifyOrder {
     public partial class ModifyOrderPage : Xamarin.Forms.ContentPage {
         
-        private sealed partial class cg {
+        private sealed partial class BuyOrderRowTemplate {
             
             internal object[] parentValues;
 

@@ -8,7 +8,7 @@ namespace GalraVo.Views.Order.ModifyOrder
 {
     public partial class ModifyOrderPage
     {
-        private sealed partial class cf
+        private sealed partial class SellOrderRowTemplate
         {
             internal object[] parentValues;
 

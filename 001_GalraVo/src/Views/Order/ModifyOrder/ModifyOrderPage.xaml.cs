@@ -20,12 +20,13 @@ namespace GalraVo.Views.Order.ModifyOrder
             // Must follow InitializeComponent, which creates MenuLayout; the pop-up menu starts
             // hidden.
             MenuLayout.IsVisible = false;
-            // Sell orders get the row cf builds, buy orders the one cg builds; both reach the view
-            // model through the page, which is named "Page".
+            // Sell orders get the row SellOrderRowTemplate builds, buy orders the one
+            // BuyOrderRowTemplate builds; both reach the view model through the page, which is
+            // named "Page".
             PendingOrderListView.ItemTemplate = new PendingOrderTemplateSelector
             {
-                SellTemplate = new DataTemplate(new cf { parentValues = new object[] { this } }.LoadDataTemplate),
-                BuyTemplate = new DataTemplate(new cg { parentValues = new object[] { this } }.LoadDataTemplate)
+                SellTemplate = new DataTemplate(new SellOrderRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate),
+                BuyTemplate = new DataTemplate(new BuyOrderRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate)
             };
         }
 
