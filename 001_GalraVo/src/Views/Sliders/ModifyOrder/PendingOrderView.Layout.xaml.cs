@@ -33,12 +33,13 @@ namespace GalraVo.Views.Sliders.ModifyOrder
             buttonStyle.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = OnPlatformValue(12d, 11d) });
             resources.Add(buttonStyle);
 
-            // A sell row (CreatePendingOrderCell) and a buy row (ba) of a pending order.
+            // A sell row (CreatePendingOrderCell) and a buy row (BuyOrderRowTemplate) of a pending
+            // order.
             var sellTemplate = new DataTemplate(CreatePendingOrderCell);
             resources.Add("sellTemplate", sellTemplate);
 
             var buyTemplate = new DataTemplate();
-            ((Xamarin.Forms.Internals.IDataTemplate)buyTemplate).LoadTemplate = new ba
+            ((Xamarin.Forms.Internals.IDataTemplate)buyTemplate).LoadTemplate = new BuyOrderRowTemplate
             {
                 parentValues = new object[] { buyTemplate, resources, this },
                 root = this

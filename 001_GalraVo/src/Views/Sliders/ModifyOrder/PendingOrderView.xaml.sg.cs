@@ -7,7 +7,7 @@ namespace GalraVo.Views.Sliders.ModifyOrder
 {
 	public partial class PendingOrderView : ContentView
 	{
-		private sealed partial class ba
+		private sealed partial class BuyOrderRowTemplate
 		{
 			// The template's parents, nearest first, and the view (set by InitializeComponent).
 			internal object[] parentValues;
