@@ -9,7 +9,7 @@ namespace GalraVo.Views.Sliders.Positions
 {
 	public partial class ClosePositionView : ContentView
 	{
-		private sealed partial class au
+		private sealed partial class BuyPositionRowTemplate
 		{
 			// The template's parents, nearest first, and the view (set by the constructor).
 			internal object[] parentValues;

@@ -11,11 +11,12 @@ namespace GalraVo.Views.Sliders.Positions
             InitializeComponent();
 
             // The .xaml holds the selector with two empty templates: the rows are built in code,
-            // a short position's by DataTemplateLoad and a long position's by au.
+            // a short position's by DataTemplateLoad and a long position's by
+            // BuyPositionRowTemplate.
             var selector = (PositionTemplateSelector)Resources["positionTemplateSelector"];
             selector.SellTemplate = DataTemplateLoad();
             var buyTemplate = new DataTemplate();
-            ((Xamarin.Forms.Internals.IDataTemplate)buyTemplate).LoadTemplate = new au
+            ((Xamarin.Forms.Internals.IDataTemplate)buyTemplate).LoadTemplate = new BuyPositionRowTemplate
             {
                 parentValues = new object[] { buyTemplate, Resources, this },
                 root = this
