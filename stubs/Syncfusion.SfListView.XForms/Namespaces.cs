@@ -6,7 +6,7 @@ namespace Syncfusion.ListView.XForms.Control
     }
 }
 
-// An assembly name written as a namespace (Views/Info/OverviewPage.2.xaml.cs).
+// An assembly name written as a namespace (Views/Info/OverviewPage.MoneyBarTemplate.xaml.cs).
 namespace Syncfusion.SfListView.XForms
 {
     internal static class NamespaceOnly
@@ -21,7 +21,7 @@ namespace Syncfusion.Data.Extensions.ComponentModel
     }
 }
 
-// No licence is registered or checked (Views/Order/TemplateOrderView.6.xaml.cs only imports the namespace).
+// No licence is registered or checked (Views/Order/TemplateOrderView.OrderTemplateItem.xaml.cs only imports the namespace).
 namespace Syncfusion.Licensing
 {
     internal static class NamespaceOnly
