@@ -3,7 +3,7 @@ using Xunit;
 
 namespace GalraVo.Tests
 {
-    /// <summary>Issue 6: forced update, log in, first-login password, session expiry, log out, language.</summary>
+    /// <summary>Forced update, log in, first-login password, session expiry, log out, language.</summary>
     [Collection("phone")]
     public class AccessTests
     {

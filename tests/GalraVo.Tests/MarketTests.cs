@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GalraVo.Tests
 {
-    /// <summary>Issue 8: overview, price board, indexes, index detail, contract detail, charts, money bar.</summary>
+    /// <summary>Overview, price board, indexes, index detail, contract detail, charts, money bar.</summary>
     [Collection("phone")]
     public class MarketTests
     {

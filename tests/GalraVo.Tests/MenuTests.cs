@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GalraVo.Tests
 {
-    /// <summary>Issue 7: the main page's menu, settings, web pages, the companion app, support, notices.</summary>
+    /// <summary>The main page's menu, settings, web pages, the companion app, support, notices.</summary>
     [Collection("phone")]
     public class MenuTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GalraVo.Tests
 {
-    /// <summary>Issue 5: every page opens by the names the app navigates with, with its view model bound.</summary>
+    /// <summary>Every page opens by the names the app navigates with, with its view model bound.</summary>
     [Collection("phone")]
     public class PagesTests
     {

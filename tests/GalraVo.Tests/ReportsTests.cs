@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GalraVo.Tests
 {
-    /// <summary>Issues 11, 12, 13: reports, money transfers, notifications.</summary>
+    /// <summary>Reports, money transfers, notifications.</summary>
     [Collection("phone")]
     public class ReportsTests
     {

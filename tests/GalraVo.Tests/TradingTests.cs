@@ -3,7 +3,7 @@ using Xunit;
 
 namespace GalraVo.Tests
 {
-    /// <summary>Issues 9 and 10: place, conditional and template orders; pending orders, cancel, modify, positions, close, the quick panel.</summary>
+    /// <summary>Place, conditional and template orders; pending orders, cancel, modify, positions, close, the quick panel.</summary>
     [Collection("phone")]
     public class TradingTests
     {
