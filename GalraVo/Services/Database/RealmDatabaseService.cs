@@ -306,7 +306,7 @@ namespace GalraVo.Services.Database
                     _listStockBasic = await chartService.GetListStockChartAsync();
                 }
             }
-            return _listStockBasic ?? null;
+            return _listStockBasic;
         }
         #endregion
         #region Notification

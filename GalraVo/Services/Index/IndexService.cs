@@ -105,7 +105,7 @@ namespace GalraVo.Services.Index
                 _response = await _client.ExecuteGetTaskAsync(_request);
                 if (!_response.IsSuccessful) return null;
                 var responseObj = JsonConvert.DeserializeObject<IndexModelExtend>(_response.Content);
-                return responseObj ?? null;
+                return responseObj;
             }
             catch (Exception ex)
             {

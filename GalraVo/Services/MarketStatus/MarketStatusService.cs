@@ -60,7 +60,7 @@ namespace GalraVo.Services.MarketStatus
                     new RequestParameter("s", "cdt")
                 };
                 var data = await RequestServiceAsync<MarketStatusModelDto>(pars);
-                return data ?? null;
+                return data;
             }
             catch (Exception e)
             {
