@@ -189,12 +189,12 @@ namespace GalraVo.Services.RequestProvider
                 // change-password page.
                 if (!response.IsSuccessful)
                 {
-                    if (responseModel.Code == -123456)
+                    if (responseModel.Code == AppSettings.AccessDenied)
                     {
                         await (Xamarin.Forms.Application.Current as App).NavigationLogin();
                         return;
                     }
-                    if (responseModel.Code == -1234567)
+                    if (responseModel.Code == AppSettings.ReplacePassword)
                     {
                         await (Xamarin.Forms.Application.Current as App).NavigationChangePwPage();
                         return;
@@ -204,7 +204,7 @@ namespace GalraVo.Services.RequestProvider
                 {
                     // On a successful status, -888888 and -666666 re-read the same body as
                     // UpdateSystemModel and show its popup.
-                    if (responseModel.Code == -888888 || responseModel.Code == -666666)
+                    if (responseModel.Code == AppSettings.ErrorUpdateSystem || responseModel.Code == AppSettings.ErrorUpdateSystemFU)
                     {
                         var app = Xamarin.Forms.Application.Current as App;
                         var responseModelShovel = JsonConvert.DeserializeObject<ResponseModel<UpdateSystemModel>>(response.Content);

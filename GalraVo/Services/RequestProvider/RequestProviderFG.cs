@@ -205,13 +205,13 @@ namespace GalraVo.Services.RequestProvider
                 {
                     // On a failed response these codes send the user to the login page or the
                     // change-password page; any other code is ignored.
-                    if (errorMessage.Code == -123456)
+                    if (errorMessage.Code == AppSettings.AccessDenied)
                     {
                         await (Application.Current as App).NavigationLogin();
                         return;
                     }
 
-                    if (errorMessage.Code == -1234567)
+                    if (errorMessage.Code == AppSettings.ReplacePassword)
                     {
                         await (Application.Current as App).NavigationChangePwPage();
                         return;
@@ -221,7 +221,7 @@ namespace GalraVo.Services.RequestProvider
                 {
                     // On a successful response either of these codes carries an UpdateSystemModel
                     // payload, which is shown in a popup.
-                    if (errorMessage.Code == -888888 || errorMessage.Code == -666666)
+                    if (errorMessage.Code == AppSettings.ErrorUpdateSystem || errorMessage.Code == AppSettings.ErrorUpdateSystemFU)
                     {
                         var updateModel = JsonConvert.DeserializeObject<ResponseModel<UpdateSystemModel>>(response.Content);
                         await ((Application.Current as App).DisplayPopupShovel(updateModel.Data));
