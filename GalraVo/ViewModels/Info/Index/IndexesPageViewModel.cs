@@ -247,6 +247,14 @@ namespace GalraVo.ViewModels.Info.Index
             return result;
         }
         
+        /// <summary>
+        /// Whole comma-delimited codes only, so "HNX" in ",HNXINDEX," does not count.
+        /// </summary>
+        private bool IsSavedIndex(string indexCode)
+        {
+            return ("," + _indexNameList + ",").Contains("," + indexCode.ToUpper() + ",");
+        }
+
         private void GetDataHNX()
         {
             var data = new List<IndexModel>();
@@ -258,8 +266,7 @@ namespace GalraVo.ViewModels.Info.Index
                 // New items take the current toggle states so a reload keeps what the user picked.
                 model.IsVisibleQuantity = QuantityHNXIsVisible;
                 model.IsVisibleChange = ChangeHNXIsVisible;
-                // Matches whole comma-delimited codes, so "HNX" in ",HNXINDEX," does not count.
-                if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
+                if (IsSavedIndex(model.IndexCode))
                 {
                     model.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_green.svg");
                     model.IsSaveModelIndex = true;
@@ -281,7 +288,7 @@ namespace GalraVo.ViewModels.Info.Index
             {
                 model.IsVisibleQuantity = QuantityHSXIsVisible;
                 model.IsVisibleChange = ChangeHSXIsVisible;
-                if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
+                if (IsSavedIndex(model.IndexCode))
                 {
                     model.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_green.svg");
                     model.IsSaveModelIndex = true;
@@ -413,8 +420,7 @@ namespace GalraVo.ViewModels.Info.Index
             {
                 if (model.IndexCode.ToUpper().Equals(indexModel.IndexCode.ToUpper()))
                 {
-                    // Checks for ",CODE," so a code that only begins or ends another code does not match.
-                    if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
+                    if (IsSavedIndex(model.IndexCode))
                     {
                         indexModel.IsSaveModelIndex = false;
                         indexModel.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_gray.svg");
@@ -459,7 +465,7 @@ namespace GalraVo.ViewModels.Info.Index
             {
                 if (model.IndexCode.ToUpper().Equals(indexModel.IndexCode.ToUpper()))
                 {
-                    if (("," + _indexNameList + ",").Contains("," + model.IndexCode.ToUpper() + ","))
+                    if (IsSavedIndex(model.IndexCode))
                     {
                         indexModel.IsSaveModelIndex = false;
                         indexModel.ImageStarSource  = SvgImageSource.FromResource("GalraVo.Resources.Svg.icon_star_gray.svg");
