@@ -91,12 +91,19 @@ namespace GalraVo.Tests
         public void J6_log_out_returns_to_the_login_page_and_the_old_token_is_refused()
         {
             using var phone = new TestDevice();
+            // A remembered login stores the password; the next one is not remembered.
+            phone.Phone.Tap("Ghi nhớ đăng nhập");
             phone.LogIn();
-            var token = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(phone.Folder, "securestorage.json"))).RootElement.GetProperty("Token").GetString();
+            phone.Restart();
+            phone.Phone.Tap("Ghi nhớ đăng nhập");
+            phone.LogIn();
+            var storage = System.IO.Path.Combine(phone.Folder, "securestorage.json");
+            var token = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(storage)).RootElement.GetProperty("Token").GetString();
 
             phone.Phone.Tap("menu");
             Assert.Contains("!! alert", phone.Phone.Tap("icon_menu_logout.svg"));
             Assert.Contains("(LoginPage)", phone.Phone.Tap("Đăng xuất"));
+            Assert.False(System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(storage)).RootElement.TryGetProperty("Password", out _));
 
             using var http = new System.Net.Http.HttpClient();
             http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", token);

@@ -220,7 +220,7 @@ namespace GalraVo.ViewModels.Home
        
         /// <summary>
         /// Only runs after the user confirms. The saved client code is kept only when "remember
-        /// login" is on; otherwise the code is cleared and the stored password is kept.
+        /// login" is on; the stored password is removed either way.
         /// </summary>
         private async Task Logout()
         {
@@ -233,7 +233,7 @@ namespace GalraVo.ViewModels.Home
                     if (!_propertyService.GetValueAsync<bool>("RememberLogin"))
                     {
                         _propertyService.Remove("ClientCode");
-
+                        SecureStorage.Remove(AppConstants.AccountConstants.Password);
                     }
                     else
                     {

@@ -371,12 +371,13 @@ namespace GalraVo.ViewModels.Login
         {
 
             // Clears the stored credentials off the UI thread. With "remember login" on, the
-            // client code is kept and only the password is removed.
+            // client code is kept; the password is removed either way.
             await Task.Run(async () =>
             {
                 if (!_propertyService.GetValueAsync<bool>(AppConstants.AccountConstants.RememberLogin))
                 {
                     _propertyService.Remove(AppConstants.AccountConstants.ClientCode);
+                    SecureStorage.Remove(AppConstants.AccountConstants.Password);
                 }
                 else
                 {
