@@ -438,15 +438,14 @@ namespace GalraVo.ViewModels.MoneyTransfer
                 if (accountInfo == null)
                 {
                     // Gives the session-expired flow time to raise its own dialog, so two alerts
-                    // do not show at once.
+                    // do not show at once. When another dialog or the login page is already
+                    // showing, no alert is added, and no order is sent either way.
                     await Task.Delay(500);
-                    // When another dialog or the login page is already showing, execution goes on
-                    // and AddOrder is still called with accountInfo null.
                     if (!ErrorCodeHelper.IsAppearingDialog && !LoginPageViewModel.IsAppearingLogin)
                     {
                         await _pageDialogService.DisplayAlertAsync(AppResources._1014, AppResources._1046, "OK");
-                        return true;
                     }
+                    return true;
                 }
                 else if (accountInfo.CheckTradingPassword != 1)
                 {
