@@ -70,8 +70,6 @@ namespace GalraVo.Animations
         }
         public override async Task Disappearing(View content, PopupPage page)
         {
-            content = new StackLayout();
-            page.Content = new StackLayout();
             var animations = new List<Task>();
 
             // The base fade and the slide run at the same time, and the method returns only when
@@ -84,6 +82,8 @@ namespace GalraVo.Animations
                 animations.Add(content.TranslateTo(content.TranslationX, topOffset, DurationOut, EasingOut));
             }
             await Task.WhenAll(animations);
+            content = new StackLayout();
+            page.Content = new StackLayout();
         }
     }
 }
