@@ -290,13 +290,19 @@ namespace GalraVo.ViewModels.Info
                     return;
                 }
                 _isVisibleData = true;
-                //reload Index
-                IndexPriceHelper.Instance().ResetData();
-                // reload Stock
-                await InitMarketWatchlist5G();
-                await InitIndexWatchListAsync();
-                await RefreshIndexData();
-                _isVisibleData = false;
+                try
+                {
+                    //reload Index
+                    IndexPriceHelper.Instance().ResetData();
+                    // reload Stock
+                    await InitMarketWatchlist5G();
+                    await InitIndexWatchListAsync();
+                    await RefreshIndexData();
+                }
+                finally
+                {
+                    _isVisibleData = false;
+                }
             });
             
             // Both services are started once here, not on each visit.
@@ -607,7 +613,7 @@ namespace GalraVo.ViewModels.Info
         {
             try
             {
-                await IndexPriceHelper.Instance().GetDataIndex().ConfigureAwait(false);
+                await IndexPriceHelper.Instance().GetDataIndex();
                 IndexesName = await GetIndexListFromProperty();
                 // With no index names, the current index list is left as it is.
                 if (!string.IsNullOrEmpty(IndexesName))
@@ -676,7 +682,7 @@ namespace GalraVo.ViewModels.Info
 
         private async Task RefreshIndexData()
         {
-            await IndexPriceHelper.Instance().GetDataIndex().ConfigureAwait(false);
+            await IndexPriceHelper.Instance().GetDataIndex();
             RaisePropertyChanged(nameof(IsLossDataStock));
         }
         #endregion
