@@ -14,21 +14,22 @@ namespace GalraVo.Views.Order
 
 			internal object LoadDataTemplate()
 			{
-				// Builds the eight-column header; the fifth column (index 4) is 1.2 times as wide
-				// as each of the others, so with all eight the widths split 1:1:1:1:1.2:1:1:1.
+				// Builds the eight-column header with the padding and column widths of the rows
+				// (CreateOrderTemplateItem), so each caption stands over its cells.
 				return 
 				new Grid{ 
 					BackgroundColor=(Color)FindResource("ColorFENNEVOLightGray"),
+					Padding = new Thickness(8, 0, 0, 0),
 					ColumnSpacing = 0,
 					ColumnDefinitions = {
-						new ColumnDefinition(),
-						new ColumnDefinition(),
-						new ColumnDefinition(),
+						new ColumnDefinition(){ Width=(GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("40")},
 						new ColumnDefinition(),
 						new ColumnDefinition(){ Width=(GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("1.2*")},
 						new ColumnDefinition(),
 						new ColumnDefinition(),
 						new ColumnDefinition(),
+						new ColumnDefinition(),
+						new ColumnDefinition(){ Width=(GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("48")},
 					},Children = {
 						Cell(0, " "),
 						Cell(1, Translate("1288")),
