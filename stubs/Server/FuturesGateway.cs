@@ -41,10 +41,10 @@ namespace ServerStub
             }), auth: false);
 
             // ---- form: orders ----
-            v1.Post("form/order/{id}", c =>
+            v1.Post("form/order/{transType}", c =>
             {
                 if (!Own(c, c["ClientCode"])) return c.Result(111);
-                var (code, o) = c.St.Place(c.A, c["TransType"], c["StockCode"], c["Quantity"], c["Price"], c["PriceType"]);
+                var (code, o) = c.St.Place(c.A, c.Route("transType"), c["StockCode"], c["Quantity"], c["Price"], c["PriceType"]);
                 return c.Result(code, o?.TranId, "OK");
             });
             v1.Put("form/order/{id}", c =>

@@ -53,9 +53,9 @@ namespace GalraVo.Services.Order
                     new RequestParameter("Exchange", "HNX")
                 };
 
-                // The order is posted to the path segment "0", and the response Code is returned
-                // as the order id.
-                long orderID = (await _request.PostAsync<long>(_controller + "/order/" + "0", requestParameters)).Code;
+                // The order is posted to its transaction type's path, and the response Code is
+                // returned as the order id.
+                long orderID = (await _request.PostAsync<long>(_controller + "/order/" + buySell, requestParameters)).Code;
                 return orderID;
             }
             catch (Exception ex)
