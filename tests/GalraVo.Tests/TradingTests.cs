@@ -176,7 +176,8 @@ namespace GalraVo.Tests
             phone.Phone.Wait(1);
 
             phone.Phone.Tap("Sửa");
-            phone.Phone.Type("entryQuantity", "3");
+            phone.Phone.Type("entryQuantity", "2.5");
+            phone.Phone.Tap("IncreaseQuantityButton"); // a whole number and one more
             phone.Phone.Tap("IncreasePriceButton");
             phone.Phone.Tap("ModifyButton");
 

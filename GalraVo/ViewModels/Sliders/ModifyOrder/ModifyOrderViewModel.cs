@@ -321,9 +321,8 @@ namespace GalraVo.ViewModels.Sliders.ModifyOrder
                     return;
                 }
 
-                // long.Parse throws on a decimal or non-numeric entry, unlike the ConvertToDouble
-                // used in the decrement path.
-                var quantityPlus = long.Parse(NewQuantity) + 1;
+                // As in the decrement path, the quantity is truncated to a whole number first.
+                var quantityPlus = (long)NumberHelpers.ConvertToDouble(NewQuantity) + 1;
 
                 // An increase must stay within both the position limit and the per-order limit
                 // from the stock info.
@@ -344,8 +343,8 @@ namespace GalraVo.ViewModels.Sliders.ModifyOrder
 
                 var position = await _reportService.GetAssetPositionAsync();
 
-                // When the position or its list is missing, _limitQuantity keeps its previous
-                // value, which is 0 after a reset. Every increase is then refused.
+                // When the position, its list or the order's row is missing, _limitQuantity keeps
+                // its previous value, which is 0 after a reset. Every increase is then refused.
                 if (position != null)
                     if (position.ListSymbols != null)
                     {
@@ -353,9 +352,9 @@ namespace GalraVo.ViewModels.Sliders.ModifyOrder
                         // The allowed quantity is the free capacity on the order's side plus the
                         // quantity already held by this order, because the order's own quantity is
                         // released when it is modified. For example, a MaxBuyQty of 5 and an order
-                        // of 3 gives a limit of 8. If no position row matches the symbol,
-                        // currentPosition is null and the catch below handles the error.
-                        _limitQuantity = Order.IsBuy ? NumberHelpers.ConvertToDouble(currentPosition.MaxBuyQty) + NumberHelpers.ConvertToDouble(Order.Quantity) : NumberHelpers.ConvertToDouble(currentPosition.MaxSellQty) + NumberHelpers.ConvertToDouble(Order.Quantity);
+                        // of 3 gives a limit of 8.
+                        if (currentPosition != null)
+                            _limitQuantity = Order.IsBuy ? NumberHelpers.ConvertToDouble(currentPosition.MaxBuyQty) + NumberHelpers.ConvertToDouble(Order.Quantity) : NumberHelpers.ConvertToDouble(currentPosition.MaxSellQty) + NumberHelpers.ConvertToDouble(Order.Quantity);
                     }
                 StockInfo = await _databaseService.GetItemStockInfoAsync(pendingOrder.Symbol, false);
 
