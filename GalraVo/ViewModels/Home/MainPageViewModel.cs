@@ -233,12 +233,8 @@ namespace GalraVo.ViewModels.Home
                     if (!_propertyService.GetValueAsync<bool>("RememberLogin"))
                     {
                         _propertyService.Remove("ClientCode");
-                        SecureStorage.Remove(AppConstants.AccountConstants.Password);
                     }
-                    else
-                    {
-                        SecureStorage.Remove(AppConstants.AccountConstants.Password);
-                    }
+                    SecureStorage.Remove(AppConstants.AccountConstants.Password);
 
                     DependencyService.Get<ICredentialsService>().DeleteDatacheckSession();
                     _propertyService.Remove("ClientName");

@@ -377,12 +377,8 @@ namespace GalraVo.ViewModels.Login
                 if (!_propertyService.GetValueAsync<bool>(AppConstants.AccountConstants.RememberLogin))
                 {
                     _propertyService.Remove(AppConstants.AccountConstants.ClientCode);
-                    SecureStorage.Remove(AppConstants.AccountConstants.Password);
                 }
-                else
-                {
-                    SecureStorage.Remove(AppConstants.AccountConstants.Password);
-                }
+                SecureStorage.Remove(AppConstants.AccountConstants.Password);
 
 
                 DependencyService.Get<ICredentialsService>().DeleteDatacheckSession();
