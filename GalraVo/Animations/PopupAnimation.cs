@@ -82,7 +82,6 @@ namespace GalraVo.Animations
                 animations.Add(content.TranslateTo(content.TranslationX, topOffset, DurationOut, EasingOut));
             }
             await Task.WhenAll(animations);
-            content = new StackLayout();
             page.Content = new StackLayout();
         }
     }
